@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace CodeBase.CommonCode
+{
+    /// <summary>
+    /// CreateAssetMenu lets designers create instances of this asset from the Unity editor.
+    /// </summary>
+    [CreateAssetMenu]
+    public class GameStorage : ScriptableObject
+    {
+        // Fields
+        [SerializeField]
+        private GameBaseParameters gameBaseParameters;
+
+        // Properties
+        public GameBaseParameters GameBaseParameters => gameBaseParameters;
+    }
+}

@@ -1,0 +1,11 @@
+namespace CodeBase.CommonCode
+{
+    public enum SceneType
+    {
+        /// <summary>
+        /// None is zero, so an unset SceneType field reads as None.
+        /// </summary>
+        None = 0,
+        Base = 1
+    }
+}

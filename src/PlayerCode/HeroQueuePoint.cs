@@ -1,0 +1,42 @@
+using UnityEngine;
+
+using UnityEngine.AI;
+
+
+
+namespace CodeBase.PlayerCode
+
+{
+
+	public class HeroQueuePoint : MonoBehaviour
+
+	{
+
+		[SerializeField]
+
+		private NavMeshAgent navMeshAgent;
+
+		private Transform target;
+
+		/// <summary>
+		/// Starts true, so every queue spot counts as available until something claims it.
+		/// </summary>
+		public bool IsFree { get; set; } = true;
+
+
+
+		private void Awake()
+		{
+		}
+
+		private void Update()
+		{
+		}
+
+		private void MoveToTarget()
+		{
+		}
+
+	}
+
+}

@@ -1,0 +1,290 @@
+using System;
+using System.Collections;
+using CodeBase.MachineCode;
+using CodeBase.PlayerCode;
+using CodeBase.ShelfCode;
+using CodeBase.Technologies;
+using CodeBase.ViewCode.GameStates;
+using UnityEngine;
+using Zenject;
+#if UNITY_EDITOR
+using Object = UnityEngine.Object;
+#endif
+namespace CodeBase.Tutorial
+{
+    public class TutorialSystem : MonoBehaviour
+    {
+        [Header("Объекты")]
+        [SerializeField] private PlayerStorage playerStorage;
+        [field: SerializeField]
+        public TutorialStorage GetTutorialStorage { get; private set; }
+
+        //ВИЗУАЛ ОБУЧЕНИЯ
+        [Header("Стрелка")]
+        [SerializeField] private GameObject arrowPrefab;
+        [SerializeField] private float arrowMoveSpeed;
+        private Transform tutorialArrow;
+        private float deltaY;
+        private Coroutine arrowCoroutine;
+
+        //## СИГНАЛЫ ##
+        public Action TutorialCompleteAction;
+        public Action<TutorialType> StartTutorialStepAction, FinishTutorialStepAction;
+
+        //## ШАГИ ОБУЧЕНИЯ ##
+        [field: SerializeField]
+        [field: Header("DEBUG ШАГОВ ОБУЧЕНИЯ")]
+        public TutorialStep ActiveTutorialStep { get; private set; }
+        [SerializeField] private int tutorialStepIndex;
+
+        private void Awake()
+        {
+            GetTutorialStorage = playerStorage.GetTutorialStorage();
+        }
+
+        private void OnEnable()
+        {
+            SceneManager.LevelStartReactAction += ReactToLevelStart;
+
+            //РЕАКЦИЯ НА СОБЫТИЯ
+            FinishTutorialStepAction += FinishTutorialStepReaction;
+        }
+
+        private void OnDisable()
+        {
+            Unsubscribe();
+        }
+
+        private void Unsubscribe()
+        {
+            SceneManager.LevelStartReactAction -= ReactToLevelStart;
+            FinishTutorialStepAction -= FinishTutorialStepReaction;
+        }
+
+        #region Реакция на начало уровня
+        private void ReactToLevelStart()
+        {
+            int _tutorialIndex = playerStorage.GetTutorialIndex();
+            if (_tutorialIndex == 13)
+            {
+                Unsubscribe();
+                tutorialStepIndex = 0;
+                SelectTutorialStep();
+                return;
+            }
+
+            //если 0й шаг обучения
+            if (_tutorialIndex == 0)
+            {
+                tutorialStepIndex = 0;
+
+                //описываем и запускаем сразу
+                TutorialStep _tutorialStep = GetTutorialStorage.GetTutorialStep(0);
+                ActiveTutorialStep = _tutorialStep;
+                if (_tutorialStep.NeedPlayerReference)
+                    _tutorialStep.SetPlayerReference(playerStorage.transform);
+
+                if (_tutorialStep.IsArrowTarget)
+                    PlaceArrow();
+            }
+            else
+            {
+                tutorialStepIndex = _tutorialIndex - 1;
+                SelectTutorialStep();
+            }
+        }
+        #endregion
+
+        #region Реакция на шаг обучения
+        private void FinishTutorialStepReaction(TutorialType _tutorialType)
+        {
+            if (ActiveTutorialStep.TutorialType == _tutorialType)
+            {
+                //ПРОВЕРКА НА ЗАВЕРШЕНИЕ ОБУЧЕНИЯ
+                if (tutorialStepIndex == 12)
+                {
+                    TutorialCompleteAction();
+                    return;
+                }
+
+                //ОБНОВЛЕНИЕ ИНДЕКСА
+                tutorialStepIndex++;
+                playerStorage.UpdateTutorialIndex(tutorialStepIndex);
+                SelectTutorialStep();
+            }
+        }
+
+        private void SelectTutorialStep()
+        {
+            StartTutorialStepAction?.Invoke(TutorialType.None);
+
+            //ВЫБИРАЕМ ШАГ
+            ActiveTutorialStep = GetTutorialStorage.GetTutorialStep(tutorialStepIndex);
+
+            CheckTutorialStep();
+        }
+
+        private void CheckTutorialStep()
+        {
+            //отправляем сообщение
+            if (ActiveTutorialStep.HaveMessageToSend)
+                SendMessage();
+
+            //ЗАПУСКАЕМ ШАГ ОБУЧЕНИЯ
+            switch (ActiveTutorialStep.TutorialType)
+            {
+                case TutorialType.CollectStuffing:
+                    CollectStuffing();
+                    break;
+                case TutorialType.CollectRedMaterial:
+                    CollectRedMaterial();
+                    break;
+                case TutorialType.CollectPartsFromFirstMachine:
+                    CollectPartsFromFirstMachine();
+                    break;
+                case TutorialType.CollectPartsFromSecondMachine:
+                    CollectPartsFromSecondMachine();
+                    break;
+                case TutorialType.DeliverToFirstMachine:
+                    DeliverToFirstMachine();
+                    break;
+                case TutorialType.DeliverToAssemblyMachine:
+                    DeliverToAssemblyMachine();
+                    break;
+                case TutorialType.DeliverToFirstShelf:
+                    DeliverToFirstShelf();
+                    break;
+                case TutorialType.CalculateBuyers:
+                    CalculateBuyers();
+                    break;
+                case TutorialType.DirectToAssemblyMachine:
+                    DirectToAssembly();
+                    break;
+                case TutorialType.TakeMoney:
+                    TakeMoney();
+                    break;
+                case TutorialType.OpenSecondMachine:
+                    OpenSecondMachine();
+                    break;
+                case TutorialType.OpenAssemblyMachine:
+                    OpenAssemblyMachine();
+                    break;
+                case TutorialType.UpgradeFirstSkill:
+                    UpgradeSkill();
+                    break;
+                default:
+                    Debug.LogWarning("Несуществующее обучение");
+                    break;
+            }
+        }
+        #endregion
+
+        #region Обращения к событиям обучения
+        private void CollectStuffing() =>
+            StartTutorialStepAction?.Invoke(TutorialType.CollectStuffing);
+
+        private void CollectRedMaterial() =>
+            StartTutorialStepAction?.Invoke(TutorialType.CollectRedMaterial);
+
+        private void CollectPartsFromFirstMachine() =>
+            StartTutorialStepAction?.Invoke(TutorialType.CollectPartsFromFirstMachine);
+
+        private void CollectPartsFromSecondMachine() =>
+            StartTutorialStepAction?.Invoke(TutorialType.CollectPartsFromSecondMachine);
+
+        private void DeliverToFirstMachine() =>
+            StartTutorialStepAction?.Invoke(TutorialType.DeliverToFirstMachine);
+
+        private void DeliverToAssemblyMachine() =>
+            StartTutorialStepAction?.Invoke(TutorialType.DeliverToAssemblyMachine);
+
+        private void DeliverToFirstShelf() =>
+            StartTutorialStepAction?.Invoke(TutorialType.DeliverToFirstShelf);
+
+        private void CalculateBuyers() =>
+            StartTutorialStepAction?.Invoke(TutorialType.CalculateBuyers);
+
+        private void DirectToAssembly() =>
+            StartTutorialStepAction?.Invoke(TutorialType.DirectToAssemblyMachine);
+
+        private void TakeMoney() =>
+            StartTutorialStepAction?.Invoke(TutorialType.TakeMoney);
+
+        private void OpenSecondMachine() =>
+            StartTutorialStepAction?.Invoke(TutorialType.OpenSecondMachine);
+
+        private void OpenAssemblyMachine() =>
+            StartTutorialStepAction?.Invoke(TutorialType.OpenAssemblyMachine);
+
+        private void UpgradeSkill() =>
+            StartTutorialStepAction?.Invoke(TutorialType.UpgradeFirstSkill);
+        #endregion
+
+        #region Обращения к событиям сигналов
+        private void SendMessage() =>
+            GetTutorialStorage.LastMessage = ActiveTutorialStep.TutorialMessage;
+        #endregion
+
+
+        #region ВИЗУАЛ ОБУЧЕНИЯ
+
+        private void PlaceArrow()
+        {
+            if (arrowCoroutine != null)
+                StopCoroutine(arrowCoroutine);
+
+            deltaY = ActiveTutorialStep.TutorialTarget.
+                position.y + ActiveTutorialStep.ArrowOffset;
+
+            if (!tutorialArrow)
+                tutorialArrow = Instantiate(
+                    arrowPrefab).transform;
+
+            tutorialArrow.position = ActiveTutorialStep.TutorialTarget.
+                position + Vector3.up * ActiveTutorialStep.ArrowOffset;
+            arrowCoroutine = StartCoroutine(
+                MoveTutorialArrow(deltaY));
+        }
+
+        private IEnumerator MoveTutorialArrow(float _deltaY)
+        {
+            while (true)
+            {
+                if (!ActiveTutorialStep.TutorialTarget)
+                {
+                    ActiveTutorialStep.TutorialTarget =
+                        Instantiate(tutorialStepIndex == 0 ?
+                        new GameObject() { name = "0/zero step/" } :
+                        new GameObject() { name = $"-/empty step/ {tutorialStepIndex}" }).transform;
+                }
+
+                //ТАРГЕТ ОБЪЕКТА
+                float _newY = ActiveTutorialStep.TutorialTarget.
+                    position.y + ActiveTutorialStep.ArrowOffset;
+
+                //СРАВНИВАЕМ ПОЗИЦИИ
+                if (_newY > _deltaY)
+                    _deltaY += arrowMoveSpeed;
+                else if (_newY < _deltaY)
+                    _deltaY -= arrowMoveSpeed;
+
+                //СМЕНЯЕМ ПОЗИЦИЮ
+                tutorialArrow.position = new Vector3(
+                    ActiveTutorialStep.TutorialTarget.
+                        position.x, _deltaY, ActiveTutorialStep.TutorialTarget.
+                            position.z);
+
+                //РАЗВОРАЧИВАЕМ
+                tutorialArrow.
+                    rotation = Quaternion.Lerp(
+                        tutorialArrow.rotation,
+                        Quaternion.Euler(0, 0, 180),
+                        arrowMoveSpeed);
+
+                yield return null;
+            }
+        }
+
+        #endregion
+    }
+}

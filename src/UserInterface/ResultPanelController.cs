@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CodeBase.UserInterface
+{
+    /// <summary>
+    /// Result panel whose replay button only hides the panel.
+    /// </summary>
+    public class ResultPanelController : MonoBehaviour, IInterfacePanel
+    {
+        [Header("CONFIGURE")]
+        [SerializeField] private UIPanelType uiPanelType;
+        [SerializeField] private Transform panelContainer;
+        
+        [Header("BUTTONS")]
+        [SerializeField] private Button playAgainButton;
+       
+        private void Awake()
+        {
+            PrepareButton();
+        }
+
+        private void PrepareButton()
+        {
+            // Clearing the listeners first keeps exactly one handler on the button, even if
+            // PrepareButton runs again.
+            playAgainButton.onClick.RemoveAllListeners();
+            playAgainButton.onClick.AddListener(
+                () =>
+                {
+                    Hide();
+                });
+        }
+
+        private void ShowPanel()
+        {
+            // Only ViewPanel opens the container on Init. Other types leave its visibility as it
+            // is.
+            switch (uiPanelType)
+            {
+                case UIPanelType.StartPanel:
+                    break;
+                case UIPanelType.ViewPanel:
+                    panelContainer.gameObject.SetActive(true);
+                    break;
+                case UIPanelType.ProductionPanel:
+                    break;
+                case UIPanelType.SkillPanel:
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public UIPanelType UIPanelType => default;
+
+        public void Hide()
+        {
+            panelContainer.gameObject.SetActive(false);
+        }
+
+        public void Show()
+        {
+            panelContainer.gameObject.SetActive(true);
+        }
+
+        public void Init()
+        {
+            ShowPanel();
+        }
+    }
+}
