@@ -1,6 +1,7 @@
 using UnityEngine;
 using Zenject;
 using CodeBase.Effects;
+using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
 using CodeBase.WorldCode;
 using CodeBase.ShopCode;
@@ -29,12 +30,25 @@ namespace CodeBase.CommonCode
         [SerializeField]
         private ShopController shopController;
 
-        public override void InstallBindings() { }
-        private void BindHero() { }
-        private void BindTargetStorage() { }
-        private void BindParticlePool() { }
-        private void BindResourcePool() { }
-        private void BindInfoSplashPool() { }
-        private void BindShop() { }
+        public override void InstallBindings()
+        {
+            BindTargetStorage();
+            BindParticlePool();
+            BindResourcePool();
+            BindInfoSplashPool();
+            BindShop();
+            // The hero is injected as it is made, so everything it needs is bound before it.
+            BindHero();
+        }
+        private void BindHero()
+        {
+            HeroController hero = Container.InstantiatePrefabForComponent<HeroController>(heroPrefab, heroSpawn.position, heroSpawn.rotation, null);
+            Container.Bind<HeroController>().FromInstance(hero).AsSingle();
+        }
+        private void BindTargetStorage() => Container.Bind<TargetStorage>().FromInstance(targetStorage).AsSingle();
+        private void BindParticlePool() => Container.Bind<ParticlePool>().FromInstance(particlePool).AsSingle();
+        private void BindResourcePool() => Container.Bind<ResourcesPool>().FromInstance(resourcesPool).AsSingle();
+        private void BindInfoSplashPool() => Container.Bind<InfoSplashPool>().FromInstance(infoSplashPool).AsSingle();
+        private void BindShop() => Container.Bind<ShopController>().FromInstance(shopController).AsSingle();
     }
 }

@@ -29,12 +29,16 @@ namespace CodeBase.CommonCode
         {
             SetHeroFollowAction += SetFollowReaction;
             SetOtherFollowAction += SetOtherFollowReaction;
+            GameManager.ShowTutorialTarget += ShowTutorialTarget;
+            GameManager.StartSelectionProcessAction += StartProductionReaction;
         }
 
         private void OnDisable()
         {
             SetHeroFollowAction -= SetFollowReaction;
             SetOtherFollowAction -= SetOtherFollowReaction;
+            GameManager.ShowTutorialTarget -= ShowTutorialTarget;
+            GameManager.StartSelectionProcessAction -= StartProductionReaction;
         }
 
         private void SetFollowReaction(Transform _transform)
@@ -72,6 +76,14 @@ namespace CodeBase.CommonCode
                 yield return new WaitForSeconds(showTargetTime);
                 SetHeroFollowAction?.Invoke(heroTarget);
             }
+        }
+
+        public void ChangeTargetOnResource(Transform _tower, GameObject _resource)
+        {
+            // Shows the resource flying in, or the tower that catches it when the resource has no
+            // object of its own, and comes back to the hero after showTargetTime like a tutorial
+            // target.
+            ShowTutorialTarget(_resource != null ? _resource.transform : _tower);
         }
         
         private IEnumerator Follow(Transform _target)

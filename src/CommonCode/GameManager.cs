@@ -74,19 +74,34 @@ namespace CodeBase.CommonCode
         [Inject]
         private void Construct(SceneLoader _sceneLoader)
         {
+            sceneLoader = _sceneLoader;
         }
 
         private void Awake()
         {
+            IsDevMode = isDevMode;
         }
         private void OnEnable()
         {
+            sceneLoader.FinishSceneLoadingAction += LevelLoaded;
+            LevelFinishAction += LevelFinish;
+            FinishMiniGameAction += FinishMiniGameReaction;
+            SelectToyAction += SelectToyReaction;
+            StartSelectionProcessAction += StartProductionReaction;
         }
         private void Start()
         {
+            playerStorageSO.LoadPlayer();
+            PlayerLoaded();
+            StartGame();
         }
         private void OnDisable()
         {
+            sceneLoader.FinishSceneLoadingAction -= LevelLoaded;
+            LevelFinishAction -= LevelFinish;
+            FinishMiniGameAction -= FinishMiniGameReaction;
+            SelectToyAction -= SelectToyReaction;
+            StartSelectionProcessAction -= StartProductionReaction;
         }
 
         private void OnDestroy()
@@ -94,10 +109,13 @@ namespace CodeBase.CommonCode
         }
         private void OnApplicationQuit()
         {
+            SavePlayer();
         }
 
         private void OnApplicationPause(bool _pause)
         {
+            if (_pause)
+                SavePlayer();
         }
 
         /// <summary>
@@ -106,26 +124,43 @@ namespace CodeBase.CommonCode
         /// </summary>
         public static void SetSpecialToy(CodeBase.ResourceCode.ResourceType _specialHead, CodeBase.ResourceCode.ResourceType _specialTorso, CodeBase.ResourceCode.ResourceType _specialLegs)
         {
+            SpecialHead = _specialHead;
+            SpecialTorso = _specialTorso;
+            SpecialLegs = _specialLegs;
+            HaveSpecial = true;
         }
         public static void CompleteSpecial()
         {
+            SpecialHead = CodeBase.ResourceCode.ResourceType.None;
+            SpecialTorso = CodeBase.ResourceCode.ResourceType.None;
+            SpecialLegs = CodeBase.ResourceCode.ResourceType.None;
+            HaveSpecial = false;
         }
 
         private void SavePlayer()
         {
+            // Before the profile is loaded there is nothing of the player's to save.
+            if (playerIsLoaded)
+                playerStorageSO.SavePlayer();
         }
         private void StartProductionReaction(Transform obj)
         {
         }
         private void LevelLoaded(SceneType _sceneType)
         {
+            if (playerIsLoaded)
+                PrepareLevel(_sceneType);
         }
 
         private void PrepareLevel(SceneType _obj)
         {
+            LevelPrepareAction?.Invoke();
+            StartLevel();
         }
         private void PlayerLoaded()
         {
+            playerIsLoaded = true;
+            PlayerLoadedAction?.Invoke();
         }
         private void FinishMiniGameReaction()
         {
@@ -133,15 +168,27 @@ namespace CodeBase.CommonCode
 
         private void SelectToyReaction(CodeBase.ResourceCode.ResourceType _head, CodeBase.ResourceCode.ResourceType _torso, CodeBase.ResourceCode.ResourceType _legs)
         {
+            if (HaveSpecial && _head == SpecialHead && _torso == SpecialTorso && _legs == SpecialLegs)
+                CompleteSpecial();
         }
         private void StartLevel()
         {
+            playerStorageSO.GetPlayer().StartNewLevel();
+            LevelStartAction?.Invoke();
+            EventBus.RaiseEvent<EventBus.EventLevelStart>(_callBack => _callBack());
+            playerStorageSO.OnLevelStart?.Invoke();
         }
         private void StartGame()
         {
+            GameStartAction?.Invoke();
+            // The boot scene holds this manager, so it stays loaded under the base scene.
+            sceneLoader.LoadBase(false);
         }
         private void LevelFinish(LevelResult _result)
         {
+            if (_result == LevelResult.Win)
+                playerStorageSO.GetPlayer().CompleteDungeon();
+            SavePlayer();
         }
 
         /// <summary>
@@ -149,6 +196,7 @@ namespace CodeBase.CommonCode
         /// </summary>
         static GameManager()
         {
+            CompleteSpecial();
         }
     }
 }

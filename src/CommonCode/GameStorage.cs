@@ -11,8 +11,11 @@ namespace CodeBase.CommonCode
         // Fields
         [SerializeField]
         private GameBaseParameters gameBaseParameters;
+        [SerializeField]
+        private LevelsUnit levelsUnit;
 
         // Properties
         public GameBaseParameters GameBaseParameters => gameBaseParameters;
+        public LevelsUnit LevelsUnit => levelsUnit;
     }
 }

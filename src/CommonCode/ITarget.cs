@@ -7,7 +7,8 @@ using UnityEngine;
 namespace CodeBase.CommonCode
 {
     /// <summary>
-    /// Contract for anything that can hold cargo, take damage, be healed and be selected.
+    /// Contract for anything that can hold cargo, take damage, be healed, be selected and be
+    /// served as a shop customer.
     /// </summary>
     public interface ITarget
     {
@@ -34,5 +35,16 @@ namespace CodeBase.CommonCode
         List<StorageUnit> GetUnitWithHead();
         List<StorageUnit> GetUnitWithTorso();
         List<StorageUnit> GetUnitWithLegs();
+        Transform Transform { get; }
+        /// <summary>
+        /// A shop customer: what it carries, its spot, the storage it pays at and its reactions.
+        /// </summary>
+        bool IsVisitor();
+        void SetIsHolding(bool _holding);
+        TargetCarry ToCarry();
+        TargetSpot Spot();
+        Component ReturnStorage();
+        void TakeResourceReaction(ResourceType _resourceType);
+        void FinishOrderReaction();
     }
 }

@@ -26,21 +26,22 @@ namespace CodeBase.CommonCode
 		public void LoadBase(bool _needUnload = true)
 		{
 			// The first call records Poster as current, so Poster is what gets unloaded later;
-			// once Demo is current the call does nothing.
+			// once Base is current the call does nothing.
 			if (this.CurrentScene == SceneType.None)
 			{
 				this.CurrentScene = SceneType.Poster;
 			}
-			else if (this.CurrentScene == SceneType.Demo)
+			else if (this.CurrentScene == SceneType.Base)
 			{
 				return;
 			}
 			if (this.loadingCoroutine != null)
 			{
-				// Only one load runs at a time; a new call drops the one in progress.
-				base.StopCoroutine(this.loadingCoroutine);
+				// Only one load runs at a time; a started scene load cannot be called off, so a new
+				// call leaves the one in progress to finish.
+				return;
 			}
-			this.loadingCoroutine = base.StartCoroutine(this.LoadingSceneRealProgress(SceneType.Demo, _needUnload));
+			this.loadingCoroutine = base.StartCoroutine(this.LoadingSceneRealProgress(SceneType.Base, _needUnload));
 		}
 
 		private IEnumerator LoadingSceneRealProgress(SceneType _sceneType, bool _needUnload = true)
@@ -67,6 +68,7 @@ namespace CodeBase.CommonCode
 				while (!isSceneLoaded)
 				{
 					yield return null;
+					this.LoadingScreen.Progress = loadingSceneAO.progress;
 				}
 				Action<SceneType> action2 = this.FinishSceneLoadingAction;
 				if (action2 != null)

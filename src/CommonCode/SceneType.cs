@@ -6,6 +6,7 @@ namespace CodeBase.CommonCode
         /// None is zero, so an unset SceneType field reads as None.
         /// </summary>
         None = 0,
-        Base = 1
+        Base = 1,
+        Poster = 2
     }
 }

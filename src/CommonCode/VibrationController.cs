@@ -16,14 +16,20 @@ namespace CodeBase.CommonCode
 
         public static void Vibrate()
         {
+            if (isAndroid())
+                vibrator.Call("vibrate");
         }
 
         public static void Vibrate(long milliseconds)
         {
+            if (isAndroid())
+                vibrator.Call("vibrate", milliseconds);
         }
 
         public static void Vibrate(long[] pattern, int repeat)
         {
+            if (isAndroid())
+                vibrator.Call("vibrate", pattern, repeat);
         }
 
         /// <summary>
@@ -36,15 +42,27 @@ namespace CodeBase.CommonCode
 
         public static void Cancel()
         {
+            if (isAndroid())
+                vibrator.Call("cancel");
         }
 
         private static bool isAndroid()
         {
-            return false;
+            return Application.platform == RuntimePlatform.Android;
         }
 
+        /// <summary>
+        /// Takes the vibrator service from the current Android activity; elsewhere the handles stay
+        /// null and every call does nothing.
+        /// </summary>
         static VibrationController()
         {
+            if (isAndroid())
+            {
+                unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                vibrator = currentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator");
+            }
         }
     }
 }

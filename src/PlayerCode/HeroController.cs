@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Additional.Joystick_Pack.Scripts.Joysticks;
 using CodeBase.CommonCode;
 using CodeBase.Effects;
@@ -8,7 +9,7 @@ using CodeBase.Technologies;
 using CodeBase.Tutorial;
 using CodeBase.UserInterface;
 using CodeBase.WorldCode;
-using StaticData;
+using Codebase.PlayerCode;
 using UnityEngine;
 using UnityEngine.AI;
 using Zenject;
@@ -66,7 +67,7 @@ namespace CodeBase.PlayerCode
         private void Construct(CameraController _cameraController, JoyPanelController _joyPanel, TargetStorage _targetStorage, ParticlePool _particlePool, ResourcesPool _resourcesPool, InfoSplashPool _infoSplashPool, TutorialSystem _tutorialSystem)
         {
             mainCam = _cameraController;
-            mainJoystick = _joyPanel.GetMovingJoystick();
+            mainJoystick = _joyPanel.GetJoystick;
             targetStorage = _targetStorage;
             particlePool = _particlePool;
             resourcesPool = _resourcesPool;
@@ -90,30 +91,36 @@ namespace CodeBase.PlayerCode
         {
             // Every subscription here has a matching unsubscribe in OnDisable, so a disabled hero
             // gets no static events.
-            GameStateMachine.levelStateIsPrepare += LevelPrepareReaction;
-            GameStateMachine.levelStateIsCommença += SelectItem;
-            GameStateMachine.gameStateIsMiniGame += StopOperation;
-            GameStateMachine.gameStateIsOver += StopOperation;
-            GameStateMachine.miniGameIsOver += FinishMiniGameReaction;
-            ResourceChange.OnResourceChange += ResourceChangeReaction;
-            InfoSplash.showUIPanelAlone += ShowUIPanelAloneAction;
+            GameManager.LevelPrepareAction += LevelPrepareReaction;
+            GameManager.LevelStartAction += SelectItem;
+            GameManager.StartSelectionProcessAction += StopOperation;
+            GameManager.LevelFinishAction += StopOperation;
+            GameManager.FinishMiniGameAction += FinishMiniGameReaction;
+            GameManager.SelectToyAction += SelectToyReaction;
+            resourcesPool.ResourceChangeAction += ResourceChangeReaction;
+            EventBus.SubscribeEvent<EventBus.EventShowUIPanelAlone>(ShowUIPanelAloneAction);
             TutorialSystem.cargoTaskIsInProcess += ArrangeTheCargo;
-            CargoTower.emptyTowerIsTouched += EnterToShopReaction;
-            Technologist.techChanged += ChangeTechReaction;
+            CargoTowerController.emptyTowerIsTouched += EnterToShopReaction;
+            cargoTowerController.UnitPreparedAction += AddCargoUnit;
+            Player.ChangeTechAction += ChangeTechReaction;
+            targetStorage.AddTarget(this, TargetType.Hero);
         }
 
         private void OnDisable()
         {
-            GameStateMachine.levelStateIsPrepare -= LevelPrepareReaction;
-            GameStateMachine.levelStateIsCommença -= SelectItem;
-            GameStateMachine.gameStateIsMiniGame -= StopOperation;
-            GameStateMachine.gameStateIsOver -= StopOperation;
-            GameStateMachine.miniGameIsOver -= FinishMiniGameReaction;
-            ResourceChange.OnResourceChange -= ResourceChangeReaction;
-            InfoSplash.showUIPanelAlone -= ShowUIPanelAloneAction;
+            GameManager.LevelPrepareAction -= LevelPrepareReaction;
+            GameManager.LevelStartAction -= SelectItem;
+            GameManager.StartSelectionProcessAction -= StopOperation;
+            GameManager.LevelFinishAction -= StopOperation;
+            GameManager.FinishMiniGameAction -= FinishMiniGameReaction;
+            GameManager.SelectToyAction -= SelectToyReaction;
+            resourcesPool.ResourceChangeAction -= ResourceChangeReaction;
+            EventBus.UnsubscribeEvent<EventBus.EventShowUIPanelAlone>(ShowUIPanelAloneAction);
             TutorialSystem.cargoTaskIsInProcess -= ArrangeTheCargo;
-            CargoTower.emptyTowerIsTouched -= EnterToShopReaction;
-            Technologist.techChanged -= ChangeTechReaction;
+            CargoTowerController.emptyTowerIsTouched -= EnterToShopReaction;
+            cargoTowerController.UnitPreparedAction -= AddCargoUnit;
+            Player.ChangeTechAction -= ChangeTechReaction;
+            targetStorage.RemoveTarget(this);
         }
 
         private void Update()
@@ -137,12 +144,13 @@ namespace CodeBase.PlayerCode
         private void ClearCargo()
         {
             // The count is read once because the list shrinks on every pass. Each pass destroys
-            // the tower's first child and drops cargo[0], so this relies on the tower's children
+            // the tower's i-th child (Destroy waits for the end of the frame, so the children
+            // keep their places) and drops cargo[0], so this relies on the tower's children
             // being in the same order as the cargo list.
             int oldCount = cargo.Count;
             for (int i = 0; i < oldCount; i++)
             {
-                Destroy(cargoTowerController.gameObject.transform.GetChild(0).gameObject);
+                Destroy(cargoTowerController.gameObject.transform.GetChild(i).gameObject);
                 cargoTowerController.RemoveFromList(cargo[0]);
                 cargo.RemoveAt(0);
             }
@@ -150,18 +158,23 @@ namespace CodeBase.PlayerCode
 
         private void EnterToShopReaction()
         {
+            // Back in the shop with an empty tower the hero leaves cargo mode.
+            inOperation = false;
+            targeter.gameObject.SetActive(true);
         }
 
         private void ShowUIPanelAloneAction(UIPanelType _uiPanelType)
         {
+            // A panel shown alone takes the joystick away, so the hero stops where it stands.
+            Step(Vector3.zero);
         }
 
         private void LevelPrepareReaction()
         {
             thisPlayer = Player.Minigun;
             // Cargo is cleared before the tower is reactivated and the item selector is reset.
-            // SetParameters comes last so the hero's stats and backpack capacity match the active
-            // hero.
+            // SetParameters comes after them so the hero's stats and backpack capacity match the
+            // active hero.
             ClearCargo();
             if (cargoTowerController != null)
             {
@@ -170,10 +183,13 @@ namespace CodeBase.PlayerCode
             
             itemSelector.Init();
             SetParameters();
+            // The camera then follows the hero for the level.
+            mainCam.SetHeroFollowAction?.Invoke(characterController.transform);
         }
 
         private void ChangeTechReaction(TechnologyType _technology)
         {
+            SetParameters();
         }
 
         private void SetParameters()
@@ -204,6 +220,22 @@ namespace CodeBase.PlayerCode
             {
                 resourcesChangeWait = new WaitForSeconds(changeResDelay);
             }
+            ReportCargo();
+        }
+
+        private void ReportCargo()
+        {
+            // The cargo count is every resource the current hero carries, shown against the
+            // backpack's capacity.
+            int count = cargo.Where(_someUnit => _someUnit.Type == ItemType.resource && _someUnit.Player == thisPlayer).Sum(_someUnit => _someUnit.Count);
+            GameManager.HeroCargoAction?.Invoke(count, cargoCapacity);
+        }
+
+        private void AddCargoUnit(StorageUnit _unit)
+        {
+            // A unit the tower prepares belongs to the current hero.
+            _unit.Player = thisPlayer;
+            cargo.Add(_unit);
         }
 
         private void SelectItem()
@@ -278,6 +310,10 @@ namespace CodeBase.PlayerCode
             canMove = false;
         }
 
+        private void StopOperation(Transform _productionTable) => StopOperation();
+
+        private void StopOperation(LevelResult _levelResult) => StopOperation();
+
         public void Init()
         {
             cargoTowerController.Init();
@@ -335,13 +371,14 @@ namespace CodeBase.PlayerCode
                     break;
                 }
                 // The tower calls this back when it catches the resource. It removes that entry,
-                // destroys the actor of whatever entry is first at that moment, and clears the
-                // resource tutorial flags.
+                // destroys the actor of whatever entry is first at that moment, puts the resource
+                // in the cargo, and clears the resource tutorial flags.
                 void CatchResource(ResourceType _resource)
                 {
                     Destroy(tmpResources[0].Actor);
                     tmpResources.Remove(_actualResource);
-                    cargoTowerController.PrepareSelectors(CaseType.head, CaseType.torso, CaseType.legs, CaseType.cargo, _resource);
+                    cargoTowerController.PrepareSelectors(ItemType.head, ItemType.torso, ItemType.legs, ItemType.cargo, _resource);
+                    AddResource(_resource, _actualResource.ResourceCount);
                     Animator animator = cargoTowerController.ReturnTarget().parent.GetComponent<Animator>();
                     animator.SetTrigger(CameraControlAnimations.Gilded);
                     tutorialStorage.TutorialData.ActivateResourcesTutor(false);
@@ -350,7 +387,7 @@ namespace CodeBase.PlayerCode
          
                 // The tower is activated before the camera turns to the resource. CatchResource
                 // runs later, outside this loop.
-                cargoTowerController.ActivateTower(_actualResource.Type, CatchResource);
+                cargoTowerController.ActivateTower(_actualResource.GetResourceType, CatchResource);
                 mainCam.ChangeTargetOnResource(cargoTowerController.ReturnTarget(), _actualResource.Actor);
                 break;
             }
@@ -362,11 +399,22 @@ namespace CodeBase.PlayerCode
             // Adds to the first matching unit only. A resource type with no unit for this hero
             // throws.
             GetUnitWithResources(resource)[0].AddCount(_count);
+            ReportCargo();
         }
 
         public Transform TargetTransform => transform;
         public Transform ShotTarget => shotPosition;
         public Transform ResourceTarget => GetResourceTarget;
+        public Transform Transform => transform;
+
+        public HeroState GetHeroState() => inOperation ? HeroState.Focused : HeroState.None;
+
+        /// <summary>
+        /// The hero's cargo seen as a storage; it reads and fills the same units.
+        /// </summary>
+        public HeroStorage GetHeroStorage() => new HeroStorage(cargo);
+
+        public PlayerStorage PlayerStorage() => playerStorage;
 
         public bool CanTakeResource(int _count)
         {
@@ -439,6 +487,28 @@ namespace CodeBase.PlayerCode
             
         }
 
+        public bool IsVisitor() => false;
+
+        public void SetIsHolding(bool _holding)
+        {
+            inOperation = _holding;
+        }
+
+        public TargetCarry ToCarry() => GetComponentInChildren<TargetCarry>();
+
+        public TargetSpot Spot() => GetComponentInChildren<TargetSpot>();
+
+        public Component ReturnStorage() => playerStorage;
+
+        public void TakeResourceReaction(ResourceType _resourceType)
+        {
+            AddResource(_resourceType, 1);
+        }
+
+        public void FinishOrderReaction()
+        {
+        }
+
         public void ArrangeTheCargo()
         {
             // The missing parts are checked in the fixed order head, torso, legs, cargo, and only
@@ -446,21 +516,21 @@ namespace CodeBase.PlayerCode
             // hero owns the unit.
             if(cargo.Find(_someUnit => _someUnit.Type == ItemType.head) == null)
             {
-                cargoTowerController.PrepareSelectors(CaseType.head);
+                cargoTowerController.PrepareSelectors(ItemType.head);
                 tutorialStorage.TutorialData.ActivateCargoTaskTutor(false);
                 tutorialStorage.TutorialData.ButtonTutorialStage(false);
                 return;
             }
             if(cargo.Find(_someUnit => _someUnit.Type == ItemType.torso) == null)
             {
-                cargoTowerController.PrepareSelectors(CaseType.torso);
+                cargoTowerController.PrepareSelectors(ItemType.torso);
                 tutorialStorage.TutorialData.ActivateCargoTaskTutor(false);
                 tutorialStorage.TutorialData.ButtonTutorialStage(false);
                 return;
             }
             if (cargo.Find(_someUnit => _someUnit.Type == ItemType.legs) == null)
             {
-                cargoTowerController.PrepareSelectors(CaseType.legs);
+                cargoTowerController.PrepareSelectors(ItemType.legs);
                 tutorialStorage.TutorialData.ActivateCargoTaskTutor(false);
                 tutorialStorage.TutorialData.ButtonTutorialStage(false);
                 return;
@@ -468,7 +538,7 @@ namespace CodeBase.PlayerCode
             // The cargo step leaves the tutorial flags as they are.
             if(cargo.Find(_someUnit => _someUnit.Type == ItemType.cargo) == null)
             {
-                cargoTowerController.PrepareSelectors(CaseType.cargo);
+                cargoTowerController.PrepareSelectors(ItemType.cargo);
                 return;
             }
         }

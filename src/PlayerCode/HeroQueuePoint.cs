@@ -27,14 +27,18 @@ namespace CodeBase.PlayerCode
 
 		private void Awake()
 		{
+			// The spot queues behind the hero, so the hero is what it walks to.
+			target = FindObjectOfType<HeroController>().transform;
 		}
 
 		private void Update()
 		{
+			MoveToTarget();
 		}
 
 		private void MoveToTarget()
 		{
+			navMeshAgent.SetDestination(target.position);
 		}
 
 	}

@@ -24,20 +24,50 @@ namespace CodeBase.PlayerCode
 
 
 
+		/// <summary>
+		/// Hides every item, so the hero starts a level empty-handed.
+		/// </summary>
+		public void Init()
+		{
+			StopAllCoroutines();
+			itemTransforms.ForEach(_item => _item.ItemObjects.ForEach(_object => _object.SetActive(false)));
+		}
+
+
+
+		/// <summary>
+		/// The hero takes up the weapon it carries.
+		/// </summary>
+		public void SelectItemInWorld(Player _player)
+		{
+			ItemShow(ItemType.weapon);
+		}
+
+
+
 		public void ItemShow(ItemType _itemType)
 		{
+			StopAllCoroutines();
+			StartCoroutine(ItemShowCoroutine(_itemType));
 		}
 
 
 
 		private IEnumerator ItemShowCoroutine(ItemType _tool, float _waitTime = 0)
 		{
-			return null;
+			if (_waitTime > 0)
+				yield return new WaitForSeconds(_waitTime);
+
+			// Only the chosen tool's objects stay on.
+			foreach (ItemTransform item in itemTransforms)
+			{
+				item.ItemObjects.ForEach(_object => _object.SetActive(item.GetItemType == _tool));
+			}
 		}
 
 		public Transform GetShotPosition(ItemType _itemType)
 		{
-			return null;
+			return itemTransforms.Find(_item => _item.GetItemType == _itemType)?.GetShotPosition;
 		}
 
 

@@ -7,6 +7,12 @@ namespace CodeBase.PlayerCode
         /// </summary>
         None = 0,
         Shotgun = 1,
-        Knife = 2
+        Knife = 2,
+        head = 3,
+        torso = 4,
+        legs = 5,
+        cargo = 6,
+        weapon = 7,
+        resource = 8
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Codebase.PlayerCode;
-using CodeBase.Enemy;
-using CodeBase.Infrastructure.Ad;
 using CodeBase.ResourceCode;
 using CodeBase.ShopCode;
 using CodeBase.Technologies;
@@ -44,18 +42,24 @@ namespace CodeBase.PlayerCode
         /// The lists stay private and are saved only because of SerializeField.
         /// </summary>
         [SerializeField, Header("Game data")]
-        private List<ResourceUnit> playerResources;
-        [SerializeField] private List<Technology> playerTechnologies;
+        private List<ResourceUnit> playerResources = new List<ResourceUnit>();
+        [SerializeField] private List<Technology> playerTechnologies = new List<Technology>();
         [SerializeField]
-        private List<HeroShopItem> playerShopItems;
+        private List<HeroShopItem> playerShopItems = new List<HeroShopItem>();
         [SerializeField]
-        private List<HeroStorage> playerStorages;
+        private List<HeroStorage> playerStorages = new List<HeroStorage>();
         [field: SerializeField, Header("Game settings")]
         public bool IsMusicOn { get; set; }
         [field: SerializeField]
         public bool IsSoundOn { get; set; }
         [field: SerializeField]
         public bool IsVibrationOn { get; set; }
+        [field: SerializeField, Header("Hero")]
+        public bool IsActive { get; set; }
+        [field: SerializeField]
+        public PlayerParameters Parameters { get; set; }
+
+        public static Player Minigun { get; } = new Player();
 
         //Events
         public static Action<ResourceType, int, bool> ChangeResCountAction;
@@ -63,46 +67,67 @@ namespace CodeBase.PlayerCode
         /// Static, so handlers are shared by every Player instance and stay attached until removed.
         /// </summary>
         public static Action<TechnologyType> ChangeTechAction;
+        public static Action<ResourceType, ResourceType> EventHead;
+        public static Action<ResourceType, ResourceType> EventTorso;
+        public static Action<ResourceType, ResourceType> EventLegs;
 
 
         public void StartNewLevel()
         {
+            ++PlayerAllMission;
         }
         public void CompleteDungeon ()
         {
-           
+            ++CurrentLevel;
         }
 
         #region ResourceWorkshop
 
         public void AddResource(ResourceType _resType , int _count)
         {
-            
+            ResourceUnit resourceUnit = playerResources.Find(_unit => _unit.GetResourceType == _resType);
+            if (resourceUnit == null)
+            {
+                resourceUnit = new ResourceUnit(_resType, 0);
+                playerResources.Add(resourceUnit);
+            }
+            resourceUnit.ResourceCount += _count;
+            ChangeResCountAction?.Invoke(_resType, resourceUnit.ResourceCount, true);
         }
 
         public int GetResourceInfo(ResourceType _resourceType)
         {
-           return 0;
+           return HaveResources(_resourceType);
         }
 
+        /// <summary>
+        /// Spends _count of the resource and returns the amount spent: nothing is spent when less
+        /// than _count is held.
+        /// </summary>
         public int GetResource(ResourceType _resType , int _count)
         {
-            return 0;
+            ResourceUnit resourceUnit = playerResources.Find(_unit => _unit.GetResourceType == _resType);
+            if (resourceUnit == null || resourceUnit.ResourceCount < _count)
+                return 0;
+            resourceUnit.ResourceCount -= _count;
+            ChangeResCountAction?.Invoke(_resType, resourceUnit.ResourceCount, false);
+            return _count;
         }
 
         public void GetResource(ResourceUnit _resourceUnit)
         {
-            
+            GetResource(_resourceUnit.GetResourceType, _resourceUnit.ResourceCount);
         }
 
         public int HaveResources(ResourceType _resType)
         {
-            return 0;
+            ResourceUnit resourceUnit = playerResources.Find(_unit => _unit.GetResourceType == _resType);
+            return resourceUnit == null ? 0 : resourceUnit.ResourceCount;
         }
 
         public bool HaveResources(ResourceUnit _resourceUnit)
         {
-            return false;
+            return HaveResources(_resourceUnit.GetResourceType) >= _resourceUnit.ResourceCount;
         }
 
         #endregion
@@ -110,17 +135,29 @@ namespace CodeBase.PlayerCode
         #region TechnologyWorkshop
         public Technology GetPlayerTechnology(TechnologyType _technologyType)
         {
-            return null ;
+            return playerTechnologies.Find(_technology => _technology.GetTechnologyType == _technologyType);
         }
 
         public int GetTechnologyLevel (TechnologyType _technologyType)
         {
-            return 0;
+            Technology technology = GetPlayerTechnology(_technologyType);
+            return technology == null ? 0 : technology.TechnologyLevel;
         }
 
+        public void AddTechnology(TechnologyType _technologyType)
+        {
+            if (GetPlayerTechnology(_technologyType) == null)
+                playerTechnologies.Add(new Technology { GetTechnologyType = _technologyType });
+        }
+
+        /// <summary>
+        /// A technology the player has no record of is added at level 0 and upgraded to 1.
+        /// </summary>
         public void AddUpgradeTechnology (TechnologyType _technologyType)
         {
-            
+            AddTechnology(_technologyType);
+            GetPlayerTechnology(_technologyType).UpgradeTechnology();
+            ChangeTechAction?.Invoke(_technologyType);
         }
         #endregion
 
@@ -128,27 +165,29 @@ namespace CodeBase.PlayerCode
 
         public HeroStorage GetStorage(StorageType _storageType)
         {
-            return null;
+            return playerStorages.Find(_storage => _storage.StorageType == _storageType);
         }
         
         public void AddStorage(HeroStorage _heroStorage)
         {
-            
+            if (GetStorage(_heroStorage.StorageType) == null)
+                playerStorages.Add(_heroStorage);
         }
 
         public void AddShopItem (HeroShopItem _heroShopItem)
         {
-           
+            if (GetShopItem(_heroShopItem.GetItemType) == null)
+                playerShopItems.Add(_heroShopItem);
         }
 
         public HeroShopItem GetShopItem (ShopItemType _itemType)
         {
-            return null;
+            return playerShopItems.Find(_item => _item.GetItemType == _itemType);
         }
 
         public bool IsItemOpened(ShopItemType _shopItem)
         {
-            return false;
+            return GetShopItem(_shopItem) != null;
         }
 
 

@@ -46,7 +46,7 @@ namespace CodeBase.PlayerCode
             tutorialSystem.OnLevelStartReaction += LevelStartReaction;
             tutorialSystem.OnEnterToForestReaction += EnterToForestReaction;
             tutorialSystem.OnEnterToShopReaction += EnterToShopReaction;
-            tutorialSystem.OnTutorialCompleteReaction += TutorialCompleteReaction;
+            tutorialSystem.TutorialCompleteAction += TutorialCompleteReaction;
 
             // Targets that existed before enabling raised no add event, so selection runs once
             // here.
@@ -61,15 +61,15 @@ namespace CodeBase.PlayerCode
             tutorialSystem.OnLevelStartReaction -= LevelStartReaction;
             tutorialSystem.OnEnterToForestReaction -= EnterToForestReaction;
             tutorialSystem.OnEnterToShopReaction -= EnterToShopReaction;
-            tutorialSystem.OnTutorialCompleteReaction -= TutorialCompleteReaction;
+            tutorialSystem.TutorialCompleteAction -= TutorialCompleteReaction;
         }
 
         private void Update()
         {
             if (inTutorial)
             {
-                if (tutorialStorage.GetTutorialTarget != null) SetPointer();
-                else if (tutorialStorage.GetTutorialTarget == null) SwitchPointer(false);
+                if (tutorialStorage.TutorialTarget != null) SetPointer();
+                else if (tutorialStorage.TutorialTarget == null) SwitchPointer(false);
             }
 
             // Tutorial mode takes precedence. The enemy pointer also needs a current hero.
@@ -99,11 +99,13 @@ namespace CodeBase.PlayerCode
         private void LevelStartReaction()
         {
             inForest = true;
+            // Until the player has passed the tutorial the arrow shows the tutorial's target.
+            inTutorial = !playerStorage.IsTutorialPassed;
         }
         private void SetPointer()
         {
             // Outside the tutorial, nearestEnemy must be set, which Update checks before calling.
-            currentTarget = inTutorial ? tutorialStorage.GetTutorialTarget : nearestEnemy.Transform;
+            currentTarget = inTutorial ? tutorialStorage.TutorialTarget : nearestEnemy.Transform;
 
             var localize = transform.localPosition;
             

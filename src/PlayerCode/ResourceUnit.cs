@@ -12,5 +12,12 @@ namespace CodeBase.PlayerCode
         /// </summary>
         [field: SerializeField] public ResourceType GetResourceType { get; private set; }
         [field: SerializeField] public int ResourceCount { get; set; }
+        public GameObject Actor { get; set; }
+
+        public ResourceUnit(ResourceType _type, int _amount)
+        {
+            GetResourceType = _type;
+            ResourceCount = _amount;
+        }
     }
 }

@@ -46,6 +46,11 @@ public class ResourcesPool : MonoBehaviour
     private List<ResourceMover> resourceControllers = new List<ResourceMover>();
     private WaitForSeconds resourceSplashDelay;
 
+    private void Awake()
+    {
+        PreparePool();
+    }
+
     private void OnEnable()
     {
         // GiveFromPlaceToHandAction and GiveFromPlaceToPlaceAction both name
@@ -178,7 +183,7 @@ public class ResourcesPool : MonoBehaviour
         {
             // The type is read back from the catalogue entry. If the type has no entry,
             // GetConcreteResource returns null and this line throws NullReferenceException.
-            var visibleResource = GetFreeResource(resourcesStorage.GetConcreteResource(_resourceType).Type);
+            var visibleResource = GetFreeResource(resourcesStorage.GetConcreteResource(_resourceType).GetResourceType);
             visibleResource.gameObject.SetActive(true);
             visibleResource.transform.position = _fromPosition;
             visibleResource.TakeResourceToPlayer(_storageUnit);
@@ -307,7 +312,7 @@ public class ResourcesPool : MonoBehaviour
         var resource = resourcesStorage.GetConcreteResource(_resourceType);
         // DiContainer instantiation fills injected fields on the prefab's components. The copy is
         // parented under resourcesContainer.
-        var visibleResource = diContainer.InstantiatePrefab(resource.Prefab, resourcesContainer.position, resourcesContainer.rotation, resourcesContainer);
+        var visibleResource = diContainer.InstantiatePrefab(resource.ConcreteResourceMover, resourcesContainer.position, resourcesContainer.rotation, resourcesContainer);
         visibleResource.layer = LayerMask.NameToLayer("Default");
         
         var resourceController = visibleResource.GetComponent<ResourceMover>();
@@ -378,6 +383,28 @@ public class ResourcesPool : MonoBehaviour
         // The new mover is found only if it is inactive in the hierarchy and its CurrentType
         // equals the requested type; otherwise this returns null.
         return resourceControllers.Find(RightResource);
+    }
+
+    /// <summary>
+    /// Hands a shown resource over to the caller, which keeps it (a storage holds it and destroys
+    /// it when giving it out), so it leaves the pool.
+    /// </summary>
+    public ResourceMover GetResource(ResourceType _resourceType)
+    {
+        var visibleResource = GetFreeResource(_resourceType);
+        resourceControllers.Remove(visibleResource);
+        visibleResource.gameObject.SetActive(true);
+        return visibleResource;
+    }
+
+    /// <summary>
+    /// The coin stays in the pool: it hides when it lands, which frees it again.
+    /// </summary>
+    public MoneyCarry GetMoney()
+    {
+        var visibleMoney = GetFreeResource(ResourceType.Money);
+        visibleMoney.gameObject.SetActive(true);
+        return visibleMoney.GetComponent<MoneyCarry>();
     }
     
     /// <summary>

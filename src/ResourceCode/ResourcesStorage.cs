@@ -18,12 +18,12 @@ namespace CodeBase.ResourceCode
         /// </summary>
         public Resource GetConcreteResource(ResourceType _resourceType)
         {
-            return resources.Find((_someRes => _someRes.Type == _resourceType));
+            return resources.Find((_someRes => _someRes.GetResourceType == _resourceType));
         }
         
         public Sprite GetResourceSprite(ResourceType _resourceType)
         {
-            return GetConcreteResource(_resourceType).ResourceSprite;
+            return GetConcreteResource(_resourceType).ResourceIcon;
         }
     }
 }

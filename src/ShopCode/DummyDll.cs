@@ -37,6 +37,10 @@ namespace CodeBase.ShopCode
 		ThirdProcessingToys = 18,
 		AssemblyToyParts = 19,
 		AssemblyToys = 20,
+		Special = 21,
+		Concrete = 22,
+		Common = 23,
+		Components = 24,
 	}
 }
 namespace CodeBase.Technologies
@@ -47,6 +51,9 @@ namespace CodeBase.Technologies
 		CargoSize = 1,
 		MovementSpeed = 2,
 		SpeedSupplyMaterials = 3,
+		Backpack = 4,
+		Gear = 5,
+		StorageTech = 6,
 	}
 }
 namespace CodeBase.Tutorial
@@ -68,6 +75,15 @@ namespace CodeBase.Tutorial
 		DeliverToAssemblyMachine = 12,
 		DirectToAssembly = 13,
 		MakeToy = 14,
+		MoveToRedAndBlueSpecialStorage = 15,
+		BuildingFirstMachine = 16,
+		PutSecondMachine = 17,
+		BuilingSecondMachine = 18,
+		finish = 19,
+		openingFirstItem = 20,
+		StorageEnableTech = 21,
+		OrderToyEnd = 22,
+		ShopVisit = 23,
 	}
 }
 namespace CodeBase.UserInterface

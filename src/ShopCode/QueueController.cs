@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -21,6 +20,20 @@ namespace CodeBase.ShopCode
         private List<QueuePoint> tmpPoints;
 
         #endregion
+
+        /// <summary>
+        /// Frees every point and links each one to the point behind it, the inverse of
+        /// GetNextPoint, so the final points must come first in the list.
+        /// </summary>
+        private void Awake()
+        {
+            foreach (QueuePoint point in queuePoints)
+            {
+                point.ReleasePoint();
+                if (!point.IsFinalPoint)
+                    GetNextPoint(point).next = point;
+            }
+        }
 
         #region GetMethods
 

@@ -1,6 +1,6 @@
 using System;
+using CodeBase.VisitorCode;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 namespace CodeBase.ShopCode
 {
@@ -15,6 +15,14 @@ namespace CodeBase.ShopCode
         [field:SerializeField]
         public bool IsFinalPoint { get; private set; }
 
+        /// <summary>
+        /// The point behind this one in the line, set by the queue; null at the back.
+        /// </summary>
+        [NonSerialized]
+        public QueuePoint next;
+
+        private VisitorController visitor;
+
         #endregion
 
         #region Properties
@@ -27,6 +35,22 @@ namespace CodeBase.ShopCode
         public bool IsFree { get; private set; }
         
         public bool IsBusy { get; private set; }
+
+        /// <summary>
+        /// Claiming the point for a visitor takes it; clearing the visitor releases it.
+        /// </summary>
+        public VisitorController Visitor
+        {
+            get => visitor;
+            set
+            {
+                visitor = value;
+                if (visitor != null)
+                    TakePoint();
+                else
+                    ReleasePoint();
+            }
+        }
 
         #endregion
 

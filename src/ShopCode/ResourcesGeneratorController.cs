@@ -4,6 +4,7 @@ using CodeBase.ResourceCode;
 using CodeBase.Technologies;
 using DG.Tweening;
 using UnityEngine;
+using Zenject;
 
 namespace CodeBase.ShopCode
 {
@@ -33,6 +34,8 @@ namespace CodeBase.ShopCode
         
         [Header("Additions")] [SerializeField] 
         private ParticleSystem raiseParticle;
+
+        [Inject] private ResourcesPool resourcesPool;
 
         private WaitForSeconds processDelay;
 
@@ -64,7 +67,7 @@ namespace CodeBase.ShopCode
         private void OnEnable()
         {
             technologyStorage.GetTechnologies.ForEach(_technology =>
-                _technology.WasUpgraded.AddListener(() => SetParameters(_technology.TypeOfTechnology)));
+                _technology.WasUpgraded.AddListener(() => SetParameters(_technology)));
 
             // Picks a random landing offset. x and z fall in -1..1 and y in 0..0.02
             // (Random.Range(0, 1) / 50), so crystals scatter almost flat around the point.
@@ -74,25 +77,30 @@ namespace CodeBase.ShopCode
         private void OnDisable()
         {
             technologyStorage.GetTechnologies.ForEach(_technology =>
-                _technology.WasUpgraded.RemoveListener(() => SetParameters(_technology.TypeOfTechnology)));
+                _technology.WasUpgraded.RemoveListener(() => SetParameters(_technology)));
+        }
+
+        private void Start()
+        {
+            SetParameters(technologyStorage.GetTech(TechnologyType.SpeedSupplyMaterials));
+            TryGenerate();
         }
 
         #endregion
 
-        private void SetParameters(TechnologyType _tech)
+        private void SetParameters(TechnologyUnit _tech)
         {
-            // Only the generation-speed upgrade changes the delay. Power is used as seconds
-            // between spawns, so 1.5 gives one crystal every 1.5 s.
-            if (_tech.PartOfTechnologyType.Equals(ResourcesGeneratorTechnologyParameter.ResourcesGenerationSpeed))
-                processDelay = new WaitForSeconds(_tech.Power);
+            // Only the generation-speed upgrade changes the delay. The skill value at the player's
+            // level is used as seconds between spawns, so 1.5 gives one crystal every 1.5 s.
+            if (_tech.GetTechnologyType == TechnologyType.SpeedSupplyMaterials)
+                processDelay = new WaitForSeconds(_tech.GetSkillValue(playerStorage.GetTechnology(_tech.GetTechnologyType).TechnologyLevel));
         }
 
         private IEnumerator GenerationProcess()
         {
             while (true)
             {
-                ResourceController spawnCrystal = PoolsStorage.Instance.GetPoolByResourceType(generatorType)
-                    .GetInstance<ResourceController>();
+                ResourceMover spawnCrystal = resourcesPool.GetResource(generatorType);
 
                 spawnCrystal.transform.position = generationPoint.position;
 
@@ -104,12 +112,15 @@ namespace CodeBase.ShopCode
                 
                 generatorStorage.ObservedResourcesMethod(spawnCrystal);
                 raiseParticle.Play();
-                // processDelay is null until an upgrade sets it, and yielding null waits one
-                // frame.
                 yield return processDelay;
             }
         }
 
-        private void TryGenerate() => StartCoroutine(GenerationProcess());
+        private void TryGenerate()
+        {
+            // One loop at a time: a gold change while generating restarts it instead of adding one.
+            StopAllCoroutines();
+            StartCoroutine(GenerationProcess());
+        }
     }
 }

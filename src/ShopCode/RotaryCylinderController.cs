@@ -34,19 +34,19 @@ namespace CodeBase.ShopCode
             // A resource type with no case here leaves the cylinder where it is.
             switch (_resourceType)
             {
-                case ResourceType.RedCrystal:
+                case ResourceType.RedMaterial:
                 {
                     RotateCylinder(redAngle);
                     break;
                 }
                 
-                case ResourceType.BlueCrystal:
+                case ResourceType.BlueMaterial:
                 {
                     RotateCylinder(blueAngle);
                     break;
                 }
                 
-                case ResourceType.GreenCrystal:
+                case ResourceType.GreenMaterial:
                 {
                     RotateCylinder(greenAngle);
                     break;

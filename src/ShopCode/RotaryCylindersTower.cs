@@ -1,3 +1,4 @@
+using CodeBase.CommonCode;
 using CodeBase.ResourceCode;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,16 +36,16 @@ namespace CodeBase.ShopCode
         
         private void OnEnable()
         {
-            AssemblyMachinesStatusSystem.AssemblyMachineStatusAction += AssemblyMachineStatusReaction;
-            AssemblyMachineController.StartProduction += StartProductionReaction;
-            CylinderDetail.SelectUsedDetail += SwipeReaction;
+            GameManager.AssemblyMachineStatus += AssemblyMachineStatusReaction;
+            GameManager.StartSelectionProcessAction += StartProductionReaction;
+            GameManager.SwipeAction += SwipeReaction;
         }
 
         private void OnDisable()
         {
-            AssemblyMachinesStatusSystem.AssemblyMachineStatusAction -= AssemblyMachineStatusReaction;
-            AssemblyMachineController.StartProduction -= StartProductionReaction;
-            CylinderDetail.SelectUsedDetail -= SwipeReaction;
+            GameManager.AssemblyMachineStatus -= AssemblyMachineStatusReaction;
+            GameManager.StartSelectionProcessAction -= StartProductionReaction;
+            GameManager.SwipeAction -= SwipeReaction;
         }
 
         /// <summary>
@@ -86,11 +87,14 @@ namespace CodeBase.ShopCode
         /// </summary>
         private void RotateCylinder(RotaryCylinder _cylinder, ResourceType _materialType)
         {
-            // A type other than Red, Blue or Green leaves the icons unchanged and reuses the
-            // previous angle.
+            // A numbered part variant counts as its colour: the 13s red, Head14 blue, Head15 green.
+            // Any other type leaves the icons unchanged and reuses the previous angle.
             switch (_materialType)
             {
-                case ResourceType.Red:
+                case ResourceType.RedMaterial:
+                case ResourceType.Head13:
+                case ResourceType.Torso13:
+                case ResourceType.Legs13:
                     _cylinder.ToyRedPartIcon.material = null;
                     _cylinder.ToyRedGSPartIcon.material = grayScaleMaterial;
                     _cylinder.ToyBluePartIcon.material = grayScaleMaterial;
@@ -101,7 +105,8 @@ namespace CodeBase.ShopCode
                     currentAngle = redAngle;
                     break;
                 
-                case ResourceType.Blue:
+                case ResourceType.BlueMaterial:
+                case ResourceType.Head14:
                     _cylinder.ToyRedPartIcon.material = grayScaleMaterial;
                     _cylinder.ToyRedGSPartIcon.material = null;
                     _cylinder.ToyBluePartIcon.material = null;
@@ -112,7 +117,8 @@ namespace CodeBase.ShopCode
                     currentAngle = blueAngle;
                     break;
                 
-                case ResourceType.Green:
+                case ResourceType.GreenMaterial:
+                case ResourceType.Head15:
                     _cylinder.ToyRedPartIcon.material = grayScaleMaterial;
                     _cylinder.ToyRedGSPartIcon.material = null;
                     _cylinder.ToyBluePartIcon.material = grayScaleMaterial;

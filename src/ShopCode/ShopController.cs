@@ -1,9 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CodeBase.ConfigCode;
+using CodeBase.CommonCode;
 using CodeBase.ResourceCode;
 using CodeBase.Tutorial;
+using CodeBase.VisitorCode;
 using UnityEngine;
 using Zenject;
 
@@ -40,12 +41,12 @@ namespace CodeBase.ShopCode
 
         private void OnEnable()
         {
-            TutorialSystem.StartTutorialStep += StartTutorialStepReaction;
+            tutorialSystem.StartTutorialStepAction += StartTutorialStepReaction;
         }
 
         private void OnDisable()
         {
-            TutorialSystem.StartTutorialStep -= StartTutorialStepReaction;
+            tutorialSystem.StartTutorialStepAction -= StartTutorialStepReaction;
         }
 
         /// <summary>
@@ -58,13 +59,13 @@ namespace CodeBase.ShopCode
             {
                 case TutorialType.MoveToRedAndBlueSpecialStorage:
                     cashRegister.IsActiveAction = true;
-                    CheckAvailableConcreteStorage(ResourceType.Red);
-                    CheckAvailableConcreteStorage(ResourceType.Blue);
+                    CheckAvailableConcreteStorage(ResourceType.RedMaterial);
+                    CheckAvailableConcreteStorage(ResourceType.BlueMaterial);
                     break;
                 
                 case TutorialType.BuildingFirstMachine:
                     cashRegister.IsActiveAction = false;
-                    CheckAvailableConcreteStorage(ResourceType.Green);
+                    CheckAvailableConcreteStorage(ResourceType.GreenMaterial);
                     break;
                 
                 case TutorialType.PutSecondMachine:
@@ -74,19 +75,56 @@ namespace CodeBase.ShopCode
                 case TutorialType.BuilingSecondMachine:
                     cashRegister.IsActiveAction = true;
                     assemblyMachine.IsFullSlot(true);
-                    CheckAvailableConcreteStorage(ResourceType.Green);
+                    CheckAvailableConcreteStorage(ResourceType.GreenMaterial);
                     break;
             }
         }
         
+        /// <summary>
+        /// Sends the visitor to the frontmost free queue point: straight there when nobody waits
+        /// ahead of it, otherwise it returns the point of the last one waiting, whose next point is
+        /// the free one. A visitor without goods also needs stock and a free grid cell.
+        /// </summary>
+        public int CalculateResult(StorageUnit _cargo, out QueuePoint _point)
+        {
+            _point = shopQueue.GetFreePoint();
+            if (_point == null)
+                return (int)ResultType.WithoutReaction;
+
+            if (_cargo.CargoType == ResourceType.None)
+            {
+                if (shopStorages.TrueForAll(_someStorage => _someStorage.CurrentResources.Values.Sum() == 0))
+                    return (int)ResultType.MarketDontHaveFreeStorage;
+                if (visitorsGrid.TryGetCell() == null)
+                    return (int)ResultType.MarketDontHaveGirdFreeCell;
+            }
+
+            QueuePoint pointAhead = shopQueue.GetNextPoint(_point);
+            if (pointAhead == null)
+                return (int)ResultType.OnlyQueue;
+
+            _point = pointAhead;
+            return (int)ResultType.Queue;
+        }
+
+        /// <summary>
+        /// Shows the concrete storage as the tutorial's target when it keeps the given resource.
+        /// </summary>
+        public void CheckAvailableConcreteStorage(ResourceType _resourceType)
+        {
+            StorageController concreteStorage = GetConcreteStorage();
+            if (concreteStorage != null && concreteStorage.ContainResource(_resourceType))
+                GameManager.ShowTutorialTarget?.Invoke(concreteStorage.GetContactTransform());
+        }
+
         public QueuePoint GetQueueLastPoint()
         {
-            return shopQueue.LastPoint;
+            return shopQueue.GetFreeLastPoint();
         }
         
         public QueuePoint GetQueueFirstPoint()
         {
-            return shopQueue.FirstPoint;
+            return shopQueue.GetFreeFirstPoint();
         }
         
         public QueuePoint GetNextPoint(QueuePoint _queuePoint)

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +7,10 @@ namespace CodeBase.ShopCode
     {
         [SerializeField] 
         private List<GridCell> gridPoints;
+        [SerializeField]
+        private List<GridCell> specialPoints;
+        [SerializeField]
+        private GridCell tempPoint;
 
         private List<GridCell> tmpGrid;
         
@@ -22,5 +25,19 @@ namespace CodeBase.ShopCode
             
             return tmpGrid[gridCellIndex];
         }
+
+        /// <summary>
+        /// Returns the first empty cell without taking it, or null when every cell is taken.
+        /// </summary>
+        public GridCell TryGetCell() => gridPoints.Find(_someCell => _someCell.IsEmpty);
+
+        public GridCell TryGetSpecialCell() => specialPoints.Find(_someCell => _someCell.IsEmpty);
+
+        public GridCell GetTempPosition() => tempPoint;
+
+        /// <summary>
+        /// The visitor standing at the first special cell that has one, or null when none waits.
+        /// </summary>
+        public Transform ReachFirstPoint() => specialPoints.Find(_someCell => _someCell.Visitor != null)?.Visitor.transform;
     }
 }

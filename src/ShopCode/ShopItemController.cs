@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using CodeBase.CommonCode;
-using CodeBase.DelayWrapper;
 using CodeBase.PlayerCode;
+using CodeBase.ResourceCode;
 using CodeBase.Tutorial;
 using CodeBase.WorldCode;
 using UnityEngine;
@@ -29,7 +29,7 @@ namespace CodeBase.ShopCode
         [SerializeField] private List<GameObject> inItemHiddenObjects;
         [SerializeField] private List<GameObject> obstacles;
 
-        private HeroShopItem concretePlayerItem;
+        [SerializeField, Header("Profile record")] private HeroShopItem concretePlayerItem;
         
         private HeroController heroController;
         private Transform playerResPosition;
@@ -66,7 +66,7 @@ namespace CodeBase.ShopCode
 
         private void OnEnable()
         {
-            tutorialSystem.OnTutorialStepStart += StartTutorialStepReaction;
+            tutorialSystem.StartTutorialStepAction += StartTutorialStepReaction;
         }
         
         private void StartTutorialStepReaction(TutorialType obj)
@@ -79,7 +79,7 @@ namespace CodeBase.ShopCode
 
         private void OnDisable()
         {
-            tutorialSystem.OnTutorialStepStart -= StartTutorialStepReaction;
+            tutorialSystem.StartTutorialStepAction -= StartTutorialStepReaction;
             itemOpeningZone.CounterEvent -= CheckItemStatus;
         }
 
@@ -114,8 +114,28 @@ namespace CodeBase.ShopCode
                 UnlockShopItem();
                 return;
             }
+
+            // A count in an unlocked zone buys the item when the player has the opening cost.
+            if (itemOpeningZone.IsUnlocked)
+            {
+                BuyShopItem();
+                return;
+            }
                 
             RegisterShopItem();
+        }
+
+        private void BuyShopItem()
+        {
+            if (!playerStorage.IsEnough(ResourceType.Money, openingCost)) return;
+
+            playerStorage.RemoveResource(ResourceType.Money, openingCost);
+            concretePlayerItem.ItemOpeningCost = openingCost;
+            concretePlayerItem.OpeningStatus = 1;
+            playerStorage.GetPlayer().AddShopItem(concretePlayerItem);
+            isOpened = true;
+            StartCoroutine(DisableItemInEndTutorialFrame());
+            GameManager.ShopItemOpenAction?.Invoke();
         }
         
         private void CloseShopItem() => itemOpeningZone.IsUnlocked = false;

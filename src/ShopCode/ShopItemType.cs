@@ -13,6 +13,7 @@ namespace CodeBase.ShopCode
         FirstMachine = 5,
         SecondMachine = 6,
         ThirdMachine = 7,
-        AssemblyMachine = 8
+        AssemblyMachine = 8,
+        simpleScale = 9
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Codebase.PlayerCode;
@@ -10,6 +11,7 @@ using CodeBase.Tutorial;
 using CodeBase.VisitorCode;
 using CodeBase.WorldCode;
 using UnityEngine;
+using UnityEngine.Events;
 using Zenject;
 using Random = UnityEngine.Random;
 
@@ -71,6 +73,19 @@ namespace CodeBase.ShopCode
 
         private int currentCapacity;
 
+        public StorageType StorageType => thisStorageType;
+
+        public UnityEvent StorageFilled { get; } = new UnityEvent();
+
+        public bool IsFilled => !HaveFreeSpace();
+
+        /// <summary>
+        /// Free units of each configured type, the stock customers can still take.
+        /// </summary>
+        public Dictionary<ResourceType, int> CurrentResources => storageResources.Distinct()
+            .ToDictionary(_resourceType => _resourceType, _resourceType => storageUnits.Count(_someUnit =>
+                _someUnit.GetResourceType() == _resourceType.ToString() && !_someUnit.IsUsed()));
+
         [Inject]
         private void Construct(ResourcesPool _resourcesPool, HeroController _heroController, TutorialSystem _tutorialSystem)
         {
@@ -98,8 +113,8 @@ namespace CodeBase.ShopCode
 
         private void OnEnable()
         {
-            TutorialSystem.OnTutorialStepStart += StartTutorialStepReaction;
-            TechnologyStorage.OnChangeTechnology += ChangeTechReaction;
+            tutorialSystem.StartTutorialStepAction += StartTutorialStepReaction;
+            Player.ChangeTechAction += ChangeTechReaction;
             
             // Firing the technology change right after subscribing makes ChangeTechReaction run
             // once at enable, so capacity and the zone state match the current level.
@@ -108,8 +123,8 @@ namespace CodeBase.ShopCode
 
         private void OnDisable()
         {
-            TutorialSystem.OnTutorialStepStart -= StartTutorialStepReaction;
-            TechnologyStorage.OnChangeTechnology -= ChangeTechReaction;
+            tutorialSystem.StartTutorialStepAction -= StartTutorialStepReaction;
+            Player.ChangeTechAction -= ChangeTechReaction;
         }
 
         private void StartTutorialStepReaction(TutorialType _tutorialType)
@@ -132,8 +147,7 @@ namespace CodeBase.ShopCode
         private void SetCapacity()
         {
             // Capacity scales linearly with the storage technology level: with storageCapacity 10,
-            // level 1 gives 10 and level 2 gives 20. Any units taken before this call are not
-            // subtracted again, so recalculating resets the count to the full value.
+            // level 1 gives 10 and level 2 gives 20.
             currentCapacity = storageCapacity * technologyStorage.GetTechLevel();
         }
         
@@ -220,6 +234,8 @@ namespace CodeBase.ShopCode
             return storageUnits.Exists(predicate);
         }
 
+        // Not called (nor TakeResourcesFromTargetInAssembly): nothing hands a customer with a spot
+        // and a carried object to a storage.
         private void TakeResourcesFromTargetInShop(ITarget _target)
         {
             if (!_target.IsVisitor())
@@ -231,21 +247,21 @@ namespace CodeBase.ShopCode
                 
             _target.ToCarry().TakeResource();
             
-            _target.ReturnSpot().RemoveResourceFromPlace();
+            _target.Spot().RemoveResourceFromPlace();
             
             // A spot that is still not free after removal gets a fresh reserved unit for the
             // carried object, and its temporary and nearest places are cleared first.
-            if (_target.ReturnSpot().IsFree() == false)
+            if (_target.Spot().IsFree() == false)
             {
-                _target.ReturnSpot().TemporaryPosition.RemoveResourceFromPlace();
-                if (_target.ReturnSpot().NearestPosition != null)
-                    _target.ReturnSpot().NearestPosition.RemoveResourceFromPlace();
-                ReservedPosition(_target.ReturnSpot().GetResourceType(), true, 1)
+                _target.Spot().TemporaryPosition.RemoveResourceFromPlace();
+                if (_target.Spot().NearestPosition != null)
+                    _target.Spot().NearestPosition.RemoveResourceFromPlace();
+                ReservedPosition(_target.Spot().GetResourceType(), true, 1)
                     .TryPutResource(_target.ToCarry().gameObject);
             }
             
-            _target.ToCarry().PickUp(transform, _target.ReturnSpot().GetSpawnPosition(), GetContactTransform().position);
-            _target.ReturnSpot().ReturnTemporarySpawnPosition();
+            _target.ToCarry().PickUp(transform, _target.Spot().GetSpawnPosition(), GetContactTransform().position);
+            _target.Spot().ReturnTemporarySpawnPosition();
             // Delivery finishes in GiveResourcesToTarget once the carried object reaches its end
             // point.
             _target.ToCarry().ReachEndReaction = GiveResourcesToTarget;
@@ -254,9 +270,9 @@ namespace CodeBase.ShopCode
         private void TakeResourcesFromTargetInAssembly(ITarget _target)
         {
             _target.ToCarry().transform.SetParent(transform, true);
-            _target.ToCarry().PickUp(transform, _target.ReturnSpot().GetSpawnPosition(), 
+            _target.ToCarry().PickUp(transform, _target.Spot().GetSpawnPosition(), 
                 GetContactTransform().position);
-            _target.ReturnSpot().ReadyForBuilding();
+            _target.Spot().ReadyForBuilding();
         }
 
         public int HeadInStorage()
@@ -296,50 +312,51 @@ namespace CodeBase.ShopCode
             
             // The toy object is shown at the target point and destroyed in the same frame; only
             // its resource type is passed back to the caller.
-            PlayerResource temp =  storageUnits.First((_someUnit =>
+            ResourceMover temp =  storageUnits.First((_someUnit =>
                 _someUnit.GetResourceType() == ResourceType.Toy.ToString())).TryReturnResource();
 
             temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
             temp.gameObject.transform.position = _toPosition;
             
             temp.gameObject.SetActive(true);
-            storedAmount = temp.GetResourceType();
+            storedAmount = temp.CurrentType;
             Destroy(temp.gameObject);
-            // Every toy handed out lowers currentCapacity directly, so HaveFreeSpace compares a
-            // shrinking limit against the live unit count.
-            --currentCapacity;
+            RefreshViewer();
 
             return storedAmount;
         }
 
         public void GiveToyHeadToPoint(ResourceType _partType, StorageUnit _storageUnit)
         {
-            PlayerResource temp = _storageUnit.TryReturnResource();
+            ResourceMover temp = _storageUnit.TryReturnResource();
             
             temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
             temp.gameObject.transform.position = GetContactTransform().position;
             Destroy(temp.gameObject);
+            RefreshViewer();
             tutorialSystem.CheckTutorialStep(TutorialType.OrderToyEnd);
         }
 
         
         public void GiveToyTorsoToPoint(ResourceType _partType, StorageUnit _storageUnit)
         {
-            PlayerResource temp = _storageUnit.TryReturnResource();
+            ResourceMover temp = _storageUnit.TryReturnResource();
 
             temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
             temp.gameObject.transform.position = GetContactTransform().position;
             Destroy(temp.gameObject);
+            RefreshViewer();
             tutorialSystem.CheckTutorialStep(TutorialType.OrderToyEnd);
         }
         
         public void GiveToyLegsToPoint(ResourceType _partType, StorageUnit _storageUnit)
         {
-            PlayerResource temp =  _storageUnit.TryReturnResource();
+            ResourceMover temp =  _storageUnit.TryReturnResource();
             
             temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
             temp.gameObject.transform.position = GetContactTransform().position;
             Destroy(temp.gameObject);
+            RefreshViewer();
             tutorialSystem.CheckTutorialStep(TutorialType.OrderToyEnd);
         }
         
@@ -367,7 +384,7 @@ namespace CodeBase.ShopCode
                 result = true;
                 List<StorageUnit> tempStorage = storageUnits.FindAll(isHead).OrderBy(_someUnit =>
                     Mathf.Abs(_position.x - _someUnit.transform.position.x)).ToList();
-                PlayerResource temp = tempStorage[0].TryReturnResource();
+                ResourceMover temp = tempStorage[0].TryReturnResource();
                 temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
                 temp.gameObject.transform.position = heroResPosition.position;
                 temp.gameObject.SetActive(true);
@@ -380,10 +397,7 @@ namespace CodeBase.ShopCode
                 temp.gameObject.transform.position = _position;
                 temp.gameObject.SetActive(true);
                 Destroy(temp.gameObject);
-                
-                // Two units leave per call: one goes to the hero storage and one is placed at the
-                // given position, so capacity drops by two to match.
-                currentCapacity -= 2;
+                RefreshViewer();
             }
 
             return result;
@@ -398,11 +412,11 @@ namespace CodeBase.ShopCode
             {
                 List<StorageUnit> tempStorage = storageUnits.FindAll(isPart).OrderBy(_someUnit =>
                     Mathf.Abs(_position.x - _someUnit.transform.position.x)).ToList();
-                PlayerResource temp =  tempStorage[0].TryReturnResource();
+                ResourceMover temp =  tempStorage[0].TryReturnResource();
                 temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
                 temp.gameObject.transform.position = heroResPosition.position;
                 temp.gameObject.SetActive(true);
-                heroController.GetHeroStorage().TakeResources(temp.GetResourceType());
+                heroController.GetHeroStorage().TakeResources(temp.CurrentType);
                      
                 temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
                 temp.gameObject.transform.position = _position;
@@ -436,7 +450,7 @@ namespace CodeBase.ShopCode
                     temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
                     temp.gameObject.transform.position = heroResPosition.position;
                     temp.gameObject.SetActive(true);
-                    heroController.GetHeroStorage().TakeResources(temp.GetResourceType());
+                    heroController.GetHeroStorage().TakeResources(temp.CurrentType);
                      
                     temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
                     temp.gameObject.transform.position = _position;
@@ -463,7 +477,7 @@ namespace CodeBase.ShopCode
                     temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
                     temp.gameObject.transform.position = heroResPosition.position;
                     temp.gameObject.SetActive(true);
-                    heroController.GetHeroStorage().TakeResources(temp.GetResourceType());
+                    heroController.GetHeroStorage().TakeResources(temp.CurrentType);
                     temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
                     temp.gameObject.transform.position = _position;
                     Destroy(temp.gameObject);
@@ -476,8 +490,6 @@ namespace CodeBase.ShopCode
                     StartCoroutine(TakeResourceCoroutine());
                     TakeFromUnit(_legs, tempStorage[0].GetVisitorRequest());
                 }
-
-                currentCapacity -= 5;
             }
         }
 
@@ -507,9 +519,6 @@ namespace CodeBase.ShopCode
 
                 if (_target.Spot().TemporaryPosition != null)
                 {
-                    // Capacity drops by five no matter how many of the three parts were taken
-                    // here; when legs or body match the head type, fewer units leave the storage
-                    // than are subtracted.
                     if (heroController.GetHeroStorage().ResourceCount(_target.Spot().TemporaryPosition.GetUnitType()) == 0)
                         _target.Spot().TemporaryPosition = null;
                 }
@@ -535,7 +544,7 @@ namespace CodeBase.ShopCode
             // The cell is requested and never used; fetching it may still change the grid's state.
             GridCell cell = visitorsGrid.TryGetCell();
 
-            PlayerResource resource;
+            ResourceMover resource;
             resource = resourcesPool.GetResource(storageResources[0]);
             resource.transform.SetParent(null);
             resource.transform.position = playerStorage.transform.position;
@@ -589,9 +598,11 @@ namespace CodeBase.ShopCode
                 storageUnits.First(_someUnit => _someUnit.GetResourceType() == _visitor.GetResourceType().ToString() && _someUnit.IsUsed() == false) : null;
         }
 
+        // Not called: the resources it shows are put in no unit, so the storage could not give
+        // them out.
         private void PrepareStorage()
         {
-            PlayerResource resource;
+            ResourceMover resource;
             // Each round creates one of every configured type. Integer division drops the
             // remainder: a capacity of 7 with 2 types gives 3 rounds and 6 resources.
             for (int i = 0; i < currentCapacity / storageResources.Count; i++)
@@ -621,7 +632,6 @@ namespace CodeBase.ShopCode
                     && _someUnit.IsUsed() == false));
 
                 StartCoroutine(TakeResourceCoroutine());
-                --currentCapacity;
             }
         }
         
@@ -630,9 +640,10 @@ namespace CodeBase.ShopCode
             // The resource type is always taken from storageResources[1] and both arguments are
             // ignored, so storageResources needs at least two entries.
             storageUnits.First((_someUnit => _someUnit.GetResourceType() == storageResources[1].ToString())).TryReturnResource();
-            --currentCapacity;
         }
         
+        // Not called: the viewer copies it makes are never updated; the storage shows its counts
+        // on storageViewer (RefreshViewer).
         private void SpawnResources()
         {
             Vector3 position = startingPosition.position;
@@ -659,7 +670,7 @@ namespace CodeBase.ShopCode
                     position = new Vector3(position.x, position.y, position.z);
                     // The first currentCapacity / Count items use type 0 and the rest use type 1:
                     // a capacity of 10 with 2 types gives 5 and 5.
-                    PlayerResource temp = resourcesPool.GetResource(storageResources[i < currentCapacity / storageResources.Count ? 0 : 1]);
+                    ResourceMover temp = resourcesPool.GetResource(storageResources[i < currentCapacity / storageResources.Count ? 0 : 1]);
                     temp.transform.parent = startingPosition;
                     temp.transform.position = position;
                     temp.gameObject.SetActive(true);
@@ -667,6 +678,7 @@ namespace CodeBase.ShopCode
             }
         }
 
+        // Not called: it hides the container of storageViewer, the viewer RefreshViewer updates.
         private void ShowViewer()
         {
             storageViewer.transform.parent.gameObject.SetActive(false);
@@ -696,12 +708,57 @@ namespace CodeBase.ShopCode
                         storageSize.z / 2));
                 storageUnits.Add(tmpUnit);
                 tmpUnit = null;
+                // With _isNew set the unit just created is the one handed back.
+                if (_isNew) return storageUnits[storageUnits.Count - 1];
             }
 
-            // This returns the first unit of the type, not necessarily the one just created, so
-            // with _isNew set callers may receive an older unit.
             return storageUnits.First(_someStorage =>
                 _someStorage.GetResourceType() == _resourceType.ToString());
+        }
+
+        /// <summary>
+        /// Takes a resource in as a new unit of its type; a full storage refuses it and it hides
+        /// again. Reaching capacity raises StorageFilled.
+        /// </summary>
+        public void ObservedResourcesMethod(ResourceMover _resource)
+        {
+            if (!HaveFreeSpace())
+            {
+                _resource.gameObject.SetActive(false);
+                return;
+            }
+
+            ReservedPosition(_resource.CurrentType, true, 1).TryPutResource(_resource.gameObject);
+            RefreshViewer();
+            if (IsFilled) StorageFilled.Invoke();
+        }
+
+        /// <summary>
+        /// Gives the unit picked in tmpUnit to the hero: the unit is marked used at once, so it is
+        /// not given twice, its resource flies to the hero and the unit goes when it lands.
+        /// </summary>
+        public IEnumerator TakeResourceCoroutine()
+        {
+            StorageUnit unit = tmpUnit;
+            if (unit == null || unit.IsUsed()) yield break;
+
+            unit.SetUseStatus(true);
+            ResourceType resourceType = unit.GetUnitType;
+            ResourceMover resource = unit.TryReturnResource();
+            bool landed = false;
+            resource.TakeResourceToPlayer(heroResPosition.position, () => landed = true);
+            yield return new WaitUntil(() => landed);
+
+            heroController.GetHeroStorage().TakeResources(resourceType);
+            Destroy(resource.gameObject);
+            storageUnits.Remove(unit);
+            Destroy(unit.gameObject);
+            RefreshViewer();
+        }
+
+        private void RefreshViewer()
+        {
+            storageViewer.ShowStorage(currentCapacity, CurrentResources.Values.ToList());
         }
     }
 }

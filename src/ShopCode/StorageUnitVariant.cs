@@ -49,11 +49,37 @@ namespace CodeBase.ShopCode
         /// body type.
         /// </summary>
         public void UnitShow(ResourceType _bodyType, ResourceType _head = ResourceType.None, 
-            ResourceType _body = ResourceType.None, ResourceType _legs = ResourceType.None) { }
+            ResourceType _body = ResourceType.None, ResourceType _legs = ResourceType.None)
+        {
+            bodies.ForEach(_someBody => _someBody.ItemObject.SetActive(_someBody.GetResourceType == _bodyType));
+            toyBody.gameObject.SetActive(_bodyType == ResourceType.Toy);
+            if (_bodyType == ResourceType.Toy) ConfigureToy(_head, _body, _legs);
+        }
 
-        private void SetToyPosition(float _position) { }
+        private void SetToyPosition(float _position)
+        {
+            tmpPosition = toyBody.localPosition;
+            tmpPosition.y = _position;
+            toyBody.localPosition = tmpPosition;
+        }
 
-        private void ConfigureToy(ResourceType _head, ResourceType _body, ResourceType _legs) { }
+        private void ConfigureToy(ResourceType _head, ResourceType _body, ResourceType _legs)
+        {
+            // Each part object is named after its resource type; only the held ones are shown.
+            heads.ForEach(_part => _part.gameObject.SetActive(_part.name == _head.ToString()));
+            torsos.ForEach(_part => _part.gameObject.SetActive(_part.name == _body.ToString()));
+            legs.ForEach(_part => _part.gameObject.SetActive(_part.name == _legs.ToString()));
+
+            bool haveHead = _head != ResourceType.None;
+            bool haveTorso = _body != ResourceType.None;
+            bool haveLegs = _legs != ResourceType.None;
+
+            if (haveHead && !haveTorso && !haveLegs) SetToyPosition(headOnlyPosition);
+            else if (haveLegs && !haveHead && !haveTorso) SetToyPosition(legsOnlyPosition);
+            else if (haveHead && haveTorso && !haveLegs) SetToyPosition(headTorsoPosition);
+            else if (haveTorso && haveLegs && !haveHead) SetToyPosition(torsoLegsPosition);
+            else SetToyPosition(zeroPosition);
+        }
 
         /// <summary>
         /// Links a resource type to the object shown for it.

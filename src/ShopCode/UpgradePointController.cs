@@ -1,5 +1,6 @@
 using CodeBase.PlayerCode;
 using CodeBase.Tutorial;
+using CodeBase.UserInterface;
 using CodeBase.WorldCode;
 using UnityEngine;
 using Zenject;
@@ -20,17 +21,44 @@ namespace CodeBase.ShopCode
         /// Zenject calls this to supply the tutorial system.
         /// </summary>
         [Inject]
-        private void Construct(TutorialSystem _tutorialSystem) { }
+        private void Construct(TutorialSystem _tutorialSystem)
+        {
+            tutorialSystem = _tutorialSystem;
+        }
 
-        private void Awake() { }
+        /// <summary>
+        /// Before the tutorial is passed the zone stays off until the tutorial's upgrade step.
+        /// </summary>
+        private void Awake()
+        {
+            activator.Configure(playerStorage.IsTutorialPassed, playerStorage, StorageType.None);
+        }
 
-        private void OnEnable() { }
+        private void OnEnable()
+        {
+            tutorialSystem.StartTutorialStepAction += StartTutorialStepReaction;
+            activator.PlayerEnterAction += PlayerEnterReaction;
+            activator.PlayerExitAction += PlayerExitReaction;
+        }
 
-        private void OnDisable() { }
+        private void OnDisable()
+        {
+            tutorialSystem.StartTutorialStepAction -= StartTutorialStepReaction;
+            activator.PlayerEnterAction -= PlayerEnterReaction;
+            activator.PlayerExitAction -= PlayerExitReaction;
+        }
         
         /// <summary>
         /// Reacts to a tutorial step by its type.
         /// </summary>
-        private void StartTutorialStepReaction(TutorialType _tutorialType) { }
+        private void StartTutorialStepReaction(TutorialType _tutorialType)
+        {
+            if (_tutorialType == TutorialType.UpgradeSkill)
+                activator.InteractiveStatus(true);
+        }
+
+        private void PlayerEnterReaction(StorageType _storageType) => UIHandler.Instance.ShowPanelAlone(UIPanelType.Upgrade);
+
+        private void PlayerExitReaction(StorageType _storageType) => UIHandler.Instance.HidePanel(UIPanelType.Upgrade);
     }
 }

@@ -1,4 +1,3 @@
-using CodeBase.ResourceCode;
 using UnityEngine;
 
 namespace CodeBase.Technologies

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace CodeBase.Technologies
 {
@@ -11,12 +13,14 @@ namespace CodeBase.Technologies
         [field: SerializeField]
         [field: Header("Тип технологии")]
         public TechnologyType GetTechnologyType { get; private set; }
+        public TechnologyType TypeOfTechnology => GetTechnologyType;
         /// <summary>
         /// Icons are a list, likely indexed per level elsewhere, so count should cover the levels
         /// used.
         /// </summary>
         [field: SerializeField]
         public List<Sprite> TechnologyIcons { get; private set; }
+        public Sprite MiniIcon => TechnologyIcons[0];
         /// <summary>
         /// Not checked by GetSkillCost or GetSkillValue; callers enforce it.
         /// </summary>
@@ -41,6 +45,11 @@ namespace CodeBase.Technologies
         [field: SerializeField]
         public string TechnologyDescription { get; private set; }
 
+        /// <summary>
+        /// Raised by TechnologyStorage each time the player's level of this technology changes.
+        /// </summary>
+        public UnityEvent WasUpgraded { get; } = new UnityEvent();
+
         //ОПРЕДЕЛИТЬ ЗАТРАТЫ
         public int GetSkillCost(int _level)
         {
@@ -49,8 +58,20 @@ namespace CodeBase.Technologies
             return (int)Mathf.Round(skillCostCurve.Evaluate(_level));
         }
         
+        /// <summary>
+        /// The price of the first level in the skill's currency; later levels cost it times the
+        /// level.
+        /// </summary>
+        public ResourceUnit Cost => new ResourceUnit(GetSkillCurrency, GetSkillCost(1));
+
         //ОПРЕДЕЛИТЬ ЦЕННОСТЬ
         public float GetSkillValue(int _level) =>
             skillValueCurve.Evaluate(_level);
+
+        /// <summary>
+        /// The bonus one level gives, and how much more the next level gives, rounded.
+        /// </summary>
+        public int Value => (int)Mathf.Round(GetSkillValue(1));
+        public int ValueCharge => (int)Mathf.Round(GetSkillValue(2) - GetSkillValue(1));
     }
 }

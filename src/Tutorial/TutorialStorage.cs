@@ -17,6 +17,9 @@ namespace CodeBase.Tutorial
         /// </summary>
         public TutorialStep GetTutorialStep(int _step) => tutorial[_step];
 
+        [field: SerializeField]
+        public TutorialData TutorialData { get; private set; } = new TutorialData();
+
         //DEBUG
 
         [field: SerializeField]

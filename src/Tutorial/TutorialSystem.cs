@@ -1,15 +1,8 @@
 using System;
 using System.Collections;
-using CodeBase.MachineCode;
+using CodeBase.CommonCode;
 using CodeBase.PlayerCode;
-using CodeBase.ShelfCode;
-using CodeBase.Technologies;
-using CodeBase.ViewCode.GameStates;
 using UnityEngine;
-using Zenject;
-#if UNITY_EDITOR
-using Object = UnityEngine.Object;
-#endif
 namespace CodeBase.Tutorial
 {
     public class TutorialSystem : MonoBehaviour
@@ -30,12 +23,17 @@ namespace CodeBase.Tutorial
         //## СИГНАЛЫ ##
         public Action TutorialCompleteAction;
         public Action<TutorialType> StartTutorialStepAction, FinishTutorialStepAction;
+        public Action OnLevelStartReaction, OnEnterToForestReaction, OnEnterToShopReaction;
+        public static Action cargoTaskIsInProcess;
 
         //## ШАГИ ОБУЧЕНИЯ ##
         [field: SerializeField]
         [field: Header("DEBUG ШАГОВ ОБУЧЕНИЯ")]
         public TutorialStep ActiveTutorialStep { get; private set; }
         [SerializeField] private int tutorialStepIndex;
+
+        public TutorialStorage CurrentTutorialUnit => GetTutorialStorage;
+        public int TutorialIndex => tutorialStepIndex;
 
         private void Awake()
         {
@@ -44,7 +42,7 @@ namespace CodeBase.Tutorial
 
         private void OnEnable()
         {
-            SceneManager.LevelStartReactAction += ReactToLevelStart;
+            GameManager.LevelStartAction += ReactToLevelStart;
 
             //РЕАКЦИЯ НА СОБЫТИЯ
             FinishTutorialStepAction += FinishTutorialStepReaction;
@@ -57,13 +55,15 @@ namespace CodeBase.Tutorial
 
         private void Unsubscribe()
         {
-            SceneManager.LevelStartReactAction -= ReactToLevelStart;
+            GameManager.LevelStartAction -= ReactToLevelStart;
             FinishTutorialStepAction -= FinishTutorialStepReaction;
         }
 
         #region Реакция на начало уровня
         private void ReactToLevelStart()
         {
+            OnLevelStartReaction?.Invoke();
+
             int _tutorialIndex = playerStorage.GetTutorialIndex();
             if (_tutorialIndex == 13)
             {
@@ -89,7 +89,7 @@ namespace CodeBase.Tutorial
             }
             else
             {
-                tutorialStepIndex = _tutorialIndex - 1;
+                tutorialStepIndex = _tutorialIndex;
                 SelectTutorialStep();
             }
         }
@@ -98,12 +98,13 @@ namespace CodeBase.Tutorial
         #region Реакция на шаг обучения
         private void FinishTutorialStepReaction(TutorialType _tutorialType)
         {
-            if (ActiveTutorialStep.TutorialType == _tutorialType)
+            if (ActiveTutorialStep.GetTutorialType == _tutorialType)
             {
                 //ПРОВЕРКА НА ЗАВЕРШЕНИЕ ОБУЧЕНИЯ
                 if (tutorialStepIndex == 12)
                 {
-                    TutorialCompleteAction();
+                    playerStorage.UpdateTutorialIndex(tutorialStepIndex + 1);
+                    TutorialCompleteAction?.Invoke();
                     return;
                 }
 
@@ -113,6 +114,22 @@ namespace CodeBase.Tutorial
                 SelectTutorialStep();
             }
         }
+
+        public void StepCompleted() =>
+            FinishTutorialStepAction?.Invoke(ActiveTutorialStep.GetTutorialType);
+
+        public void CheckTutorialStep(TutorialType _tutorialType) =>
+            FinishTutorialStepAction?.Invoke(_tutorialType);
+
+        public void StartNextTutorial() => StepCompleted();
+
+        public void CloseTutorial() => CheckTutorialStep(TutorialType.DirectToAssembly);
+
+        public bool CheckTutorialState(TutorialType _tutorialType) =>
+            ActiveTutorialStep != null && ActiveTutorialStep.GetTutorialType == _tutorialType;
+
+        public bool CheckActionTutorialListener(TutorialActionType _actionType) =>
+            ActiveTutorialStep != null && ActiveTutorialStep.ActionListener == _actionType;
 
         private void SelectTutorialStep()
         {
@@ -130,8 +147,14 @@ namespace CodeBase.Tutorial
             if (ActiveTutorialStep.HaveMessageToSend)
                 SendMessage();
 
+            if (ActiveTutorialStep.NeedPlayerReference)
+                ActiveTutorialStep.SetPlayerReference(playerStorage.transform);
+
+            if (ActiveTutorialStep.IsArrowTarget)
+                PlaceArrow();
+
             //ЗАПУСКАЕМ ШАГ ОБУЧЕНИЯ
-            switch (ActiveTutorialStep.TutorialType)
+            switch (ActiveTutorialStep.GetTutorialType)
             {
                 case TutorialType.CollectStuffing:
                     CollectStuffing();
@@ -157,7 +180,7 @@ namespace CodeBase.Tutorial
                 case TutorialType.CalculateBuyers:
                     CalculateBuyers();
                     break;
-                case TutorialType.DirectToAssemblyMachine:
+                case TutorialType.DirectToAssembly:
                     DirectToAssembly();
                     break;
                 case TutorialType.TakeMoney:
@@ -169,7 +192,7 @@ namespace CodeBase.Tutorial
                 case TutorialType.OpenAssemblyMachine:
                     OpenAssemblyMachine();
                     break;
-                case TutorialType.UpgradeFirstSkill:
+                case TutorialType.UpgradeSkill:
                     UpgradeSkill();
                     break;
                 default:
@@ -205,7 +228,7 @@ namespace CodeBase.Tutorial
             StartTutorialStepAction?.Invoke(TutorialType.CalculateBuyers);
 
         private void DirectToAssembly() =>
-            StartTutorialStepAction?.Invoke(TutorialType.DirectToAssemblyMachine);
+            StartTutorialStepAction?.Invoke(TutorialType.DirectToAssembly);
 
         private void TakeMoney() =>
             StartTutorialStepAction?.Invoke(TutorialType.TakeMoney);
@@ -217,12 +240,12 @@ namespace CodeBase.Tutorial
             StartTutorialStepAction?.Invoke(TutorialType.OpenAssemblyMachine);
 
         private void UpgradeSkill() =>
-            StartTutorialStepAction?.Invoke(TutorialType.UpgradeFirstSkill);
+            StartTutorialStepAction?.Invoke(TutorialType.UpgradeSkill);
         #endregion
 
         #region Обращения к событиям сигналов
         private void SendMessage() =>
-            GetTutorialStorage.LastMessage = ActiveTutorialStep.TutorialMessage;
+            GetTutorialStorage.LastMessage = ActiveTutorialStep.GetMessage;
         #endregion
 
 
@@ -233,6 +256,7 @@ namespace CodeBase.Tutorial
             if (arrowCoroutine != null)
                 StopCoroutine(arrowCoroutine);
 
+            GetTutorialStorage.TutorialTarget = ActiveTutorialStep.TutorialTarget;
             deltaY = ActiveTutorialStep.TutorialTarget.
                 position.y + ActiveTutorialStep.ArrowOffset;
 

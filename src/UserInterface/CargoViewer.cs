@@ -1,4 +1,5 @@
 using UnityEngine;
+using CodeBase.CommonCode;
 using CodeBase.PlayerCode;
 using DG.Tweening;
 using TMPro;
@@ -24,7 +25,7 @@ namespace CodeBase.UserInterface
         {
             // Subscribed in Awake and removed only in OnDestroy, so updates still arrive while the
             // object is disabled.
-            PlayerStorage.OnStorageCountChange += ShowCargo;
+            GameManager.HeroCargoAction += ShowCargo;
         }
 
         private void OnEnable()
@@ -41,7 +42,7 @@ namespace CodeBase.UserInterface
 
         private void OnDestroy()
         {
-            PlayerStorage.OnStorageCountChange -= ShowCargo;
+            GameManager.HeroCargoAction -= ShowCargo;
         }
 
         private void ShowCargo(int _count, int _max)

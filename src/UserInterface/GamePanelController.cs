@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using CodeBase.CommonCode;
 using CodeBase.Tutorial;
 using TMPro;
 using UnityEngine;
@@ -65,8 +66,9 @@ namespace CodeBase.UserInterface
             ConfigureButton();
             
             // These stay subscribed while disabled and are removed only in OnDestroy.
-            playerStorageSO.OnStorageIsFull += HaveResourcesReaction;
-            playerStorageSO.OnStorageIsEmpty += NoResourcesReaction;
+            GameManager.HaveResourcesAction += HaveResourcesReaction;
+            GameManager.NoResourcesAction += NoResourcesReaction;
+            GameManager.FirstMoveAction += HideMoveTutorial;
             
             ShowInfoAction += ShowInfo;
             HideInfoAction += HideInfo;
@@ -78,18 +80,19 @@ namespace CodeBase.UserInterface
         {
             // Checked for null here, but OnDisable unsubscribes without a check.
             if(tutorialSystem)
-                tutorialSystem.OnMoveToNextStep += StartTutorialStepReaction;
+                tutorialSystem.StartTutorialStepAction += StartTutorialStepReaction;
         }
 
         private void OnDisable()
         {
-            tutorialSystem.OnMoveToNextStep -= StartTutorialStepReaction;
+            tutorialSystem.StartTutorialStepAction -= StartTutorialStepReaction;
         }
         
         private void OnDestroy()
         {
-            playerStorageSO.OnStorageIsFull -= HaveResourcesReaction;
-            playerStorageSO.OnStorageIsEmpty -= NoResourcesReaction;
+            GameManager.HaveResourcesAction -= HaveResourcesReaction;
+            GameManager.NoResourcesAction -= NoResourcesReaction;
+            GameManager.FirstMoveAction -= HideMoveTutorial;
         }
 
 
@@ -102,7 +105,7 @@ namespace CodeBase.UserInterface
         private void HaveResourcesReaction()
         {
             clearCargo.gameObject.SetActive(true);
-            if(tutorialSystem.CurrentTutorialStep.CompletionType == CompletionType.LooseItems)
+            if(tutorialSystem.ActiveTutorialStep.CompletionType == CompletionType.LooseItems)
                 tutorialSystem.StepCompleted();
         }
 

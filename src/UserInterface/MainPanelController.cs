@@ -19,9 +19,9 @@ namespace CodeBase.UserInterface
         }
 
         /// <summary>
-        /// Always reports MainPanel; the serialized uiPanelType field is not consulted.
+        /// Always reports Main; the serialized uiPanelType field is not consulted.
         /// </summary>
-        public UIPanelType UIPanelType => UIPanelType.MainPanel;
+        public UIPanelType UIPanelType => UIPanelType.Main;
 
         public void Hide()
         {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
+using CodeBase.CommonCode;
 using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
-using CodeBase.Sound;
 using CodeBase.Tutorial;
 using DG.Tweening;
 using UnityEngine;
@@ -113,15 +113,28 @@ namespace CodeBase.UserInterface
         
         private void OnEnable()
         {
+            GameManager.StartSelectionProcessAction += ShowPanel;
+            GameManager.AssemblyMachineStatus += AssemblyMachineStatusReaction;
+
+            AddSwipeTrigger(headEventTrigger, PointerHeadUp);
+            AddSwipeTrigger(torsoEventTrigger, PointerTorsoUp);
+            AddSwipeTrigger(legsEventTrigger, PointerLegsUp);
         }
 
         private void OnDisable()
         {
+            GameManager.StartSelectionProcessAction -= ShowPanel;
+            GameManager.AssemblyMachineStatus -= AssemblyMachineStatusReaction;
+
+            headEventTrigger.triggers.Clear();
+            torsoEventTrigger.triggers.Clear();
+            legsEventTrigger.triggers.Clear();
         }
         
-        private void ShowPanel()
+        private void ShowPanel(Transform _assemblyMachine)
         {
             Show();
+            ConfigureSpecialPanel();
         }
 
         private void ConfigureSpecialPanel()
@@ -162,19 +175,22 @@ namespace CodeBase.UserInterface
         
         private void ConfigureButtons()
         {
-            headLeftButton.onClick.AddListener(SelectNewPart);
-            headRightButton.onClick.AddListener(SelectNewPart);
+            headLeftButton.onClick.AddListener(() => headType = SelectLeftType(headType));
+            headRightButton.onClick.AddListener(() => headType = SelectRightType(headType));
         
-            torsoLeftButton.onClick.AddListener(SelectNewPart);
-            torsoRightButton.onClick.AddListener(SelectNewPart);
+            torsoLeftButton.onClick.AddListener(() => torsoType = SelectLeftType(torsoType));
+            torsoRightButton.onClick.AddListener(() => torsoType = SelectRightType(torsoType));
         
-            legsLeftButton.onClick.AddListener(SelectNewPart);
-            legsRightButton.onClick.AddListener(SelectNewPart);
+            legsLeftButton.onClick.AddListener(() => legsType = SelectLeftType(legsType));
+            legsRightButton.onClick.AddListener(() => legsType = SelectRightType(legsType));
+
+            exitButton.onClick.AddListener(FinishGame);
+            assemblyButton.onClick.AddListener(AssemblyToy);
 
             // Replaces the serialized directions list each time, so only Down and Up are allowed.
             availableDirections = new List<GameDirection>
             {
-                GameDirection.Down, GameDirection.Up
+                GameDirection.DownDirection, GameDirection.TopDirection
             };
         }
         
@@ -189,8 +205,8 @@ namespace CodeBase.UserInterface
         }
 
         /// <summary>
-        /// Steps one head type left, stopping at Head13; any type outside Head13..Head15 becomes
-        /// None.
+        /// Steps one head type left, stopping at Head13; Torso13 and Legs13 are the only torso and
+        /// legs and stay; any other type becomes None.
         /// </summary>
         private ResourceType SelectLeftType(ResourceType _partType)
         {
@@ -199,13 +215,15 @@ namespace CodeBase.UserInterface
                 ResourceType.Head13 => ResourceType.Head13,
                 ResourceType.Head14 => ResourceType.Head13,
                 ResourceType.Head15 => ResourceType.Head14,
+                ResourceType.Torso13 => ResourceType.Torso13,
+                ResourceType.Legs13 => ResourceType.Legs13,
                 _ => ResourceType.None
             };
         }
         
         /// <summary>
-        /// Steps one head type right, stopping at Head15; any type outside Head13..Head15 becomes
-        /// None.
+        /// Steps one head type right, stopping at Head15; Torso13 and Legs13 are the only torso and
+        /// legs and stay; any other type becomes None.
         /// </summary>
         private ResourceType SelectRightType(ResourceType _partType)
         {
@@ -214,6 +232,8 @@ namespace CodeBase.UserInterface
                 ResourceType.Head13 => ResourceType.Head14,
                 ResourceType.Head14 => ResourceType.Head15,
                 ResourceType.Head15 => ResourceType.Head15,
+                ResourceType.Torso13 => ResourceType.Torso13,
+                ResourceType.Legs13 => ResourceType.Legs13,
                 _ => ResourceType.None
             };
         }
@@ -232,6 +252,7 @@ namespace CodeBase.UserInterface
             ResourceType part = haveTorso ? ResourceType.Torso01 : ResourceType.None;
 
             Player.EventHead?.Invoke(headType, part);
+            GameManager.SwipeAction?.Invoke(headType, torsoType, legsType);
             
             tutorialSystem.CloseTutorial();
         }
@@ -251,6 +272,7 @@ namespace CodeBase.UserInterface
             // Torso type is never changed by SelectNewPart, so it is always sent as its initial
             // value.
             Player.EventTorso?.Invoke(part , torsoType);
+            GameManager.SwipeAction?.Invoke(headType, torsoType, legsType);
             
             tutorialSystem.CloseTutorial();
         }
@@ -270,8 +292,21 @@ namespace CodeBase.UserInterface
             // Legs type is never changed by SelectNewPart, so it is always sent as its initial
             // value.
             Player.EventLegs?.Invoke(part, legsType);
+            GameManager.SwipeAction?.Invoke(headType, torsoType, legsType);
             
             tutorialSystem.CloseTutorial();
+        }
+
+        private void AssemblyToy()
+        {
+            GameManager.SelectToyAction?.Invoke(headType, torsoType, legsType);
+            FinishGame();
+        }
+
+        private void FinishGame()
+        {
+            Hide();
+            GameManager.FinishMiniGameAction?.Invoke();
         }
     }
 }

@@ -37,14 +37,14 @@ namespace CodeBase.UserInterface
         {
             switch (_gameDirection)
             {
-                case GameDirection.Top:
+                case GameDirection.TopDirection:
                     gameAnimator.SetTrigger(topKey);
                     if (handIcon.activeSelf)
                         handIcon.SetActive(false);
                     if (arrowIcon.activeSelf)
                         arrowIcon.SetActive(false);
                     break;
-                case GameDirection.Down:
+                case GameDirection.DownDirection:
                     gameAnimator.SetTrigger(downKey);
                     if (handIcon.activeSelf)
                         handIcon.SetActive(false);
@@ -53,12 +53,12 @@ namespace CodeBase.UserInterface
                     break;
                 // Left is the only direction that turns the hand and arrow on. Every other case
                 // hides them if they are showing.
-                case GameDirection.Left:
+                case GameDirection.LeftDirection:
                     gameAnimator.SetTrigger(leftKey);
                     handIcon.SetActive(true);
                     arrowIcon.SetActive(true);
                     break;
-                case GameDirection.Right:
+                case GameDirection.RightDirection:
                     gameAnimator.SetTrigger(rightKey);
                     if (handIcon.activeSelf)
                         handIcon.SetActive(false);

@@ -35,7 +35,7 @@ namespace CodeBase.UserInterface
         {
             // The enum value is the index into the storage's resources list, so that list must
             // follow the order of ResourceType.
-            viewerIcon.sprite = resourcesStorageSo.resources[(int)resourceType].sprite;
+            viewerIcon.sprite = resourcesStorageSo.ResourcesList[(int)resourceType].ResourceIcon;
         }
 
         /// <summary>
@@ -44,8 +44,7 @@ namespace CodeBase.UserInterface
         /// </summary>
         private void OnEnable()
         {
-            playerStorage.OnAddResource += ChangePlayerResourceReaction;
-            playerStorage.OnRemoveResource += ChangePlayerResourceReaction;
+            Player.ChangeResCountAction += ChangePlayerResourceReaction;
             
             if (playerStorage.HasResource(resourceType))
             {
@@ -58,15 +57,15 @@ namespace CodeBase.UserInterface
 
         private void OnDestroy()
         {
-            if (playerStorage != null)
-            {
-                playerStorage.OnAddResource -= ChangePlayerResourceReaction;
-                playerStorage.OnRemoveResource -= ChangePlayerResourceReaction;
-            }
+            Player.ChangeResCountAction -= ChangePlayerResourceReaction;
         }
 
         private void ChangePlayerResourceReaction(ResourceType _resourceType, int _count, bool _increment)
         {
+            // The event fires for every resource. The viewer ignores the other types.
+            if (_resourceType != resourceType)
+                return;
+
             // A removal that leaves zero or less hides the counter. Any addition shows it again.
             if (!_increment)
             {
@@ -92,10 +91,10 @@ namespace CodeBase.UserInterface
         /// </summary>
         public void ShowResource(ResourceUnit _resourceUnit)
         {
-            resourceType = _resourceUnit.Type;
+            resourceType = _resourceUnit.GetResourceType;
             SelectIcon();
             
-            ShowResource(_resourceUnit.Amount);
+            ShowResource(_resourceUnit.ResourceCount);
         }
     }
 }

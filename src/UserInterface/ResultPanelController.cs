@@ -34,25 +34,25 @@ namespace CodeBase.UserInterface
 
         private void ShowPanel()
         {
-            // Only ViewPanel opens the container on Init. Other types leave its visibility as it
+            // Only LevelResult opens the container on Init. Other types leave its visibility as it
             // is.
             switch (uiPanelType)
             {
-                case UIPanelType.StartPanel:
+                case UIPanelType.Promo:
                     break;
-                case UIPanelType.ViewPanel:
+                case UIPanelType.LevelResult:
                     panelContainer.gameObject.SetActive(true);
                     break;
-                case UIPanelType.ProductionPanel:
+                case UIPanelType.ProductionGame:
                     break;
-                case UIPanelType.SkillPanel:
+                case UIPanelType.Upgrade:
                     break;
                 default:
                     break;
             }
         }
 
-        public UIPanelType UIPanelType => default;
+        public UIPanelType UIPanelType => uiPanelType;
 
         public void Hide()
         {

@@ -63,7 +63,7 @@ namespace CodeBase.UserInterface
         
         private void OnEnable()
         {
-            concreteUnit = technologyStorage.GetTechnologyUnit(viewerTechnologyType);
+            concreteUnit = technologyStorage.GetTech(viewerTechnologyType);
             // The player's record for this technology is created on first show, so the
             // GetTechnology calls below can expect it to exist.
             var technologyPlayer = playerStorage.GetTechnology(viewerTechnologyType);
@@ -75,7 +75,7 @@ namespace CodeBase.UserInterface
             playerTechnology = playerStorage.GetTechnology(viewerTechnologyType);
             // Another upgrade is possible while Level + 1 < MaxLevel. With MaxLevel 5, the button
             // shows up to level 3, and level 4 shows the max marker.
-            if (playerTechnology.Level + 1 < concreteUnit.MaxLevel)
+            if (playerTechnology.TechnologyLevel + 1 < concreteUnit.MaximumTechnologyLevel)
             {
                 actionButton.gameObject.SetActive(true);
                 maxButton.gameObject.SetActive(false);
@@ -88,13 +88,12 @@ namespace CodeBase.UserInterface
             
             // Subscribed after the first refresh and removed in OnDisable, so each enable adds a
             // single handler.
-            playerStorage.OnTechnologyChangeEvent += ChangeTechReaction;
+            Player.ChangeTechAction += ChangeTechReaction;
         }
 
         private void OnDisable()
         {
-            if(playerStorage != null)
-                playerStorage.OnTechnologyChangeEvent -= ChangeTechReaction;
+            Player.ChangeTechAction -= ChangeTechReaction;
         }
 
         private void ChangeTechReaction(TechnologyType _technology)
@@ -106,7 +105,7 @@ namespace CodeBase.UserInterface
             playerTechnology = playerStorage.GetTechnology(_technology);
             ConfigureInfo();
             
-            if (playerTechnology.Level + 1 < concreteUnit.MaxLevel)
+            if (playerTechnology.TechnologyLevel + 1 < concreteUnit.MaximumTechnologyLevel)
             {
                 if(!actionButton.gameObject.activeSelf)
                     actionButton.gameObject.SetActive(true);
@@ -126,14 +125,14 @@ namespace CodeBase.UserInterface
 
         private void ConfigureInfo()
         {
-            techName.text = concreteUnit.Name;
+            techName.text = concreteUnit.TechnologyName;
             techIcon.sprite = concreteUnit.MiniIcon;
             
 
-            var techLvl = levelPrefix + playerTechnology.Level;
+            var techLvl = levelPrefix + playerTechnology.TechnologyLevel;
             // At the last level, newString is added in parentheses to the level text and no price
             // is computed.
-            if (playerTechnology.Level + 1 >= concreteUnit.MaxLevel)
+            if (playerTechnology.TechnologyLevel + 1 >= concreteUnit.MaximumTechnologyLevel)
             {
                 techLvl += "(" + newString + ")";
                 ShowPresentValue();
@@ -151,7 +150,7 @@ namespace CodeBase.UserInterface
         private void ShowPresentValue()
         {
             // The bonus grows linearly with level: Level 3 with Value 5 shows "+15%".
-            var percent = playerTechnology.Level * concreteUnit.Value;
+            var percent = playerTechnology.TechnologyLevel * concreteUnit.Value;
             var persentString = "+" + percent + "%";
             presentValue.text = persentString;
         }
@@ -160,28 +159,31 @@ namespace CodeBase.UserInterface
         {
             // The price scales with the next level. A base Amount of 100 at Level 2 gives 100 * 3
             // = 300, and the cast drops any fraction.
-            var playerTechnologyLvl = playerTechnology.Level + 1;
-            var techCost = technologyStorage.GetTechnologyUnit(viewerTechnologyType).Cost;
-            this.techCost = new ResourceUnit(techCost.Type, (int)(techCost.Amount * playerTechnologyLvl));
+            var playerTechnologyLvl = playerTechnology.TechnologyLevel + 1;
+            var techCost = technologyStorage.GetTech(viewerTechnologyType).Cost;
+            this.techCost = new ResourceUnit(techCost.GetResourceType, (int)(techCost.ResourceCount * playerTechnologyLvl));
 
             // The next-bonus text uses Value + ValueCharge per current level. Level 2, Value 5 and
             // ValueCharge 1 give "+12%".
-            var percent = playerTechnology.Level * (concreteUnit.Value + concreteUnit.ValueCharge);
+            var percent = playerTechnology.TechnologyLevel * (concreteUnit.Value + concreteUnit.ValueCharge);
             var persentString = "+" + percent + "%";
             additionalValue.text = persentString;
             
             ShowPresentValue();
+            ConfigureButton();
         }
 
         private void ConfigureButton()
         {
             resViewer.ShowResource(techCost);
             
+            // Each new price replaces the listener, so one click spends one price.
+            actionButton.onClick.RemoveAllListeners();
             actionButton.onClick.AddListener(()=>
                 {
                     // The click does nothing unless the player holds enough of the cost's
                     // resource.
-                    var isEnough = playerStorage.IsEnough(techCost.Type, techCost.Amount);
+                    var isEnough = playerStorage.IsEnough(techCost.GetResourceType, techCost.ResourceCount);
                     if(!isEnough)
                         return;
 
@@ -200,7 +202,7 @@ namespace CodeBase.UserInterface
                     }
                     
                     // The cost removed here is the one captured when the price was last set.
-                    playerStorage.RemoveResource(techCost.Type, techCost.Amount);
+                    playerStorage.RemoveResource(techCost.GetResourceType, techCost.ResourceCount);
                     playerStorage.UpgradeTechnology(viewerTechnologyType);
                 });
         }

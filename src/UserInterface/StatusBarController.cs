@@ -49,10 +49,14 @@ namespace CodeBase.UserInterface
         {
             // Each enable starts with the bar hidden until SetStatusBar shows it.
             HideStatusBar();
+            // Only the hero's bar shows the hero's splash texts.
+            if (isHero)
+                GameManager.HeroSplashAction += ShowSplash;
         }
 
         private void OnDisable()
         {
+            GameManager.HeroSplashAction -= ShowSplash;
         }
 
         private void OnDestroy()

@@ -1,5 +1,3 @@
-using CodeBase.Data;
-using CodeBase.Logic;
 using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
 using TMPro;
@@ -32,14 +30,19 @@ namespace CodeBase.UserInterface
 
         public void ShowResource(ResourceUnit _resourceUnit)
         {
+            SelectIcon(_resourceUnit.GetResourceType);
+            viewerText.text = _resourceUnit.ResourceCount.ToString("F0");
+            SetActive(playerStorage.IsEnough(_resourceUnit.GetResourceType, _resourceUnit.ResourceCount));
         }
 
         private void SelectIcon(ResourceType _resourceType)
         {
+            viewerIcon.sprite = resourcesStorageSo.GetResourceSprite(_resourceType);
         }
 
         public void SetActive(bool _active)
         {
+            viewerBackground.color = _active ? normalColor : inactiveColor;
         }
     }
 }

@@ -12,6 +12,7 @@ namespace CodeBase.UserInterface
 
         private void OnEnable()
         {
+            timerContainer.gameObject.SetActive(true);
         }
     }
 }

@@ -20,22 +20,27 @@ namespace CodeBase.UserInterface
 
         private void Awake()
         {
+            ConfigureButton();
         }
 
         private void ConfigureButton()
         {
+            closeButton.onClick.AddListener(() => UIHandler.Instance.HidePanel(uiPanelType));
         }
 
         public void Show()
         {
+            panelContainer.gameObject.SetActive(true);
         }
 
         public void Hide()
         {
+            panelContainer.gameObject.SetActive(false);
         }
 
         public void Init()
         {
+            Hide();
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using CodeBase.ResourceCode;
 using UnityEngine;
 
 namespace CodeBase.VisitorCode
@@ -68,6 +66,7 @@ namespace CodeBase.VisitorCode
             // The step is placed 0.36 units along the visitor's facing, so rotation must be copied
             // first or the offset uses the previous rotation.
             rightStep.position = unitController.transform.position + rightStep.rotation * new Vector3(0f, 0f, 0.36f);
+            unitController.Step(rightStep.position);
         }
 
         public void FootL()
@@ -75,6 +74,7 @@ namespace CodeBase.VisitorCode
             leftStep.gameObject.SetActive(true);
             leftStep.rotation = unitController.transform.rotation;
             leftStep.position = unitController.transform.position + leftStep.rotation * new Vector3(0f, 0f, 0.36f);
+            unitController.Step(leftStep.position);
         }
     }
 }

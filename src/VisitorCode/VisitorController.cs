@@ -1,3 +1,4 @@
+using System.Collections;
 using CodeBase.CommonCode;
 using CodeBase.Effects;
 using CodeBase.PlayerCode;
@@ -29,6 +30,8 @@ namespace CodeBase.VisitorCode
         [SerializeField] protected float idleTime;
         [SerializeField] protected float normalSpeed;
         [SerializeField] protected float buySpeed;
+        [SerializeField] private ResourceType needResource = ResourceType.Toy;
+        [SerializeField] private int needCount = 1;
 
         [SerializeField] protected ResourcesStorage resourcesStorage;
         [SerializeField] protected TechnologyStorage technologyStorage;
@@ -46,7 +49,6 @@ namespace CodeBase.VisitorCode
 
         protected CameraController mainCam;
         protected QueuePoint tmpPoint;
-        private ResourceType needResource;
         protected QueuePoint targetPoint;
         protected float someTime;
         protected GridCell tmpCell;
@@ -70,6 +72,16 @@ namespace CodeBase.VisitorCode
             IsFree = true;
             navMeshAgent.enabled = true;
             characterController.enabled = false;
+        }
+
+        private void OnEnable()
+        {
+            GameManager.CalculateBuyersAction += CalculateBuyersReaction;
+        }
+
+        private void OnDisable()
+        {
+            GameManager.CalculateBuyersAction -= CalculateBuyersReaction;
         }
 
         private void LateUpdate()
@@ -104,7 +116,7 @@ namespace CodeBase.VisitorCode
                     result = 0;
             }
             
-            if (Cargo.CargoType == ResourceType.Nothing)
+            if (Cargo.CargoType == ResourceType.None)
             {
                 if (result == (int)ResultType.OnlyQueue)
                 {
@@ -136,12 +148,12 @@ namespace CodeBase.VisitorCode
                     someTime = 0;
                     result = 0;
                 }
-                else
+                else if (result != 0)
                 {
                     IsFree = false;
                 }
             }
-            else if (Cargo.CargoType != ResourceType.Nothing && 0 <= result && result <= 5) 
+            else if (Cargo.CargoType != ResourceType.None && 0 <= result && result <= 5) 
             {
                 if (result == (int)ResultType.OnlyQueue)
                 {
@@ -218,7 +230,7 @@ namespace CodeBase.VisitorCode
             {
                 visitorUIContainer.gameObject.SetActive(true);
 
-                if (Cargo.CargoType != ResourceType.Nothing)
+                if (Cargo.CargoType != ResourceType.None)
                     Cargo.GetComponent<StorageUnit>().incomeInfo.SetActive(true);
             }
             else
@@ -256,8 +268,15 @@ namespace CodeBase.VisitorCode
             animatorController.SetSpeed(_speed);
         }
 
+        /// <summary>
+        /// A visitor without goods and without a point asks the shop again.
+        /// </summary>
         protected void CalculateBuyersReaction()
         {
+            if (targetPoint != null || Cargo.CargoType != ResourceType.None)
+                return;
+            result = 0;
+            IsFree = true;
         }
 
         /// <summary>
@@ -284,6 +303,7 @@ namespace CodeBase.VisitorCode
 
         public virtual void Spawn(Transform _startTransform)
         {
+            gameObject.SetActive(true);
             transform.position = _startTransform.position;
             // Any cargo left from a previous trip is destroyed before the visitor reappears as
             // free.
@@ -304,6 +324,93 @@ namespace CodeBase.VisitorCode
             Cargo.SetColor(Color.white);
             Cargo.CallCargoAction();
             result = 0;
+        }
+
+        public Vector3 PlacementPoint => Cargo.transform.position;
+
+        public Transform GlobalPosition() => transform;
+
+        public int NeedCount() => needCount;
+
+        public ResourceType NeedResource() => needResource;
+
+        public void MoveTowardsPoint(QueuePoint _point)
+        {
+            navMeshAgent.SetDestination(_point.PointTransform.position);
+        }
+
+        /// <summary>
+        /// Runs every frame the visitor stands at its point: it steps up as soon as the point ahead
+        /// is free; at a final point it takes its goods, pays and leaves.
+        /// </summary>
+        public void MovementCompleted()
+        {
+            targetPoint.ArrivedAtThePoint();
+            SetAnimationSpeed(0f);
+
+            QueuePoint pointAhead = shopController.GetNextPoint(targetPoint);
+            if (pointAhead != null)
+            {
+                if (!pointAhead.IsFree)
+                    return;
+                targetPoint.DroppedOutOfThePoint();
+                targetPoint.Visitor = null;
+                pointAhead.Visitor = this;
+                targetPoint = pointAhead;
+                return;
+            }
+
+            if (Cargo.CargoType == ResourceType.None)
+                TakeProduct();
+            if (Cargo.CargoType == ResourceType.None)
+                return;
+
+            shopController.PutInMoney(transform.position, needCount);
+            targetPoint.DroppedOutOfThePoint();
+            targetPoint.Visitor = null;
+            targetPoint = null;
+            StartCoroutine(LeaveShop());
+        }
+
+        protected virtual void TakeProduct()
+        {
+            targetStorage = shopController.GetConcreteStorage();
+            targetStorage.GiveResourcesToVisitor(this);
+        }
+
+        /// <summary>
+        /// Only a product the storage holds for this visitor's need gets a real grid cell.
+        /// </summary>
+        public bool TryTakeProduct() => targetStorage.TryTakeResource(this);
+
+        public void TakeResource(ResourceType _resourceType, Vector3 _cellPosition, Vector3 _visitorPosition)
+        {
+            transform.LookAt(new Vector3(_cellPosition.x, _visitorPosition.y, _cellPosition.z));
+            Cargo.CargoType = _resourceType;
+            Cargo.SetColor(Color.white);
+            Cargo.CallCargoAction();
+        }
+
+        public void UpdateRoutes()
+        {
+            result = 0;
+        }
+
+        private IEnumerator LeaveShop()
+        {
+            if (tmpCell != null)
+            {
+                tmpCell.IsEmpty = true;
+                tmpCell.Visitor = null;
+                tmpCell = null;
+            }
+
+            yield return new WaitForSeconds(idleTime);
+            navMeshAgent.SetDestination(shopController.VisitorExitPoint.position);
+            yield return new WaitUntil(() =>
+                Vector3.Distance(transform.position, shopController.VisitorExitPoint.position) <= 2f);
+            HideVisitor();
+            gameObject.SetActive(false);
         }
     }
 }

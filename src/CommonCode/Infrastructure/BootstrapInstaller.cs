@@ -1,11 +1,6 @@
-using CodeBase.Game.Infrastructure.AssetManagement;
-using CodeBase.Game.Infrastructure.Services;
-using CodeBase.Game.Logic;
-using CodeBase.Game.Services;
-using CodeBase.UI.Factory;
-using CodeBase.UI.Services;
-using CodeBase.UI.Services.Input;
-using CodeBase.UI.Services.Windows;
+using CodeBase.Game.Infrastructure;
+using CodeBase.Tutorial;
+using CodeBase.UserInterface;
 using UnityEngine;
 using Zenject;
 
@@ -29,28 +24,42 @@ namespace CodeBase.CommonCode.Infrastructure
 
         public override void InstallBindings()
         {
+            BindMetric();
+            BindSceneLoader();
+            BindUI();
+            BindCamera();
+            BindJoy();
+            BindTutorial();
         }
         private void BindMetric()
         {
+            Container.Bind<MetricController>().FromComponentInNewPrefab(metricPrefab).AsSingle().NonLazy();
         }
         private void BindSceneLoader()
         {
+            Container.Bind<SceneLoader>().FromComponentInNewPrefab(sceneLoaderPrefab).AsSingle().NonLazy();
+            // The curtain is the loader's own loading screen, found once the loader is made.
+            Container.Bind<LoadingCurtain>().FromComponentInHierarchy().AsSingle();
         }
 
         private void BindUI()
         {
+            Container.Bind<UIHandler>().FromComponentInNewPrefab(uiPrefab).AsSingle().NonLazy();
         }
 
         private void BindCamera()
         {
+            Container.Bind<CameraController>().FromComponentInNewPrefab(cameraPrefab).AsSingle().NonLazy();
         }
 
         private void BindJoy()
         {
+            Container.Bind<JoyPanelController>().FromComponentInNewPrefab(joyPrefab).AsSingle().NonLazy();
         }
 
         private void BindTutorial()
         {
+            Container.Bind<TutorialSystem>().FromComponentInNewPrefab(tutorialPrefab).AsSingle().NonLazy();
         }
     }
 }

@@ -21,6 +21,23 @@ namespace CodeBase.UserInterface.UIGradient
 
         public override void ModifyMesh(VertexHelper _vh)
         {
+            if (!enabled)
+                return;
+
+            var direction = new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad));
+
+            var vertex = new UIVertex();
+            for (int i = 0; i < _vh.currentVertCount; i++)
+            {
+                _vh.PopulateUIVertex(ref vertex, i);
+                // Every character is a quad of four vertices: top left, top right, bottom right,
+                // bottom left. Each character gets the whole gradient.
+                var corner = i % 4;
+                var x = corner == 1 || corner == 2 ? 0.5f : -0.5f;
+                var y = corner < 2 ? 0.5f : -0.5f;
+                vertex.color *= Color.Lerp(color2, color1, x * direction.x + y * direction.y + 0.5f);
+                _vh.SetUIVertex(vertex, i);
+            }
         }
     }
 }

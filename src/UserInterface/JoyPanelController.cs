@@ -25,7 +25,7 @@ namespace CodeBase.UserInterface
         {
             // Sets the canvas camera at injection; Start later overwrites it with Camera.main, so
             // the last assignment wins.
-            joyCanvas.worldCamera = _cameraController.GetCamera();
+            joyCanvas.worldCamera = _cameraController.GetMainCamera;
         }
 
         private void Awake()

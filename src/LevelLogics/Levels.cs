@@ -1,0 +1,11 @@
+namespace CodeBase.LevelLogics
+{
+    public enum Levels
+    {
+        None = 0,
+        Level1 = 1,
+        Level2 = 2,
+        Level3 = 3,
+        Level4 = 4,
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CodeBase.ShopCode
+{
+    public class MachineController : MonoBehaviour
+    {
+    }
+}

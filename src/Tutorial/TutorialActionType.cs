@@ -1,0 +1,8 @@
+namespace CodeBase.Tutorial
+{
+    public enum TutorialActionType
+    {
+        None = 0,
+        openFirstShopItem = 1
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CodeBase.VisitorCode
+{
+    public class MarketStorage : MonoBehaviour
+    {
+    }
+}

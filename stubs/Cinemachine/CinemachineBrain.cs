@@ -1,0 +1,51 @@
+// Stand-in for Cinemachine 2.x's CinemachineBrain (the Cinemachine package is not available here).
+using UnityEngine;
+
+namespace Cinemachine
+{
+    /// <summary>
+    /// Sits on the real camera. Each LateUpdate it moves the virtual cameras, picks the live one
+    /// (highest m_Priority among the enabled, active ones) and copies its position and rotation.
+    /// Cuts are instant: there is no blending.
+    /// </summary>
+    public class CinemachineBrain : MonoBehaviour
+    {
+        public bool IsBlending => false;
+
+        public CinemachineVirtualCameraBase ActiveVirtualCamera
+        {
+            get
+            {
+                CinemachineVirtualCameraBase live = null;
+                foreach (var virtualCamera in CinemachineVirtualCameraBase.EnabledCameras)
+                {
+                    if (live == null
+                        || virtualCamera.m_Priority > live.m_Priority
+                        || (virtualCamera.m_Priority == live.m_Priority && virtualCamera.ActivationStamp > live.ActivationStamp))
+                    {
+                        live = virtualCamera;
+                    }
+                }
+
+                return live;
+            }
+        }
+
+        private void LateUpdate()
+        {
+            foreach (var virtualCamera in CinemachineVirtualCameraBase.EnabledCameras.ToArray())
+            {
+                virtualCamera.UpdateCameraState();
+            }
+
+            var liveCamera = ActiveVirtualCamera;
+            if (liveCamera == null)
+            {
+                return;
+            }
+
+            transform.position = liveCamera.transform.position;
+            transform.rotation = liveCamera.transform.rotation;
+        }
+    }
+}

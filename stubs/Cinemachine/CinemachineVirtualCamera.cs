@@ -1,0 +1,56 @@
+// Stand-in for Cinemachine 2.x's CinemachineVirtualCamera (the Cinemachine package is not available here).
+using UnityEngine;
+
+namespace Cinemachine
+{
+    /// <summary>
+    /// Follows its Follow target, keeping the offset it had from the target when Follow was set.
+    /// The rotation is left as it is.
+    /// </summary>
+    public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
+    {
+        [SerializeField]
+        private Transform m_Follow;
+
+        private Vector3 followOffset;
+        private bool hasOffset;
+
+        public override Transform Follow
+        {
+            get => m_Follow;
+            set
+            {
+                m_Follow = value;
+                hasOffset = false;
+                CaptureOffset();
+            }
+        }
+
+        internal override void UpdateCameraState()
+        {
+            if (m_Follow == null)
+            {
+                return;
+            }
+
+            // A target set in the Inspector has its offset taken on the first update.
+            if (!hasOffset)
+            {
+                CaptureOffset();
+            }
+
+            transform.position = m_Follow.position + followOffset;
+        }
+
+        private void CaptureOffset()
+        {
+            if (m_Follow == null)
+            {
+                return;
+            }
+
+            followOffset = transform.position - m_Follow.position;
+            hasOffset = true;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for DOTween's Ease enum (the DOTween package is not available here).
+namespace DG.Tweening
+{
+    public enum Ease
+    {
+        Linear,
+        InSine,
+        OutSine,
+        InOutSine,
+        InQuad,
+        OutQuad,
+        InOutQuad,
+        InBack,
+        OutBack
+    }
+}

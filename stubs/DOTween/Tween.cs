@@ -1,0 +1,140 @@
+// Stand-in for DOTween's Tween base class (the DOTween package is not available here).
+namespace DG.Tweening
+{
+    /// <summary>
+    /// A value change over time, advanced by the hidden "[DOTween]" object each frame. The start
+    /// value is read on the first update, as DOTween does. A tween whose target was destroyed
+    /// stops without completing.
+    /// </summary>
+    public abstract class Tween
+    {
+        internal readonly object target;
+        internal readonly float duration;
+        internal Ease easeType;
+        internal int loops = 1;
+        internal LoopType loopType = LoopType.Restart;
+        internal TweenCallback onComplete;
+
+        private bool active = true;
+        private bool started;
+        private float loopElapsed;
+        private int completedLoops;
+
+        internal Tween(object _target, float _duration, Ease _defaultEase)
+        {
+            target = _target;
+            duration = _duration;
+            easeType = _defaultEase;
+            TweenManager.Add(this);
+        }
+
+        /// <summary>
+        /// True until the tween completes or is killed.
+        /// </summary>
+        public bool IsActive() => active;
+
+        /// <summary>
+        /// Stops the tween. With complete set it first jumps to its end value and calls OnComplete.
+        /// </summary>
+        public void Kill(bool complete = false)
+        {
+            if (!active)
+            {
+                return;
+            }
+
+            if (complete)
+            {
+                Start();
+                // An endless loop has no last loop: it ends where the current loop would.
+                int lastLoop = loops < 0 ? completedLoops : loops - 1;
+                GoTo(lastLoop, 1f);
+                active = false;
+                onComplete?.Invoke();
+                return;
+            }
+
+            active = false;
+        }
+
+        /// <summary>
+        /// Reads the start values the first time the tween plays.
+        /// </summary>
+        internal abstract void Startup();
+
+        /// <summary>
+        /// Sets the target to the eased fraction of the way (can leave 0..1 with Back eases).
+        /// </summary>
+        internal abstract void Apply(float _easedFraction);
+
+        /// <summary>
+        /// Called between loops of an Incremental tween: the next loop starts where this one ended.
+        /// </summary>
+        internal virtual void ShiftForNextLoop()
+        {
+        }
+
+        internal void Advance(float _deltaTime)
+        {
+            if (!active)
+            {
+                return;
+            }
+
+            if (target is UnityEngine.Object unityTarget && unityTarget == null)
+            {
+                active = false;
+                return;
+            }
+
+            Start();
+            loopElapsed += _deltaTime;
+
+            while (loopElapsed >= duration)
+            {
+                loopElapsed -= duration;
+                completedLoops++;
+
+                if (loops >= 0 && completedLoops >= loops)
+                {
+                    GoTo(completedLoops - 1, 1f);
+                    active = false;
+                    onComplete?.Invoke();
+                    return;
+                }
+
+                if (loopType == LoopType.Incremental)
+                {
+                    ShiftForNextLoop();
+                }
+
+                // An endless zero-length tween would never leave this loop.
+                if (duration <= 0f)
+                {
+                    loopElapsed = 0f;
+                    break;
+                }
+            }
+
+            GoTo(completedLoops, duration > 0f ? loopElapsed / duration : 1f);
+        }
+
+        private void Start()
+        {
+            if (started)
+            {
+                return;
+            }
+
+            started = true;
+            Startup();
+        }
+
+        private void GoTo(int _loop, float _fraction)
+        {
+            bool backwards = loopType == LoopType.Yoyo && _loop % 2 == 1;
+            float time = backwards ? 1f - _fraction : _fraction;
+            Apply(EaseCurves.Evaluate(easeType, time));
+        }
+    }
+}

@@ -1,0 +1,4 @@
+// Stand-in for the ironSource ad SDK's impression data type (the SDK is not available here; the game only names it in event signatures).
+public class IronSourceImpressionData
+{
+}

@@ -1,0 +1,84 @@
+// Stand-in for UnityEngine's Camera and Canvas (nothing is rendered; Unity is not available here).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        private static readonly List<Camera> enabledCameras = new List<Camera>();
+
+        [SerializeField] private int m_CullingMask = -1;
+        [SerializeField] private float m_FieldOfView = 60f;
+
+        public int cullingMask
+        {
+            get => m_CullingMask;
+            set => m_CullingMask = value;
+        }
+
+        public float fieldOfView
+        {
+            get => m_FieldOfView;
+            set => m_FieldOfView = value;
+        }
+
+        /// The first enabled camera tagged "MainCamera", else the first enabled camera.
+        public static Camera main
+        {
+            get
+            {
+                enabledCameras.RemoveAll(c => !c);
+                foreach (Camera camera in enabledCameras)
+                {
+                    if (camera.CompareTag("MainCamera"))
+                    {
+                        return camera;
+                    }
+                }
+                return enabledCameras.Count > 0 ? enabledCameras[0] : null;
+            }
+        }
+
+        internal override void EngineEnable()
+        {
+            enabledCameras.Add(this);
+        }
+
+        internal override void EngineDisable()
+        {
+            enabledCameras.Remove(this);
+        }
+    }
+
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2
+    }
+
+    public class Canvas : Behaviour
+    {
+        [SerializeField] private Camera m_Camera;
+        [SerializeField] private RenderMode m_RenderMode;
+        [SerializeField] private int m_SortingOrder;
+
+        public Camera worldCamera
+        {
+            get => m_Camera;
+            set => m_Camera = value;
+        }
+
+        public RenderMode renderMode
+        {
+            get => m_RenderMode;
+            set => m_RenderMode = value;
+        }
+
+        public int sortingOrder
+        {
+            get => m_SortingOrder;
+            set => m_SortingOrder = value;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine's Screen: a fixed-size screen the host can resize (Unity is not available here).
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1080;
+
+        public static int height { get; private set; } = 1920;
+
+        /// The whole screen: this stand-in has no notch or rounded corners.
+        public static Rect safeArea => new Rect(0f, 0f, width, height);
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for UnityEngine's Time, advanced by EngineHost.Tick (Unity is not available here).
+namespace UnityEngine
+{
+    public static class Time
+    {
+        private static float scale = 1f;
+
+        public static float deltaTime { get; private set; }
+
+        public static float unscaledDeltaTime { get; private set; }
+
+        public static float time => (float)timeAsDouble;
+
+        public static double timeAsDouble { get; private set; }
+
+        public static float unscaledTime => (float)unscaledTimeAsDouble;
+
+        public static double unscaledTimeAsDouble { get; private set; }
+
+        public static int frameCount { get; private set; }
+
+        public static float timeScale
+        {
+            get => scale;
+            set => scale = value < 0f ? 0f : value;
+        }
+
+        internal static void Advance(float realDelta)
+        {
+            frameCount++;
+            unscaledDeltaTime = realDelta;
+            deltaTime = realDelta * scale;
+            timeAsDouble += deltaTime;
+            unscaledTimeAsDouble += realDelta;
+        }
+
+        internal static void Reset()
+        {
+            scale = 1f;
+            deltaTime = 0f;
+            unscaledDeltaTime = 0f;
+            timeAsDouble = 0d;
+            unscaledTimeAsDouble = 0d;
+            frameCount = 0;
+        }
+    }
+}

@@ -1,0 +1,94 @@
+// Stand-in for UnityEngine.UI's Slider (Unity is not available here).
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private bool m_WholeNumbers;
+        [SerializeField] protected float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public float minValue
+        {
+            get => m_MinValue;
+            set
+            {
+                m_MinValue = value;
+                Set(m_Value, true);
+            }
+        }
+
+        public float maxValue
+        {
+            get => m_MaxValue;
+            set
+            {
+                m_MaxValue = value;
+                Set(m_Value, true);
+            }
+        }
+
+        public bool wholeNumbers
+        {
+            get => m_WholeNumbers;
+            set
+            {
+                m_WholeNumbers = value;
+                Set(m_Value, true);
+            }
+        }
+
+        /// Kept between minValue and maxValue (rounded when wholeNumbers); a change raises onValueChanged.
+        public virtual float value
+        {
+            get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
+            set => Set(value, true);
+        }
+
+        public float normalizedValue
+        {
+            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
+            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
+        }
+
+        public SliderEvent onValueChanged
+        {
+            get => m_OnValueChanged;
+            set => m_OnValueChanged = value;
+        }
+
+        public void SetValueWithoutNotify(float input)
+        {
+            Set(input, false);
+        }
+
+        private void Set(float input, bool notify)
+        {
+            float low = Math.Min(m_MinValue, m_MaxValue);
+            float high = Math.Max(m_MinValue, m_MaxValue);
+            float next = Mathf.Clamp(input, low, high);
+            if (m_WholeNumbers)
+            {
+                next = Mathf.Round(next);
+            }
+            if (m_Value == next)
+            {
+                return;
+            }
+            m_Value = next;
+            if (notify)
+            {
+                m_OnValueChanged.Invoke(next);
+            }
+        }
+    }
+}

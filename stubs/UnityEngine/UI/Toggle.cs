@@ -1,0 +1,62 @@
+// Stand-in for UnityEngine.UI's Toggle (Unity is not available here).
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField] private bool m_IsOn;
+
+        public Graphic graphic;
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        /// Setting a different value raises onValueChanged.
+        public bool isOn
+        {
+            get => m_IsOn;
+            set => Set(value, true);
+        }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            Set(value, false);
+        }
+
+        private void Set(bool value, bool notify)
+        {
+            if (m_IsOn == value)
+            {
+                return;
+            }
+            m_IsOn = value;
+            if (graphic)
+            {
+                graphic.enabled = value;
+            }
+            if (notify)
+            {
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
+            {
+                return;
+            }
+            if (IsInteractable())
+            {
+                isOn = !isOn;
+            }
+        }
+    }
+}

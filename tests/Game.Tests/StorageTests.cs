@@ -1,0 +1,285 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using CodeBase.PlayerCode;
+using CodeBase.ResourceCode;
+using CodeBase.ShopCode;
+using CodeBase.Technologies;
+using CodeBase.Tutorial;
+using CodeBase.WorldCode;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using static Game.Tests.PoolTests;
+
+namespace Game.Tests
+{
+    public class StorageTests
+    {
+        private DiContainer container;
+        private ResourcesPool pool;
+        private PlayerStorage playerStorage;
+        private TechnologyStorage technologyStorage;
+        private List<StorageUnit> heroCargo;
+        private TutorialSystem tutorialSystem;
+
+        private static readonly ResourceType[] Types =
+            { ResourceType.RedMaterial, ResourceType.RedHead, ResourceType.GreenHead, ResourceType.RedBody, ResourceType.RedLegs };
+
+        private static StorageUnit MakeUnit(string _name, ResourceType _bodyType, out StorageUnitVariant _variant)
+        {
+            var unit = new GameObject(_name).AddComponent<StorageUnit>();
+            _variant = unit.gameObject.AddComponent<StorageUnitVariant>();
+            var bodyType = typeof(StorageUnitVariant).GetNestedType("UnitBody", BindingFlags.NonPublic);
+            var bodies = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(bodyType));
+            var body = Activator.CreateInstance(bodyType);
+            Set(body, "GetResourceType", _bodyType);
+            Set(body, "ItemObject", Child("Body", unit.transform).gameObject);
+            bodies.Add(body);
+            Set(_variant, "bodies", bodies);
+            var toyBody = Child("Toy", unit.transform);
+            Set(_variant, "heads", new List<Transform> { Child("RedHead", toyBody), Child("GreenHead", toyBody) });
+            Set(_variant, "torsos", new List<Transform> { Child("RedBody", toyBody) });
+            Set(_variant, "legs", new List<Transform> { Child("RedLegs", toyBody) });
+            Set(_variant, "toyBody", toyBody);
+            Set(_variant, "headTorsoPosition", 0.7f);
+            Set(unit, "unitVariant", _variant);
+            return unit;
+        }
+
+        private static Transform Child(string _name, Transform _parent)
+        {
+            var child = new GameObject(_name).transform;
+            child.SetParent(_parent);
+            return child;
+        }
+
+        private void MakeScene(int _storageLevel)
+        {
+            UnityEngine.EngineHost.Reset();
+            container = new DiContainer();
+            pool = MakePool(container, Types);
+
+            playerStorage = new GameObject("Player").AddComponent<PlayerStorage>();
+            playerStorage.AddTechnology(TechnologyType.StorageTech);
+            playerStorage.GetTechnology(TechnologyType.StorageTech).TechnologyLevel = _storageLevel;
+            technologyStorage = ScriptableObject.CreateInstance<TechnologyStorage>();
+            Set(technologyStorage, "technologies", new List<TechnologyUnit>());
+
+            var hero = new GameObject("Hero");
+            hero.SetActive(false);
+            heroCargo = new List<StorageUnit> { MakeUnit("Cargo", ResourceType.RedMaterial, out _) };
+            heroCargo[0].ReservedUnit(ResourceType.RedMaterial, 0);
+            Set(hero.AddComponent<HeroController>(), "cargo", heroCargo);
+            var tutorial = new GameObject("Tutorial");
+            tutorial.SetActive(false);
+            tutorialSystem = tutorial.AddComponent<TutorialSystem>();
+
+            container.Bind<ResourcesPool>().FromInstance(pool);
+            container.Bind<HeroController>().FromInstance(hero.GetComponent<HeroController>());
+            container.Bind<TutorialSystem>().FromInstance(tutorialSystem);
+        }
+
+        private StorageController MakeStorage(int _capacity, params ResourceType[] _resources)
+        {
+            var host = new GameObject("Storage");
+            host.SetActive(false);
+            var storage = host.AddComponent<StorageController>();
+            var prefab = MakeUnit("UnitPrefab", ResourceType.RedMaterial, out _);
+            var zone = new GameObject("Zone").AddComponent<ActivatorZone>();
+            Set(zone, "zoneView", new GameObject("ZoneView"));
+            var viewer = new GameObject("Viewer").AddComponent<StorageViewer>();
+            Set(viewer, "mainCounterText", new GameObject("Main").AddComponent<TextMeshProUGUI>());
+            Set(viewer, "resourceCountersText", new List<TMP_Text>());
+            Set(storage, "playerStorage", playerStorage);
+            Set(storage, "technologyStorage", technologyStorage);
+            Set(storage, "storageResources", new List<ResourceType>(_resources));
+            Set(storage, "storageCapacity", _capacity);
+            Set(storage, "unitPrefab", prefab);
+            Set(storage, "startingPosition", host.transform);
+            Set(storage, "activatorZone", zone);
+            Set(storage, "storageViewer", viewer);
+            container.Inject(storage);
+            host.SetActive(true);
+            return storage;
+        }
+
+        private static List<StorageUnit> Units(StorageController _storage) => Get<List<StorageUnit>>(_storage, "storageUnits");
+
+        private static string Shown(StorageController _storage) =>
+            Get<TMP_Text>(Get<StorageViewer>(_storage, "storageViewer"), "mainCounterText").text;
+
+        private static void Play(float _seconds)
+        {
+            for (float time = 0f; time < _seconds; time += 0.1f) EngineHost.Tick(0.1f);
+        }
+
+        [Fact]
+        public void GoodsPutInAndTakenOutShowInUnitsViewerAndFreeRoom()
+        {
+            MakeScene(1);
+            var storage = MakeStorage(2, ResourceType.RedMaterial);
+
+            storage.ObservedResourcesMethod(pool.GetResource(ResourceType.RedMaterial));
+            storage.ObservedResourcesMethod(pool.GetResource(ResourceType.RedMaterial));
+
+            Assert.Equal(2, Units(storage).Count);
+            Assert.All(Units(storage), _unit => Assert.Equal(1, _unit.GetResourceCount));
+            Assert.Equal("2/2", Shown(storage));
+            Assert.False(storage.HaveFreeSpace());
+
+            storage.TakeFromUnit(ResourceType.RedMaterial);
+            Play(1.2f);
+
+            Assert.Single(Units(storage));
+            Assert.Equal(1, heroCargo[0].Count);
+            Assert.Equal("1/2", Shown(storage));
+            Assert.True(storage.HaveFreeSpace());
+        }
+
+        [Fact]
+        public void AReservedUnitIsNotGivenOut()
+        {
+            MakeScene(1);
+            var storage = MakeStorage(2, ResourceType.RedMaterial);
+            for (int i = 0; i < 2; i++) storage.ObservedResourcesMethod(pool.GetResource(ResourceType.RedMaterial));
+            var reserved = Units(storage)[0];
+            reserved.SetUseStatus(true);
+
+            Assert.Equal(1, storage.CurrentResources[ResourceType.RedMaterial]);
+            storage.TakeFromUnit(ResourceType.RedMaterial);
+            Play(1.2f);
+
+            Assert.Equal(new[] { reserved }, Units(storage));
+            Assert.Equal(1, reserved.GetResourceCount);
+            Assert.Equal(1, heroCargo[0].Count);
+        }
+
+        [Fact]
+        public void CapacityFollowsTheStorageTechnologyLevelAndTheZoneWithTheTutorial()
+        {
+            MakeScene(2);
+            var storage = MakeStorage(2, ResourceType.RedMaterial);
+            var zoneView = Get<GameObject>(Get<ActivatorZone>(storage, "activatorZone"), "zoneView");
+
+            storage.ObservedResourcesMethod(pool.GetResource(ResourceType.RedMaterial));
+            Assert.Equal("1/4", Shown(storage));
+            Assert.True(zoneView.activeSelf);
+
+            playerStorage.GetTechnology(TechnologyType.StorageTech).TechnologyLevel = 1;
+            technologyStorage.ChangeTechnology(TechnologyType.StorageTech);
+            storage.ObservedResourcesMethod(pool.GetResource(ResourceType.RedMaterial));
+            Assert.Equal("2/2", Shown(storage));
+            Assert.False(zoneView.activeSelf);
+
+            // The tutorial step turns the zone on only at level 2.
+            tutorialSystem.StartTutorialStepAction?.Invoke(TutorialType.StorageEnableTech);
+            Assert.False(zoneView.activeSelf);
+            playerStorage.GetTechnology(TechnologyType.StorageTech).TechnologyLevel = 2;
+            tutorialSystem.StartTutorialStepAction?.Invoke(TutorialType.StorageEnableTech);
+            Assert.True(zoneView.activeSelf);
+        }
+
+        [Fact]
+        public void AFullStorageRefusesGoodsAndReportsFilledOnce()
+        {
+            MakeScene(1);
+            var storage = MakeStorage(2, ResourceType.RedMaterial);
+            int filled = 0;
+            storage.StorageFilled.AddListener(() => filled++);
+
+            for (int i = 0; i < 2; i++) storage.ObservedResourcesMethod(pool.GetResource(ResourceType.RedMaterial));
+            var refused = pool.GetResource(ResourceType.RedMaterial);
+            storage.ObservedResourcesMethod(refused);
+
+            Assert.True(storage.IsFilled);
+            Assert.Equal(1, filled);
+            Assert.Equal(2, Units(storage).Count);
+            Assert.False(refused.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ToyPartsAreCountedByHeadTorsoAndLegsLeavingUsedUnitsOut()
+        {
+            MakeScene(1);
+            var storage = MakeStorage(10, ResourceType.RedHead, ResourceType.GreenHead, ResourceType.RedBody, ResourceType.RedLegs);
+            foreach (var type in new[] { ResourceType.RedHead, ResourceType.GreenHead, ResourceType.RedBody, ResourceType.RedLegs, ResourceType.RedLegs })
+                storage.ObservedResourcesMethod(pool.GetResource(type));
+
+            Assert.Equal(2, storage.HeadInStorage());
+            Assert.Equal(1, storage.TorsoInStorage());
+            Assert.Equal(2, storage.LegsInStorage());
+            Assert.True(storage.HaveToyHead(ResourceType.GreenHead));
+            Assert.False(storage.HaveToyTorso(ResourceType.GreenBody));
+
+            Units(storage).Find(_unit => _unit.GetUnitType == ResourceType.GreenHead).SetUseStatus(true);
+            Assert.Equal(1, storage.HeadInStorage());
+            Assert.False(storage.HaveToyHead(ResourceType.GreenHead));
+        }
+
+        [Fact]
+        public void AUnitShowsItsBodyOrTheToyWithItsPartsAtTheirHeight()
+        {
+            UnityEngine.EngineHost.Reset();
+            var unit = MakeUnit("Unit", ResourceType.RedMaterial, out var variant);
+            var toy = Get<Transform>(variant, "toyBody");
+            unit.Init(Vector3.zero);
+
+            unit.ReservedUnit(ResourceType.RedHead, ResourceType.RedBody, ResourceType.None);
+            unit.PutInUnit();
+
+            Assert.True(toy.gameObject.activeSelf);
+            Assert.True(toy.GetChild(0).gameObject.activeSelf);
+            Assert.False(toy.GetChild(1).gameObject.activeSelf);
+            Assert.False(toy.GetChild(3).gameObject.activeSelf);
+            Assert.Equal(0.7f, toy.localPosition.y, 3);
+
+            unit.ReleaseUnit();
+            unit.Init(ResourceType.RedMaterial, Vector3.zero);
+            unit.PutInUnit();
+            Assert.False(toy.gameObject.activeSelf);
+            Assert.True(unit.transform.GetChild(0).gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheGeneratorFillsItsStorageAtItsDelayStopsWhenFullAndRestartsOnMoney()
+        {
+            MakeScene(1);
+            var storage = MakeStorage(3, ResourceType.RedMaterial);
+            var speed = new TechnologyUnit();
+            Set(speed, "GetTechnologyType", TechnologyType.SpeedSupplyMaterials);
+            Set(speed, "skillValueCurve", new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(5f, 0.5f)));
+            Set(technologyStorage, "technologies", new List<TechnologyUnit> { speed });
+            playerStorage.AddTechnology(TechnologyType.SpeedSupplyMaterials);
+
+            var host = new GameObject("Generator");
+            host.SetActive(false);
+            var generator = host.AddComponent<ResourcesGeneratorController>();
+            Set(generator, "generatorType", ResourceType.RedMaterial);
+            Set(generator, "generationPoint", host.transform);
+            Set(generator, "generatorStorage", storage);
+            Set(generator, "technologyStorage", technologyStorage);
+            Set(generator, "playerStorage", playerStorage);
+            Set(generator, "raiseParticle", host.AddComponent<ParticleSystem>());
+            container.Inject(generator);
+            host.SetActive(true);
+
+            EngineHost.Tick(0.1f);
+            Assert.Single(Units(storage));
+            Play(0.6f);
+            Assert.Equal(2, Units(storage).Count);
+            Play(3f);
+            Assert.Equal(3, Units(storage).Count);
+            Assert.True(storage.IsFilled);
+
+            storage.TakeFromUnit(ResourceType.RedMaterial);
+            Play(1.2f);
+            Assert.Equal(2, Units(storage).Count);
+            playerStorage.AddResource(ResourceType.Money, 5);
+            Play(1f);
+            Assert.Equal(3, Units(storage).Count);
+        }
+    }
+}
