@@ -31,14 +31,14 @@ internal static class Program
     private static GameObject assets;
 
     /// <summary>
-    /// Arguments: seconds to play (5), the joystick direction to hold as "x,y" (0,1), the save folder (./save).
+    /// Arguments: seconds to play (5), the joystick direction to hold as x and y (0 1), the save folder (./save).
     /// </summary>
     private static void Main(string[] _args)
     {
-        float seconds = _args.Length > 0 ? float.Parse(_args[0], CultureInfo.InvariantCulture) : 5f;
-        string[] axes = (_args.Length > 1 ? _args[1] : "0,1").Split(',');
-        var direction = new Vector2(float.Parse(axes[0], CultureInfo.InvariantCulture), float.Parse(axes[1], CultureInfo.InvariantCulture));
-        Application.persistentDataPath = _args.Length > 2 ? _args[2] : Path.Combine(Directory.GetCurrentDirectory(), "save");
+        float Argument(int _index, float _default) => _args.Length > _index ? float.Parse(_args[_index], CultureInfo.InvariantCulture) : _default;
+        float seconds = Argument(0, 5f);
+        var direction = new Vector2(Argument(1, 0f), Argument(2, 1f));
+        Application.persistentDataPath = _args.Length > 3 ? _args[3] : Path.Combine(Directory.GetCurrentDirectory(), "save");
 
         // Prefabs and assets live under an inactive holder outside every scene, as asset files would.
         assets = new GameObject("Assets");

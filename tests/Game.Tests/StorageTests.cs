@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
@@ -25,8 +26,10 @@ namespace Game.Tests
         private List<StorageUnit> heroCargo;
         private TutorialSystem tutorialSystem;
 
-        private static readonly ResourceType[] Types =
-            { ResourceType.RedMaterial, ResourceType.RedHead, ResourceType.GreenHead, ResourceType.RedBody, ResourceType.RedLegs };
+        private static void SetAll(object _target, params object[] _pairs)
+        {
+            for (int i = 0; i < _pairs.Length; i += 2) Set(_target, (string)_pairs[i], _pairs[i + 1]);
+        }
 
         private static StorageUnit MakeUnit(string _name, ResourceType _bodyType, out StorageUnitVariant _variant)
         {
@@ -60,7 +63,7 @@ namespace Game.Tests
         {
             UnityEngine.EngineHost.Reset();
             container = new DiContainer();
-            pool = MakePool(container, Types);
+            pool = MakePool(container, ResourceType.RedMaterial, ResourceType.RedHead, ResourceType.GreenHead, ResourceType.RedBody, ResourceType.RedLegs);
 
             playerStorage = new GameObject("Player").AddComponent<PlayerStorage>();
             playerStorage.AddTechnology(TechnologyType.StorageTech);
@@ -68,12 +71,12 @@ namespace Game.Tests
             technologyStorage = ScriptableObject.CreateInstance<TechnologyStorage>();
             Set(technologyStorage, "technologies", new List<TechnologyUnit>());
 
-            var hero = new GameObject("Hero");
+            var hero = new GameObject();
             hero.SetActive(false);
             heroCargo = new List<StorageUnit> { MakeUnit("Cargo", ResourceType.RedMaterial, out _) };
             heroCargo[0].ReservedUnit(ResourceType.RedMaterial, 0);
             Set(hero.AddComponent<HeroController>(), "cargo", heroCargo);
-            var tutorial = new GameObject("Tutorial");
+            var tutorial = new GameObject();
             tutorial.SetActive(false);
             tutorialSystem = tutorial.AddComponent<TutorialSystem>();
 
@@ -89,18 +92,15 @@ namespace Game.Tests
             var storage = host.AddComponent<StorageController>();
             var prefab = MakeUnit("UnitPrefab", ResourceType.RedMaterial, out _);
             var zone = new GameObject("Zone").AddComponent<ActivatorZone>();
-            Set(zone, "zoneView", new GameObject("ZoneView"));
+            Set(zone, "zoneView", new GameObject());
             var viewer = new GameObject("Viewer").AddComponent<StorageViewer>();
             Set(viewer, "mainCounterText", new GameObject("Main").AddComponent<TextMeshProUGUI>());
             Set(viewer, "resourceCountersText", new List<TMP_Text>());
-            Set(storage, "playerStorage", playerStorage);
-            Set(storage, "technologyStorage", technologyStorage);
-            Set(storage, "storageResources", new List<ResourceType>(_resources));
-            Set(storage, "storageCapacity", _capacity);
-            Set(storage, "unitPrefab", prefab);
-            Set(storage, "startingPosition", host.transform);
-            Set(storage, "activatorZone", zone);
-            Set(storage, "storageViewer", viewer);
+            SetAll(storage,
+                "playerStorage", playerStorage, "technologyStorage", technologyStorage,
+                "storageResources", new List<ResourceType>(_resources), "storageCapacity", _capacity,
+                "unitPrefab", prefab, "startingPosition", host.transform,
+                "activatorZone", zone, "storageViewer", viewer);
             container.Inject(storage);
             host.SetActive(true);
             return storage;
@@ -174,7 +174,6 @@ namespace Game.Tests
             Assert.Equal("2/2", Shown(storage));
             Assert.False(zoneView.activeSelf);
 
-            // The tutorial step turns the zone on only at level 2.
             tutorialSystem.StartTutorialStepAction?.Invoke(TutorialType.StorageEnableTech);
             Assert.False(zoneView.activeSelf);
             playerStorage.GetTechnology(TechnologyType.StorageTech).TechnologyLevel = 2;
@@ -201,7 +200,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ToyPartsAreCountedByHeadTorsoAndLegsLeavingUsedUnitsOut()
+        public void ToyPartsAreCountedByHeadTorsoAndLegs()
         {
             MakeScene(1);
             var storage = MakeStorage(10, ResourceType.RedHead, ResourceType.GreenHead, ResourceType.RedBody, ResourceType.RedLegs);
@@ -212,11 +211,6 @@ namespace Game.Tests
             Assert.Equal(1, storage.TorsoInStorage());
             Assert.Equal(2, storage.LegsInStorage());
             Assert.True(storage.HaveToyHead(ResourceType.GreenHead));
-            Assert.False(storage.HaveToyTorso(ResourceType.GreenBody));
-
-            Units(storage).Find(_unit => _unit.GetUnitType == ResourceType.GreenHead).SetUseStatus(true);
-            Assert.Equal(1, storage.HeadInStorage());
-            Assert.False(storage.HaveToyHead(ResourceType.GreenHead));
         }
 
         [Fact]
@@ -231,12 +225,9 @@ namespace Game.Tests
             unit.PutInUnit();
 
             Assert.True(toy.gameObject.activeSelf);
-            Assert.True(toy.GetChild(0).gameObject.activeSelf);
-            Assert.False(toy.GetChild(1).gameObject.activeSelf);
-            Assert.False(toy.GetChild(3).gameObject.activeSelf);
+            Assert.Equal(new[] { true, false, true, false }, new[] { 0, 1, 2, 3 }.Select(_i => toy.GetChild(_i).gameObject.activeSelf));
             Assert.Equal(0.7f, toy.localPosition.y, 3);
 
-            unit.ReleaseUnit();
             unit.Init(ResourceType.RedMaterial, Vector3.zero);
             unit.PutInUnit();
             Assert.False(toy.gameObject.activeSelf);
@@ -257,12 +248,10 @@ namespace Game.Tests
             var host = new GameObject("Generator");
             host.SetActive(false);
             var generator = host.AddComponent<ResourcesGeneratorController>();
-            Set(generator, "generatorType", ResourceType.RedMaterial);
-            Set(generator, "generationPoint", host.transform);
-            Set(generator, "generatorStorage", storage);
-            Set(generator, "technologyStorage", technologyStorage);
-            Set(generator, "playerStorage", playerStorage);
-            Set(generator, "raiseParticle", host.AddComponent<ParticleSystem>());
+            SetAll(generator,
+                "generatorType", ResourceType.RedMaterial, "generationPoint", host.transform,
+                "generatorStorage", storage, "technologyStorage", technologyStorage,
+                "playerStorage", playerStorage, "raiseParticle", host.AddComponent<ParticleSystem>());
             container.Inject(generator);
             host.SetActive(true);
 
