@@ -145,6 +145,9 @@ namespace CodeBase.CommonCode
         }
         private void StartProductionReaction(Transform obj)
         {
+            // The swipes of the production game need the screen, so the joystick hides until the
+            // mini-game is over.
+            EventBus.RaiseEvent<EventBus.EventSwitchJoystick>(_callBack => _callBack(false));
         }
         private void LevelLoaded(SceneType _sceneType)
         {
@@ -164,12 +167,14 @@ namespace CodeBase.CommonCode
         }
         private void FinishMiniGameReaction()
         {
+            EventBus.RaiseEvent<EventBus.EventSwitchJoystick>(_callBack => _callBack(true));
         }
 
         private void SelectToyReaction(CodeBase.ResourceCode.ResourceType _head, CodeBase.ResourceCode.ResourceType _torso, CodeBase.ResourceCode.ResourceType _legs)
         {
-            if (HaveSpecial && _head == SpecialHead && _torso == SpecialTorso && _legs == SpecialLegs)
-                CompleteSpecial();
+            // The toy assembled in the production game is the special toy the special visitor
+            // comes for.
+            SetSpecialToy(_head, _torso, _legs);
         }
         private void StartLevel()
         {

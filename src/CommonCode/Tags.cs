@@ -5,12 +5,12 @@ namespace CodeBase.CommonCode
 	/// </summary>
 	public static class Tags
 	{
-		public static string PaymentZone { get; }
+		public static string PaymentZone { get; } = "PaymentZone";
 
-		public static string Player { get; }
+		public static string Player { get; } = "Player";
 
-		public static string Assistant { get; }
+		public static string Assistant { get; } = "Assistant";
 
-		public static string Visitor { get; }
+		public static string Visitor { get; } = "Visitor";
 	}
 }

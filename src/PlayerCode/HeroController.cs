@@ -41,6 +41,7 @@ namespace CodeBase.PlayerCode
         private bool canMove;
         private bool inOperation;
         private bool inSpecialCam;
+        private bool hasMoved;
         public Transform GetResourceTarget { get; private set; }
         private Vector3 rotateTargeterVector;
         private CameraController mainCam;
@@ -272,6 +273,9 @@ namespace CodeBase.PlayerCode
                 // frame's direction.
                 SetRunAnimator();
                 moveVector = _position;
+                if (hasMoved) return;
+                hasMoved = true;
+                GameManager.FirstMoveAction?.Invoke();
             }
             else
             {

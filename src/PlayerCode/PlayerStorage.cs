@@ -119,7 +119,18 @@ namespace CodeBase.PlayerCode
 
         #endregion
 
-        private void HeroCargoReaction(int _count, int _max) => Count = _count;
+        /// <summary>
+        /// Cargo growing to its maximum reports the storage full; cargo dropping to nothing reports
+        /// it empty.
+        /// </summary>
+        private void HeroCargoReaction(int _count, int _max)
+        {
+            if (_count > Count && _count >= _max)
+                GameManager.HaveResourcesAction?.Invoke();
+            else if (_count == 0 && Count > 0)
+                GameManager.NoResourcesAction?.Invoke();
+            Count = _count;
+        }
 
         private void ChangeResourceReaction(ResourceType _type, int _count, bool _increment)
         {

@@ -224,8 +224,11 @@ namespace CodeBase.Tutorial
         private void DeliverToFirstShelf() =>
             StartTutorialStepAction?.Invoke(TutorialType.DeliverToFirstShelf);
 
-        private void CalculateBuyers() =>
+        private void CalculateBuyers()
+        {
             StartTutorialStepAction?.Invoke(TutorialType.CalculateBuyers);
+            GameManager.CalculateBuyersAction?.Invoke();
+        }
 
         private void DirectToAssembly() =>
             StartTutorialStepAction?.Invoke(TutorialType.DirectToAssembly);

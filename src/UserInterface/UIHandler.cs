@@ -4,13 +4,14 @@ using UnityEngine;
 
 /// <summary>
 /// Knows every panel below it by its panel type. Showing a panel alone hides all the others and
-/// tells the listeners of EventShowUIPanelAlone.
+/// tells the listeners of EventShowUIPanelAlone; hiding that panel again gives the joystick back.
 /// </summary>
 public class UIHandler : MonoBehaviour
 {
     public static UIHandler Instance { get; private set; }
 
     private readonly Dictionary<UIPanelType, IInterfacePanel> panels = new Dictionary<UIPanelType, IInterfacePanel>();
+    private UIPanelType panelShownAlone;
 
     private void Awake()
     {
@@ -38,6 +39,7 @@ public class UIHandler : MonoBehaviour
         }
 
         ShowPanel(_uiPanelType);
+        panelShownAlone = _uiPanelType;
         EventBus.RaiseEvent<EventBus.EventShowUIPanelAlone>(_callBack => _callBack(_uiPanelType));
     }
 
@@ -45,5 +47,11 @@ public class UIHandler : MonoBehaviour
     {
         if (panels.TryGetValue(_uiPanelType, out var panel))
             panel.Hide();
+
+        if (_uiPanelType != panelShownAlone)
+            return;
+
+        panelShownAlone = UIPanelType.None;
+        EventBus.RaiseEvent<EventBus.EventSwitchJoystick>(_callBack => _callBack(true));
     }
 }

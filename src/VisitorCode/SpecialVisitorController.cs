@@ -22,6 +22,8 @@ namespace CodeBase.VisitorCode
         protected override void SelectDestination()
         {
             if (!GameManager.HaveSpecial) return;
+            // A visitor spawned before the special toy was chosen asks for it once it exists.
+            if (specialType == ResourceType.None) specialType = GameManager.SpecialLegs;
             base.SelectDestination();
         }
 

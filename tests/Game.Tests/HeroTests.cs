@@ -160,10 +160,13 @@ namespace Game.Tests
         {
             Build(1);
             StartLevel();
+            var firstMoves = 0;
+            GameManager.FirstMoveAction += () => firstMoves++;
 
             joystick.OnPointerDown(Pointer(100));
             joystick.OnDrag(Pointer(200));
             Tick(1f);
+            Assert.Equal(1, firstMoves);
 
             Assert.InRange(hero.transform.position.x, 4.8f, 5.1f);
             Assert.InRange(hero.transform.position.z, -0.01f, 0.01f);
@@ -192,9 +195,12 @@ namespace Game.Tests
             Assert.Equal("3/10", text.text);
             Assert.True(catcher.GetBool(CameraControlAnimations.Gilded));
 
+            var emptied = 0;
+            GameManager.NoResourcesAction += () => emptied++;
             GameManager.LevelPrepareAction?.Invoke();
             Tick(0.1f);
             Assert.Equal("0/10", text.text);
+            Assert.Equal(1, emptied);
             Assert.Equal(0, tower.transform.childCount);
         }
 

@@ -248,6 +248,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CalculateBuyersStepTellsTheVisitors()
+        {
+            var calculations = 0;
+            GameManager.CalculateBuyersAction = () => calculations++;
+            StartLevel(7);
+
+            Assert.Equal(TutorialType.CalculateBuyers, announced[1]);
+            Assert.Equal(1, calculations);
+        }
+
+        [Fact]
         public void LastStepCompletesTheTutorial()
         {
             StartLevel(12);

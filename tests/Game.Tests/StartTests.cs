@@ -139,6 +139,19 @@ namespace Game.Tests
             joystick.OnDrag(pointer);
             Tick(50);
             Assert.InRange(hero.transform.position.x, 7.5f, 8.5f);
+
+            // Production takes the joystick until the mini-game ends, and its toy becomes the
+            // special one (the hero's own reaction to the toy is HeroTests' concern).
+            GameManager.StartSelectionProcessAction(hero.transform);
+            joystick.OnDrag(pointer);
+            Assert.Equal(Vector3.zero, joystick.Direction());
+            hero.gameObject.SetActive(false);
+            GameManager.SelectToyAction(ResourceType.Head14, ResourceType.Torso13, ResourceType.Legs13);
+            GameManager.FinishMiniGameAction();
+            joystick.OnDrag(pointer);
+            Assert.NotEqual(Vector3.zero, joystick.Direction());
+            Assert.True(GameManager.HaveSpecial);
+            Assert.Equal(ResourceType.Legs13, GameManager.SpecialLegs);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using CodeBase.CommonCode;
 using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
 using CodeBase.ShopCode;
@@ -62,6 +63,8 @@ namespace Game.Tests
         private void MakeScene(int _storageLevel)
         {
             UnityEngine.EngineHost.Reset();
+            // Storages of other tests' scenes stay subscribed to the static technology event.
+            Player.ChangeTechAction = null;
             container = new DiContainer();
             pool = MakePool(container, ResourceType.RedMaterial, ResourceType.RedHead, ResourceType.GreenHead, ResourceType.RedBody, ResourceType.RedLegs);
 
@@ -200,7 +203,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ToyPartsAreCountedByHeadTorsoAndLegs()
+        public void ToyPartsAreCountedAndTheAssemblyMachineReportsThemAsProductionStarts()
         {
             MakeScene(1);
             var storage = MakeStorage(10, ResourceType.RedHead, ResourceType.GreenHead, ResourceType.RedBody, ResourceType.RedLegs);
@@ -211,6 +214,18 @@ namespace Game.Tests
             Assert.Equal(1, storage.TorsoInStorage());
             Assert.Equal(2, storage.LegsInStorage());
             Assert.True(storage.HaveToyHead(ResourceType.GreenHead));
+
+            var machine = new GameObject("Machine");
+            machine.SetActive(false);
+            var zone = new GameObject("Zone").AddComponent<ActivatorZone>();
+            Set(zone, "zoneView", new GameObject());
+            SetAll(machine.AddComponent<AssemblyMachineController>(), "activatorZone", zone, "playerStorage", playerStorage, "partsStorage", storage);
+            machine.SetActive(true);
+            var started = new List<object>();
+            GameManager.StartSelectionProcessAction = started.Add;
+            GameManager.AssemblyMachineStatus = (_head, _torso, _legs) => started.Add((_head, _torso, _legs));
+            zone.gameObject.SendMessage("OnTriggerEnter", playerStorage.gameObject.AddComponent<CharacterController>());
+            Assert.Equal(new object[] { machine.transform, (true, true, true) }, started);
         }
 
         [Fact]

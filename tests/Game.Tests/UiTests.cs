@@ -7,10 +7,12 @@ using CodeBase.CommonCode;
 using CodeBase.Effects;
 using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
+using CodeBase.ShopCode;
 using CodeBase.Technologies;
 using CodeBase.Tutorial;
 using CodeBase.UserInterface;
 using CodeBase.UserInterface.UIGradient;
+using CodeBase.WorldCode;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -141,7 +143,18 @@ namespace Game.Tests
             Assert.True(Get<Canvas>(joyPanel, "joyCanvas").enabled);
             Assert.True(Shown(employment));
 
-            handler.ShowPanelAlone(UIPanelType.Upgrade);
+            // The upgrade point's zone opens the panel once the tutorial's upgrade step turns it on.
+            var hero = Make<PlayerStorage>();
+            var point = Make<UpgradePointController>(null, false);
+            var zone = Make<ActivatorZone>(point.transform);
+            Set(zone, "zoneView", new GameObject("View"));
+            var tutorial = Make<TutorialSystem>(null, false);
+            Set(point, "activator", zone, "playerStorage", hero, "tutorialSystem", tutorial);
+            point.gameObject.SetActive(true);
+            zone.SendMessage("OnTriggerEnter", hero.gameObject.AddComponent<CharacterController>());
+            Assert.False(Shown(upgrade));
+            tutorial.StartTutorialStepAction(TutorialType.UpgradeSkill);
+            zone.SendMessage("OnTriggerEnter", hero.GetComponent<CharacterController>());
 
             Assert.True(Shown(upgrade));
             Assert.False(Shown(employment));
@@ -149,11 +162,13 @@ namespace Game.Tests
 
             Get<Button>(upgrade, "closeButton").onClick.Invoke();
             Assert.False(Shown(upgrade));
+            Assert.True(Get<Canvas>(joyPanel, "joyCanvas").enabled);
         }
 
         // A card for a technology priced 100 a level, worth 5 a level.
         private static SkillViewer MakeSkillCard(int _money, int _maxLevel, out PlayerStorage _storage)
         {
+            Player.ChangeTechAction = null;
             _storage = Make<PlayerStorage>();
             _storage.AddResource(ResourceType.Money, _money);
 
