@@ -4,13 +4,7 @@ namespace DG.Tweening
     public enum Ease
     {
         Linear,
-        InSine,
-        OutSine,
-        InOutSine,
-        InQuad,
         OutQuad,
-        InOutQuad,
-        InBack,
         OutBack
     }
 }

@@ -6,8 +6,6 @@ namespace DG.Tweening
         /// <summary>Each loop starts again from the start value.</summary>
         Restart,
         /// <summary>Loops go forward and backward in turn.</summary>
-        Yoyo,
-        /// <summary>Each loop goes on from where the last one ended.</summary>
-        Incremental
+        Yoyo
     }
 }

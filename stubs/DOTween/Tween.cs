@@ -67,13 +67,6 @@ namespace DG.Tweening
         /// </summary>
         internal abstract void Apply(float _easedFraction);
 
-        /// <summary>
-        /// Called between loops of an Incremental tween: the next loop starts where this one ended.
-        /// </summary>
-        internal virtual void ShiftForNextLoop()
-        {
-        }
-
         internal void Advance(float _deltaTime)
         {
             if (!active)
@@ -101,11 +94,6 @@ namespace DG.Tweening
                     active = false;
                     onComplete?.Invoke();
                     return;
-                }
-
-                if (loopType == LoopType.Incremental)
-                {
-                    ShiftForNextLoop();
                 }
 
                 // An endless zero-length tween would never leave this loop.

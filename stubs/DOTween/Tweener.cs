@@ -41,11 +41,6 @@ namespace DG.Tweening
             setter(startValue + change * _easedFraction);
         }
 
-        internal override void ShiftForNextLoop()
-        {
-            startValue = startValue + change;
-        }
-
         private static float ShortestTurn(float _degrees)
         {
             float turn = _degrees % 360f;

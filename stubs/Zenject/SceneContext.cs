@@ -1,5 +1,4 @@
 // Stand-in for Zenject's SceneContext (the Zenject package is not available here).
-using UnityEngine;
 
 namespace Zenject
 {

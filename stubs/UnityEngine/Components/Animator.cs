@@ -10,14 +10,6 @@ namespace UnityEngine
         private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         private readonly Dictionary<int, int> integers = new Dictionary<int, int>();
 
-        [SerializeField] private float m_Speed = 1f;
-
-        public float speed
-        {
-            get => m_Speed;
-            set => m_Speed = value;
-        }
-
         /// A stable hash of the name (FNV-1a), so the same name gives the same id.
         public static int StringToHash(string name)
         {
@@ -34,35 +26,15 @@ namespace UnityEngine
 
         public void SetBool(int id, bool value) => bools[id] = value;
 
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
-
         public bool GetBool(int id) => bools.TryGetValue(id, out bool value) && value;
 
         public bool GetBool(string name) => GetBool(StringToHash(name));
 
         public void SetFloat(int id, float value) => floats[id] = value;
 
-        public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
-
-        public float GetFloat(int id) => floats.TryGetValue(id, out float value) ? value : 0f;
-
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-
         public void SetInteger(int id, int value) => integers[id] = value;
-
-        public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-
-        public int GetInteger(int id) => integers.TryGetValue(id, out int value) ? value : 0;
-
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
 
         /// A trigger is a bool parameter that stays set until reset (no state machine consumes it here).
         public void SetTrigger(int id) => bools[id] = true;
-
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-
-        public void ResetTrigger(int id) => bools[id] = false;
-
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
     }
 }

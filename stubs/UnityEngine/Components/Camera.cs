@@ -8,18 +8,11 @@ namespace UnityEngine
         private static readonly List<Camera> enabledCameras = new List<Camera>();
 
         [SerializeField] private int m_CullingMask = -1;
-        [SerializeField] private float m_FieldOfView = 60f;
 
         public int cullingMask
         {
             get => m_CullingMask;
             set => m_CullingMask = value;
-        }
-
-        public float fieldOfView
-        {
-            get => m_FieldOfView;
-            set => m_FieldOfView = value;
         }
 
         /// The first enabled camera tagged "MainCamera", else the first enabled camera.
@@ -50,35 +43,14 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
     public class Canvas : Behaviour
     {
         [SerializeField] private Camera m_Camera;
-        [SerializeField] private RenderMode m_RenderMode;
-        [SerializeField] private int m_SortingOrder;
 
         public Camera worldCamera
         {
             get => m_Camera;
             set => m_Camera = value;
-        }
-
-        public RenderMode renderMode
-        {
-            get => m_RenderMode;
-            set => m_RenderMode = value;
-        }
-
-        public int sortingOrder
-        {
-            get => m_SortingOrder;
-            set => m_SortingOrder = value;
         }
     }
 }

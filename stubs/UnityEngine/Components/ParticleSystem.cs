@@ -15,10 +15,6 @@ namespace UnityEngine
 
         public bool isPlaying => playing;
 
-        public bool isStopped => !playing;
-
-        public float time => playedTime;
-
         public void Play()
         {
             playing = true;
@@ -70,12 +66,6 @@ namespace UnityEngine
             {
                 get => new MinMaxCurve(system.m_StartLifetime);
                 set => system.m_StartLifetime = value.constant;
-            }
-
-            public bool loop
-            {
-                get => system.m_Loop;
-                set => system.m_Loop = value;
             }
         }
 

@@ -6,14 +6,10 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        LinuxPlayer = 13
     }
 
     public static class Application
@@ -30,10 +26,6 @@ namespace UnityEngine
                 PlayerPrefs.Reload();
             }
         }
-
-        public static bool isPlaying => true;
-
-        public static bool isEditor => false;
 
         public static RuntimePlatform platform
         {

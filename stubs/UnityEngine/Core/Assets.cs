@@ -16,22 +16,12 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            color = source.color;
-            name = source.name;
-        }
-
         private Material()
         {
         }
 
         [field: SerializeField]
         public Shader shader { get; set; }
-
-        [field: SerializeField]
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class AudioClip : Object

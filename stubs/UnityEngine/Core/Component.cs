@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Component and Behaviour (Unity is not available here).
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -16,12 +14,6 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
 
         public Transform transform => m_GameObject?.transform;
-
-        public string tag
-        {
-            get => m_GameObject.tag;
-            set => m_GameObject.tag = value;
-        }
 
         internal override string GetObjectName() => m_GameObject != null ? m_GameObject.name : base.GetObjectName();
 
@@ -41,23 +33,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
 
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName, null);
 
         public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
 

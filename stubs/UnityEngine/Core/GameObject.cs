@@ -24,15 +24,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components)
-            : this(name, true)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         /// Builds a GameObject with its Transform, registered in the current scene; activeSelf as given, no messages.
         internal GameObject(string name, bool active)
         {
@@ -182,24 +173,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component component in components)
-            {
-                if (!component.isDestroyed && type.IsInstanceOfType(component))
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             var found = new List<T>();
@@ -217,8 +190,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
         /// Depth-first, this object first; inactive objects only when asked.
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -243,8 +214,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();
@@ -265,26 +234,7 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.parent)
-            {
-                if (!t.gameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                T own = t.gameObject.GetComponent<T>();
-                if (own != null)
-                {
-                    return own;
-                }
-            }
-            return default;
-        }
-
         #endregion
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
 
         /// Calls the named method, by reflection, on every MonoBehaviour of this object that has it.
         public void SendMessage(string methodName, object value)

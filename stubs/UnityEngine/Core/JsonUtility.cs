@@ -64,22 +64,6 @@ namespace UnityEngine
             return result;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null)
-            {
-                throw new ArgumentNullException(nameof(objectToOverwrite));
-            }
-            if (string.IsNullOrEmpty(json))
-            {
-                return;
-            }
-            using (JsonDocument document = JsonDocument.Parse(json))
-            {
-                ReadInto(objectToOverwrite, document.RootElement, 0);
-            }
-        }
-
         private static IEnumerable<FieldInfo> Fields(Type type)
         {
             foreach (FieldInfo field in Cloner.SerializedFields(type))

@@ -87,10 +87,5 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        internal static void Clear()
-        {
-            cache.Clear();
-        }
     }
 }

@@ -21,12 +21,6 @@ namespace UnityEngine
             set => KeepAnchored(() => m_AnchorMax = value);
         }
 
-        public Vector2 pivot
-        {
-            get => m_Pivot;
-            set => KeepAnchored(() => m_Pivot = value);
-        }
-
         public Vector2 sizeDelta
         {
             get => m_SizeDelta;

@@ -9,11 +9,5 @@ namespace UnityEngine
 
         /// The whole screen: this stand-in has no notch or rounded corners.
         public static Rect safeArea => new Rect(0f, 0f, width, height);
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
     }
 }

@@ -7,15 +7,9 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; }
 
-        public static float unscaledDeltaTime { get; private set; }
-
         public static float time => (float)timeAsDouble;
 
         public static double timeAsDouble { get; private set; }
-
-        public static float unscaledTime => (float)unscaledTimeAsDouble;
-
-        public static double unscaledTimeAsDouble { get; private set; }
 
         public static int frameCount { get; private set; }
 
@@ -28,19 +22,15 @@ namespace UnityEngine
         internal static void Advance(float realDelta)
         {
             frameCount++;
-            unscaledDeltaTime = realDelta;
             deltaTime = realDelta * scale;
             timeAsDouble += deltaTime;
-            unscaledTimeAsDouble += realDelta;
         }
 
         internal static void Reset()
         {
             scale = 1f;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             timeAsDouble = 0d;
-            unscaledTimeAsDouble = 0d;
             frameCount = 0;
         }
     }

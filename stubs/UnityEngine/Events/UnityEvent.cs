@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-
     /// Runtime listeners are not serialized, so a copied event starts without them, as in Unity.
     [Serializable]
     public abstract class UnityEventBase
@@ -24,8 +22,6 @@ namespace UnityEngine.Events
         {
             Listeners.Clear();
         }
-
-        public int GetPersistentEventCount() => 0;
 
         protected void AddDelegate(Delegate call)
         {
@@ -76,18 +72,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => AddDelegate(call);
 
-        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
-
         public void Invoke(T0 arg0) => InvokeEach<UnityAction<T0>>(call => call(arg0));
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
-
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
-
-        public void Invoke(T0 arg0, T1 arg1) => InvokeEach<UnityAction<T0, T1>>(call => call(arg0, arg1));
     }
 }

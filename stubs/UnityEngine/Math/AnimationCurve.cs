@@ -54,28 +54,6 @@ namespace UnityEngine
             }
         }
 
-        public int length => m_Curve.Length;
-
-        public Keyframe this[int index] => m_Curve[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-
-        public int AddKey(Keyframe key)
-        {
-            for (int i = 0; i < m_Curve.Length; i++)
-            {
-                if (m_Curve[i].time == key.time)
-                {
-                    return -1;
-                }
-            }
-            Keyframe[] grown = new Keyframe[m_Curve.Length + 1];
-            Array.Copy(m_Curve, grown, m_Curve.Length);
-            grown[m_Curve.Length] = key;
-            keys = grown;
-            return Array.FindIndex(m_Curve, k => k.time == key.time);
-        }
-
         public float Evaluate(float time)
         {
             if (m_Curve.Length == 0)
@@ -108,11 +86,6 @@ namespace UnityEngine
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return Linear(timeStart, value, timeEnd, value);
         }
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Random, seedable by the host (Unity is not available here).
-using System;
-
 namespace UnityEngine
 {
     public static class Random

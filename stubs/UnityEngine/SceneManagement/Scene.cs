@@ -35,12 +35,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public bool isLoaded => SceneManager.Data(m_Handle)?.IsLoaded ?? false;
-
-        public int rootCount => GetRootGameObjects().Length;
-
-        public bool IsValid() => SceneManager.Data(m_Handle) != null;
-
         public GameObject[] GetRootGameObjects()
         {
             var roots = new List<GameObject>();
@@ -53,10 +47,6 @@ namespace UnityEngine.SceneManagement
             }
             return roots.ToArray();
         }
-
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
 
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
 

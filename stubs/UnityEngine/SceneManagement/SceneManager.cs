@@ -44,8 +44,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene> sceneUnloaded;
 
-        public static int sceneCount => scenes.FindAll(s => s.IsLoaded && s.Handle != DontDestroyOnLoadHandle).Count;
-
         /// Not part of Unity's API: the code that builds the named scene's objects, run when it is loaded.
         public static void RegisterSceneBuilder(string sceneName, Action builder)
         {
@@ -56,25 +54,6 @@ namespace UnityEngine.SceneManagement
         internal static int CurrentTargetHandle => buildingHandle != 0 ? buildingHandle : activeHandle;
 
         internal static SceneData Data(int handle) => scenes.Find(s => s.Handle == handle);
-
-        public static Scene GetActiveScene() => new Scene(activeHandle);
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            SceneData data = Data(scene.handle);
-            if (data == null || !data.IsLoaded || data.Handle == DontDestroyOnLoadHandle)
-            {
-                return false;
-            }
-            activeHandle = data.Handle;
-            return true;
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            SceneData data = scenes.Find(s => s.IsLoaded && s.Name == name && s.Handle != DontDestroyOnLoadHandle);
-            return new Scene(data?.Handle ?? 0);
-        }
 
         /// Loads over a few frames (progress 0.3 a frame up to 0.9), then runs the registered builder and raises sceneLoaded.
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -88,8 +67,6 @@ namespace UnityEngine.SceneManagement
             operations.Add(new LoadOperation { Operation = operation, SceneName = sceneName, Mode = mode });
             return operation;
         }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 
         /// Destroys the scene's objects (OnDisable, OnDestroy) on the next frame.
         public static AsyncOperation UnloadSceneAsync(string sceneName)

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         /// The material used when none is set, as Unity's UI default material.
         public static Material defaultGraphicMaterial
@@ -52,12 +51,6 @@ namespace UnityEngine.UI
                 m_Color = value;
                 SetVerticesDirty();
             }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get => m_RaycastTarget;
-            set => m_RaycastTarget = value;
         }
 
         public RectTransform rectTransform => transform as RectTransform ?? gameObject.ReplaceTransformWithRect();
@@ -114,13 +107,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set => m_Maskable = value;
-        }
     }
 
     public interface IMeshModifier

@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.UI's Toggle (Unity is not available here).
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
@@ -25,11 +24,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
-        }
-
         private void Set(bool value, bool notify)
         {
             if (m_IsOn == value)
@@ -44,18 +38,6 @@ namespace UnityEngine.UI
             if (notify)
             {
                 onValueChanged.Invoke(value);
-            }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
-            if (IsInteractable())
-            {
-                isOn = !isOn;
             }
         }
     }

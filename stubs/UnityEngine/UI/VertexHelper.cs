@@ -7,16 +7,12 @@ namespace UnityEngine.UI
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Vector4 tangent;
         public Color32 color;
         public Vector4 uv0;
 
         public static UIVertex simpleVert => new UIVertex
         {
             position = Vector3.zero,
-            normal = Vector3.back,
-            tangent = new Vector4(1f, 0f, 0f, -1f),
             color = new Color32(255, 255, 255, 255),
             uv0 = Vector4.zero
         };
@@ -29,8 +25,6 @@ namespace UnityEngine.UI
         private readonly List<int> indices = new List<int>();
 
         public int currentVertCount => vertices.Count;
-
-        public int currentIndexCount => indices.Count;
 
         public void Clear()
         {
@@ -57,26 +51,11 @@ namespace UnityEngine.UI
             vertices.Add(vertex);
         }
 
-        public void AddVert(UIVertex v)
-        {
-            vertices.Add(v);
-        }
-
         public void AddTriangle(int idx0, int idx1, int idx2)
         {
             indices.Add(idx0);
             indices.Add(idx1);
             indices.Add(idx2);
-        }
-
-        /// The vertices as a triangle list (three per triangle).
-        public void GetUIVertexStream(List<UIVertex> stream)
-        {
-            stream.Clear();
-            foreach (int index in indices)
-            {
-                stream.Add(vertices[index]);
-            }
         }
 
         public void Dispose()
