@@ -78,11 +78,11 @@ namespace CodeBase.CommonCode
             }
         }
 
+        /// <summary>
+        /// Shows the resource, or the tower when it has none, then returns to the hero.
+        /// </summary>
         public void ChangeTargetOnResource(Transform _tower, GameObject _resource)
         {
-            // Shows the resource flying in, or the tower that catches it when the resource has no
-            // object of its own, and comes back to the hero after showTargetTime like a tutorial
-            // target.
             ShowTutorialTarget(_resource != null ? _resource.transform : _tower);
         }
         

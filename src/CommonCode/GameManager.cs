@@ -181,7 +181,6 @@ namespace CodeBase.CommonCode
             playerStorageSO.GetPlayer().StartNewLevel();
             LevelStartAction?.Invoke();
             EventBus.RaiseEvent<EventBus.EventLevelStart>(_callBack => _callBack());
-            playerStorageSO.OnLevelStart?.Invoke();
         }
         private void StartGame()
         {

@@ -416,7 +416,7 @@ namespace CodeBase.PlayerCode
         /// <summary>
         /// The hero's cargo seen as a storage; it reads and fills the same units.
         /// </summary>
-        public HeroStorage GetHeroStorage() => new HeroStorage(cargo);
+        public HeroStorage GetHeroStorage() => new HeroStorage(cargo, TakeResourceReaction);
 
         public PlayerStorage PlayerStorage() => playerStorage;
 

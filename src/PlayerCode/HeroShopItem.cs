@@ -16,6 +16,8 @@ namespace CodeBase.PlayerCode
 
 	{
 
+		public HeroShopItem(ShopItemType _itemType) => GetItemType = _itemType;
+
 		/// <summary>
 		/// The field: target makes Unity serialize the auto-property's backing field, so the type
 		/// set in the Inspector persists even with a private setter.

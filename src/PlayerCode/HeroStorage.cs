@@ -17,22 +17,24 @@ namespace Codebase.PlayerCode
         [field: SerializeField] public StorageType StorageType { get; set; }
 
         private List<StorageUnit> storageUnits;
+        private Action<ResourceType> takeResource;
 
-        public HeroStorage() : this(new List<StorageUnit>())
+        public HeroStorage() : this(new List<StorageUnit>(), null)
         {
         }
 
-        public HeroStorage(List<StorageUnit> _storageUnits)
+        public HeroStorage(List<StorageUnit> _storageUnits, Action<ResourceType> _takeResource)
         {
             storageUnits = _storageUnits;
+            takeResource = _takeResource;
         }
 
         /// <summary>
-        /// Adds one resource of the type to its cargo unit; throws when there is no such unit.
+        /// Adds one resource of the type through the hero's own add path, which reports the cargo.
         /// </summary>
         public void TakeResources(ResourceType _resourceType)
         {
-            GetStorageUnit(_resourceType.ToString()).AddCount(1);
+            takeResource(_resourceType);
         }
 
         public int ResourceCount(ResourceType _resourceType) =>

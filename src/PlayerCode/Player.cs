@@ -85,7 +85,7 @@ namespace CodeBase.PlayerCode
 
         public void AddResource(ResourceType _resType , int _count)
         {
-            ResourceUnit resourceUnit = playerResources.Find(_unit => _unit.GetResourceType == _resType);
+            ResourceUnit resourceUnit = FindResource(_resType);
             if (resourceUnit == null)
             {
                 resourceUnit = new ResourceUnit(_resType, 0);
@@ -106,7 +106,7 @@ namespace CodeBase.PlayerCode
         /// </summary>
         public int GetResource(ResourceType _resType , int _count)
         {
-            ResourceUnit resourceUnit = playerResources.Find(_unit => _unit.GetResourceType == _resType);
+            ResourceUnit resourceUnit = FindResource(_resType);
             if (resourceUnit == null || resourceUnit.ResourceCount < _count)
                 return 0;
             resourceUnit.ResourceCount -= _count;
@@ -121,13 +121,18 @@ namespace CodeBase.PlayerCode
 
         public int HaveResources(ResourceType _resType)
         {
-            ResourceUnit resourceUnit = playerResources.Find(_unit => _unit.GetResourceType == _resType);
+            ResourceUnit resourceUnit = FindResource(_resType);
             return resourceUnit == null ? 0 : resourceUnit.ResourceCount;
         }
 
         public bool HaveResources(ResourceUnit _resourceUnit)
         {
             return HaveResources(_resourceUnit.GetResourceType) >= _resourceUnit.ResourceCount;
+        }
+
+        private ResourceUnit FindResource(ResourceType _resType)
+        {
+            return playerResources.Find(_unit => _unit.GetResourceType == _resType);
         }
 
         #endregion

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Codebase.PlayerCode;
 using CodeBase.CommonCode;
@@ -28,7 +27,6 @@ namespace CodeBase.PlayerCode
         [SerializeField] private List<ResourceType> playerSuit = new List<ResourceType>();
 
         public UnityEvent GoldChanged = new UnityEvent();
-        public Action OnLevelStart;
 
         public List<Player> HeroStack => new List<Player> { player };
         public Player GetCurrentHero => HeroStack.Find(_hero => _hero.IsActive);

@@ -9,7 +9,7 @@ namespace CodeBase.ShopCode
     public class GridCell : MonoBehaviour
     {
         [Header("Cell")]
-        [SerializeField] public StorageUnit storage;
+        public StorageUnit storage;
         [field: SerializeField] public int StorageFeeCount { get; private set; }
 
         public bool IsEmpty { get; set; } = true;

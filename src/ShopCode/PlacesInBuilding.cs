@@ -15,13 +15,14 @@ namespace CodeBase.ShopCode
         public int NeedResources { get; set; }
         public bool Appeared { get; set; }
         public int AvailableAmount { get; set; }
-        public bool HavePosition { get; private set; }
 
         public ResourceType GetUnitType() => ResourceType;
 
+        /// <summary>
+        /// Nothing reads whether the place has a position, so it keeps no such mark.
+        /// </summary>
         public void SetHavePosition(bool _have)
         {
-            HavePosition = _have;
         }
 
         public void RemoveResourceFromPlace()

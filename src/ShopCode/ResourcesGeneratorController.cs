@@ -93,7 +93,7 @@ namespace CodeBase.ShopCode
             // Only the generation-speed upgrade changes the delay. The skill value at the player's
             // level is used as seconds between spawns, so 1.5 gives one crystal every 1.5 s.
             if (_tech.GetTechnologyType == TechnologyType.SpeedSupplyMaterials)
-                processDelay = new WaitForSeconds(_tech.GetSkillValue(playerStorage.GetTechnology(_tech.GetTechnologyType).TechnologyLevel));
+                processDelay = new WaitForSeconds(_tech.GetSkillValue(technologyStorage.GetTechLevel(_tech.GetTechnologyType)));
         }
 
         private IEnumerator GenerationProcess()

@@ -29,7 +29,7 @@ namespace CodeBase.ShopCode
         [SerializeField] private List<GameObject> inItemHiddenObjects;
         [SerializeField] private List<GameObject> obstacles;
 
-        [SerializeField, Header("Profile record")] private HeroShopItem concretePlayerItem;
+        private HeroShopItem concretePlayerItem;
         
         private HeroController heroController;
         private Transform playerResPosition;
@@ -130,6 +130,7 @@ namespace CodeBase.ShopCode
             if (!playerStorage.IsEnough(ResourceType.Money, openingCost)) return;
 
             playerStorage.RemoveResource(ResourceType.Money, openingCost);
+            concretePlayerItem = new HeroShopItem(thisItemType);
             concretePlayerItem.ItemOpeningCost = openingCost;
             concretePlayerItem.OpeningStatus = 1;
             playerStorage.GetPlayer().AddShopItem(concretePlayerItem);

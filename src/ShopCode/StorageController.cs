@@ -234,8 +234,7 @@ namespace CodeBase.ShopCode
             return storageUnits.Exists(predicate);
         }
 
-        // Not called (nor TakeResourcesFromTargetInAssembly): nothing hands a customer with a spot
-        // and a carried object to a storage.
+        // Not called, nor the next: nothing hands a storage a customer with a spot.
         private void TakeResourcesFromTargetInShop(ITarget _target)
         {
             if (!_target.IsVisitor())
@@ -598,8 +597,7 @@ namespace CodeBase.ShopCode
                 storageUnits.First(_someUnit => _someUnit.GetResourceType() == _visitor.GetResourceType().ToString() && _someUnit.IsUsed() == false) : null;
         }
 
-        // Not called: the resources it shows are put in no unit, so the storage could not give
-        // them out.
+        // Not called: the resources it shows go in no unit, so none could be given out.
         private void PrepareStorage()
         {
             ResourceMover resource;
@@ -642,8 +640,7 @@ namespace CodeBase.ShopCode
             storageUnits.First((_someUnit => _someUnit.GetResourceType() == storageResources[1].ToString())).TryReturnResource();
         }
         
-        // Not called: the viewer copies it makes are never updated; the storage shows its counts
-        // on storageViewer (RefreshViewer).
+        // Not called: its viewer copies are never updated; RefreshViewer uses storageViewer.
         private void SpawnResources()
         {
             Vector3 position = startingPosition.position;
@@ -678,7 +675,7 @@ namespace CodeBase.ShopCode
             }
         }
 
-        // Not called: it hides the container of storageViewer, the viewer RefreshViewer updates.
+        // Not called: it would hide storageViewer, the viewer RefreshViewer updates.
         private void ShowViewer()
         {
             storageViewer.transform.parent.gameObject.SetActive(false);

@@ -45,8 +45,6 @@ namespace CodeBase.ShopCode
             set => GetUnitType = value;
         }
 
-        public Color CargoColor { get; private set; } = Color.white;
-
         public bool Could
         {
             get => CanTake;
@@ -192,9 +190,11 @@ namespace CodeBase.ShopCode
 
         public bool CanGiveCount(int _count) => GetResourceCount >= _count;
 
+        /// <summary>
+        /// The slot has no renderer of its own, so there is nothing to tint.
+        /// </summary>
         public void SetColor(Color _color)
         {
-            CargoColor = _color;
         }
 
         public void CallCargoAction()

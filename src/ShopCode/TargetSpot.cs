@@ -18,9 +18,6 @@ namespace CodeBase.ShopCode
 
         public PlacesInBuilding NearestPosition { get; set; }
         public PlacesInBuilding TemporaryPosition { get; set; }
-        public bool IsMotherReserved { get; private set; }
-        public bool IsTakingMoney { get; private set; }
-        public bool IsReadyForBuilding { get; private set; }
         public int Order { get; private set; }
 
         private bool useTemporarySpawn = true;
@@ -39,9 +36,11 @@ namespace CodeBase.ShopCode
         /// </summary>
         public bool NeedNext() => ++takenCount < needCount;
 
+        /// <summary>
+        /// Nothing reads the building, reserve or money marks, so the spot keeps none of them.
+        /// </summary>
         public void ReadyForBuilding()
         {
-            IsReadyForBuilding = true;
         }
 
         public void RemoveResourceFromPlace()
@@ -51,12 +50,10 @@ namespace CodeBase.ShopCode
 
         public void ReserveMotherPosition(bool _reserve)
         {
-            IsMotherReserved = _reserve;
         }
 
         public void ReturnMotherTakingMoney()
         {
-            IsTakingMoney = true;
         }
 
         public void ReturnTemporarySpawnPosition()

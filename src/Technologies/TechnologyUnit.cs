@@ -13,7 +13,6 @@ namespace CodeBase.Technologies
         [field: SerializeField]
         [field: Header("Тип технологии")]
         public TechnologyType GetTechnologyType { get; private set; }
-        public TechnologyType TypeOfTechnology => GetTechnologyType;
         /// <summary>
         /// Icons are a list, likely indexed per level elsewhere, so count should cover the levels
         /// used.

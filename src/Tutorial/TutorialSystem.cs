@@ -81,11 +81,7 @@ namespace CodeBase.Tutorial
                 //описываем и запускаем сразу
                 TutorialStep _tutorialStep = GetTutorialStorage.GetTutorialStep(0);
                 ActiveTutorialStep = _tutorialStep;
-                if (_tutorialStep.NeedPlayerReference)
-                    _tutorialStep.SetPlayerReference(playerStorage.transform);
-
-                if (_tutorialStep.IsArrowTarget)
-                    PlaceArrow();
+                ShowStepTarget();
             }
             else
             {
@@ -104,6 +100,7 @@ namespace CodeBase.Tutorial
                 if (tutorialStepIndex == 12)
                 {
                     playerStorage.UpdateTutorialIndex(tutorialStepIndex + 1);
+                    playerStorage.GetPlayer().IsTutorialCompleted = true;
                     TutorialCompleteAction?.Invoke();
                     return;
                 }
@@ -147,11 +144,7 @@ namespace CodeBase.Tutorial
             if (ActiveTutorialStep.HaveMessageToSend)
                 SendMessage();
 
-            if (ActiveTutorialStep.NeedPlayerReference)
-                ActiveTutorialStep.SetPlayerReference(playerStorage.transform);
-
-            if (ActiveTutorialStep.IsArrowTarget)
-                PlaceArrow();
+            ShowStepTarget();
 
             //ЗАПУСКАЕМ ШАГ ОБУЧЕНИЯ
             switch (ActiveTutorialStep.GetTutorialType)
@@ -253,6 +246,15 @@ namespace CodeBase.Tutorial
 
 
         #region ВИЗУАЛ ОБУЧЕНИЯ
+
+        private void ShowStepTarget()
+        {
+            if (ActiveTutorialStep.NeedPlayerReference)
+                ActiveTutorialStep.SetPlayerReference(playerStorage.transform);
+
+            if (ActiveTutorialStep.IsArrowTarget)
+                PlaceArrow();
+        }
 
         private void PlaceArrow()
         {

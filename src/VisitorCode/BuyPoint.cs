@@ -10,7 +10,7 @@ namespace CodeBase.VisitorCode
     public class BuyPoint : MonoBehaviour
     {
         [Header("Level data")]
-        [SerializeField] public LevelData levelData;
+        public LevelData levelData;
 
         [Serializable]
         public class LevelData

@@ -37,10 +37,7 @@ namespace CodeBase.VisitorCode
 
         public void TakeResource(StorageUnit _unit, Transform _from)
         {
-            transform.LookAt(new Vector3(_from.position.x, transform.position.y, _from.position.z));
-            Cargo.CargoType = specialType;
-            Cargo.SetColor(Color.white);
-            Cargo.CallCargoAction();
+            base.TakeResource(specialType, _from.position, transform.position);
             GameManager.CompleteSpecial();
         }
 

@@ -30,7 +30,6 @@ namespace CodeBase.VisitorCode
         [SerializeField] protected float idleTime;
         [SerializeField] protected float normalSpeed;
         [SerializeField] protected float buySpeed;
-        [SerializeField] private ResourceType needResource = ResourceType.Toy;
         [SerializeField] private int needCount = 1;
 
         [SerializeField] protected ResourcesStorage resourcesStorage;
@@ -49,6 +48,7 @@ namespace CodeBase.VisitorCode
 
         protected CameraController mainCam;
         protected QueuePoint tmpPoint;
+        private ResourceType needResource = ResourceType.Toy;
         protected QueuePoint targetPoint;
         protected float someTime;
         protected GridCell tmpCell;

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using CodeBase.CommonCode;
 using CodeBase.LevelLogics;
 using CodeBase.PlayerCode;
 using CodeBase.ShopCode;
@@ -50,12 +51,12 @@ namespace CodeBase.VisitorCode
 
         private void OnEnable()
         {
-            playerStorage.OnLevelStart += LevelStartReaction;
+            GameManager.LevelStartAction += LevelStartReaction;
         }
         
         private void OnDisable()
         {
-            playerStorage.OnLevelStart -= LevelStartReaction;
+            GameManager.LevelStartAction -= LevelStartReaction;
         }
 
         private void SetCurrentCount()

@@ -269,6 +269,7 @@ namespace Game.Tests
 
             Assert.Equal(1, completed);
             Assert.Equal(13, playerStorage.GetTutorialIndex());
+            Assert.True(playerStorage.IsTutorialPassed);
         }
 
         [Fact]

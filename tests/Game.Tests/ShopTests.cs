@@ -55,13 +55,6 @@ namespace Game.Tests
             return Make<PlayerStorage>("Player");
         }
 
-        private static HeroShopItem Record(ShopItemType _type)
-        {
-            var item = new HeroShopItem();
-            Set(item, "GetItemType", _type);
-            return item;
-        }
-
         [Fact]
         public void LockedItemOpensOnZoneCountAndProfileRecordsIt()
         {
@@ -72,13 +65,13 @@ namespace Game.Tests
             var obstacle = new GameObject("Obstacle");
             var item = Make<ShopItemController>("Item", null, false);
             SetAll(item, ("playerStorage", player), ("thisItemType", ShopItemType.SecondShelf), ("blockItemType", ShopItemType.FirstShelf),
-                ("openingCost", 5), ("itemOpeningZone", zone), ("concretePlayerItem", Record(ShopItemType.SecondShelf)),
+                ("openingCost", 5), ("itemOpeningZone", zone),
                 ("obstacles", new List<GameObject> { obstacle }), ("inItemHiddenObjects", new List<GameObject>()),
                 ("tutorialSystem", Make<TutorialSystem>("Tutorial", null, false)));
             item.gameObject.SetActive(true);
             Assert.False(zone.IsUnlocked);
 
-            player.GetPlayer().AddShopItem(Record(ShopItemType.FirstShelf));
+            player.GetPlayer().AddShopItem(new HeroShopItem(ShopItemType.FirstShelf));
             zone.gameObject.SendMessage("OnTriggerEnter", player.gameObject.AddComponent<CharacterController>());
             Run(0.6f);
             Assert.True(zone.IsUnlocked);

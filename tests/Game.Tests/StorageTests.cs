@@ -78,6 +78,7 @@ namespace Game.Tests
             hero.SetActive(false);
             heroCargo = new List<StorageUnit> { MakeUnit("Cargo", ResourceType.RedMaterial, out _) };
             heroCargo[0].ReservedUnit(ResourceType.RedMaterial, 0);
+            Set(heroCargo[0], "Type", ItemType.resource);
             Set(hero.AddComponent<HeroController>(), "cargo", heroCargo);
             var tutorial = new GameObject();
             tutorial.SetActive(false);

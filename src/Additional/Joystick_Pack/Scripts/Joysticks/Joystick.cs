@@ -18,9 +18,6 @@ namespace Additional.Joystick_Pack.Scripts.Joysticks
         private Vector2 input = Vector2.zero;
         protected bool isEnabled = true;
 
-        public float Horizontal => input.x;
-        public float Vertical => input.y;
-
         public Vector3 Direction() => new Vector3(input.x, 0, input.y);
 
         public virtual void EnableJoystick(bool _enable)
