@@ -1,12 +1,14 @@
 using System.Collections.Generic;
-using System.IO;
-using CodeBase.CommonCode;
 using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
 using CodeBase.ShopCode;
 using CodeBase.Technologies;
+using CodeBase.UserInterface;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
@@ -14,26 +16,27 @@ namespace Game.Tests
     {
         private readonly List<(ResourceType, int, bool)> resourceChanges = new List<(ResourceType, int, bool)>();
         private readonly List<TechnologyType> technologyChanges = new List<TechnologyType>();
+        private readonly PlayerStorage playerStorage;
 
-        /// <summary>
-        /// The player's object in a scene, holding a new profile, with the profile's events recorded.
-        /// </summary>
-        private PlayerStorage MakePlayerStorage()
+        // The player's object in a scene, holding a new profile, with the profile's events recorded.
+        public EconomyTests()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "economy-tests-" + Path.GetRandomFileName());
-            Player.ChangeResCountAction = (_type, _count, _increment) => resourceChanges.Add((_type, _count, _increment));
-            Player.ChangeTechAction = _type => technologyChanges.Add(_type);
-            GameManager.HeroCargoAction = null;
-            return new GameObject("Player").AddComponent<PlayerStorage>();
+            Reset();
+            Player.ChangeResCountAction += (_type, _count, _increment) => resourceChanges.Add((_type, _count, _increment));
+            Player.ChangeTechAction += technologyChanges.Add;
+            playerStorage = new GameObject("Player").AddComponent<PlayerStorage>();
         }
 
         [Fact]
-        public void ResourcesAddedAndSpentShowInTheProfileAndItsEvents()
+        public void ResourcesAddedAndSpentShowInTheProfileItsEventsAndTheViewer()
         {
-            EngineHost.Reset();
-            PlayerStorage playerStorage = MakePlayerStorage();
             int goldChanges = 0;
             playerStorage.GoldChanged.AddListener(() => goldChanges++);
+            var container = Make<RectTransform>("Container");
+            var text = Make<TextMeshProUGUI>("Text");
+            Add<ResourceViewer>(Off("MoneyViewer"), "playerStorage", playerStorage, "resourceType", ResourceType.Money, "resourcesStorageSo", Catalogue(),
+                "viewerContainer", container, "viewerText", text, "viewerIcon", Make<Image>("Icon")).gameObject.SetActive(true);
+            Assert.False(container.gameObject.activeSelf);
 
             playerStorage.AddResource(ResourceType.Money, 30);
             playerStorage.AddResource(ResourceType.RedMaterial, 4);
@@ -46,13 +49,16 @@ namespace Game.Tests
             Assert.True(playerStorage.IsEnough(ResourceType.Money, 18));
             Assert.Equal(new[] { (ResourceType.Money, 30, true), (ResourceType.RedMaterial, 4, true), (ResourceType.Money, 18, false) }, resourceChanges);
             Assert.Equal(2, goldChanges);
+            Assert.True(container.gameObject.activeSelf);
+            Assert.Equal("18", text.text);
+
+            playerStorage.RemoveResource(ResourceType.Money, 18);
+            Assert.False(container.gameObject.activeSelf);
         }
 
         [Fact]
         public void SpendingMoreThanHeldSpendsNothing()
         {
-            EngineHost.Reset();
-            PlayerStorage playerStorage = MakePlayerStorage();
             playerStorage.AddResource(ResourceType.Money, 5);
             resourceChanges.Clear();
 
@@ -67,8 +73,6 @@ namespace Game.Tests
         [Fact]
         public void TechnologyUpgradedFromLevelZeroReachesLevelOne()
         {
-            EngineHost.Reset();
-            PlayerStorage playerStorage = MakePlayerStorage();
             Assert.Null(playerStorage.GetTechnology(TechnologyType.Backpack));
 
             playerStorage.UpgradeTechnology(TechnologyType.Backpack);
@@ -83,8 +87,7 @@ namespace Game.Tests
         [Fact]
         public void ShopItemOpenedTwiceIsKeptOnce()
         {
-            EngineHost.Reset();
-            Player player = MakePlayerStorage().GetPlayer();
+            Player player = playerStorage.GetPlayer();
             // A shop item record as the saved profile holds it.
             string json = "{\"<GetItemType>k__BackingField\":" + (int)ShopItemType.FirstShelf + ",\"<OpeningStatus>k__BackingField\":1}";
 
@@ -99,9 +102,6 @@ namespace Game.Tests
         [Fact]
         public void StoragesAreRegisteredOncePerType()
         {
-            EngineHost.Reset();
-            PlayerStorage playerStorage = MakePlayerStorage();
-
             playerStorage.RegisterStorage(StorageType.MountainOfMoney);
             playerStorage.RegisterStorage(StorageType.MountainOfMoney);
 

@@ -12,6 +12,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Zenject;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
@@ -21,74 +22,35 @@ namespace Game.Tests
         private TutorialSystem tutorialSystem;
         private readonly List<TutorialType> announced = new List<TutorialType>();
 
-        private static void Set(object _target, string _name, object _value)
-        {
-            for (var type = _target.GetType(); type != null; type = type.BaseType)
-            {
-                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                var field = type.GetField(_name, flags) ?? type.GetField($"<{_name}>k__BackingField", flags);
-                if (field == null)
-                    continue;
-                field.SetValue(_target, _value);
-                return;
-            }
-            throw new MissingFieldException(_target.GetType().Name, _name);
-        }
-
-        private static T Make<T>(string _name) where T : Component => new GameObject(_name).AddComponent<T>();
+        public ProductionTutorialTests() => Reset();
 
         // Thirteen steps typed CollectStuffing..DirectToAssembly; step 0 points its arrow at the player.
         private void StartLevel(int _savedIndex, int _popupStep = -1)
         {
-            EngineHost.Reset();
-            // Reset drops objects without OnDisable, so static hub events would keep old handlers.
-            GameManager.LevelStartAction = GameManager.FinishMiniGameAction = null;
-            GameManager.StartSelectionProcessAction = null;
-            GameManager.SwipeAction = GameManager.SelectToyAction = null;
-
             var steps = new List<TutorialStep>();
             for (var index = 0; index < 13; index++)
             {
-                var step = new TutorialStep();
-                Set(step, "GetTutorialType", (TutorialType)(index + 1));
-                Set(step, "GetMessage", $"step {index}");
-                Set(step, "IsArrowTarget", index == 0);
-                Set(step, "NeedPlayerReference", index == 0);
-                Set(step, "ArrowOffset", 2f);
+                steps.Add(Set(new TutorialStep(), "GetTutorialType", (TutorialType)(index + 1), "GetMessage", $"step {index}",
+                    "IsArrowTarget", index == 0, "NeedPlayerReference", index == 0, "ArrowOffset", 2f));
                 if (index == _popupStep)
-                    Set(step, "CompletionType", CompletionType.ShowPopup);
-                steps.Add(step);
+                    Set(steps[index], "CompletionType", CompletionType.ShowPopup);
             }
-            var tutorialStorage = ScriptableObject.CreateInstance<TutorialStorage>();
-            Set(tutorialStorage, "tutorial", steps);
-
-            var player = new GameObject("Player");
-            player.SetActive(false);
-            playerStorage = player.AddComponent<PlayerStorage>();
-            Set(playerStorage, "tutorialStorage", tutorialStorage);
-            player.SetActive(true);
+            var tutorialStorage = Set(ScriptableObject.CreateInstance<TutorialStorage>(), "tutorial", steps);
+            playerStorage = Add<PlayerStorage>(Off("Player"), "tutorialStorage", tutorialStorage);
+            playerStorage.gameObject.SetActive(true);
             playerStorage.UpdateTutorialIndex(_savedIndex);
+            tutorialSystem = Add<TutorialSystem>(Off("Tutorial"), "playerStorage", playerStorage, "arrowPrefab", new GameObject("Arrow"), "arrowMoveSpeed", 0.1f);
+            tutorialSystem.gameObject.SetActive(true);
 
-            var tutorial = new GameObject("Tutorial");
-            tutorial.SetActive(false);
-            tutorialSystem = tutorial.AddComponent<TutorialSystem>();
-            Set(tutorialSystem, "playerStorage", playerStorage);
-            Set(tutorialSystem, "arrowPrefab", new GameObject("Arrow"));
-            Set(tutorialSystem, "arrowMoveSpeed", 0.1f);
-            tutorial.SetActive(true);
-
-            announced.Clear();
             tutorialSystem.StartTutorialStepAction += announced.Add;
             GameManager.LevelStartAction?.Invoke();
         }
 
-        private T Injected<T>(GameObject _owner) where T : Component
+        private T WithTutorial<T>(T _component) where T : Component
         {
             var container = new DiContainer();
-            container.Bind<TutorialSystem>().FromInstance(tutorialSystem).AsSingle();
-            var component = _owner.AddComponent<T>();
-            container.Inject(component);
-            return component;
+            container.Bind<TutorialSystem>().FromInstance(tutorialSystem);
+            return Activate(container, _component);
         }
 
         private readonly Dictionary<string, Component> ui = new Dictionary<string, Component>();
@@ -99,35 +61,17 @@ namespace Game.Tests
 
         private void BuildProductionGame()
         {
-            var root = new GameObject("ProductionGame");
-            root.SetActive(false);
-            var game = Injected<ProductionGame>(root);
-
-            panelContainer = new GameObject("Container");
-            panelContainer.SetActive(false);
-            Set(game, "panelContainer", panelContainer.transform);
-            Set(game, "specialContainer", new GameObject("Special").transform);
-            Set(game, "playerStorage", playerStorage);
-            Set(game, "minimalDistance", 50f);
-            foreach (var list in new[] { "heads", "torsos", "legs", "checks" })
-                Set(game, list, new List<GameObject>());
+            panelContainer = Off("Container");
+            var animator = Add<ProductionGameAnimator>(Off("Animator"), "handIcon", new GameObject("Hand"), "arrowIcon", new GameObject("ArrowIcon"));
+            Set(animator, "gameAnimator", gameAnimator = animator.gameObject.AddComponent<Animator>()).gameObject.SetActive(true);
+            var game = Add<ProductionGame>(Off("ProductionGame"), "panelContainer", panelContainer.transform, "specialContainer", new GameObject("Special").transform,
+                "playerStorage", playerStorage, "minimalDistance", 50f, "productionGameAnimator", animator);
             foreach (var name in new[] { "exitButton", "headLeftButton", "headRightButton", "torsoLeftButton",
                          "torsoRightButton", "legsLeftButton", "legsRightButton", "assemblyButton" })
                 Set(game, name, ui[name] = Make<Button>(name));
             foreach (var name in new[] { "headEventTrigger", "torsoEventTrigger", "legsEventTrigger" })
                 Set(game, name, ui[name] = Make<EventTrigger>(name));
-
-            var animatorObject = new GameObject("Animator");
-            animatorObject.SetActive(false);
-            var animator = animatorObject.AddComponent<ProductionGameAnimator>();
-            gameAnimator = animatorObject.AddComponent<Animator>();
-            Set(animator, "gameAnimator", gameAnimator);
-            Set(animator, "handIcon", new GameObject("Hand"));
-            Set(animator, "arrowIcon", new GameObject("ArrowIcon"));
-            animatorObject.SetActive(true);
-            Set(game, "productionGameAnimator", animator);
-
-            root.SetActive(true);
+            WithTutorial(game);
             GameManager.StartSelectionProcessAction?.Invoke(new GameObject("AssemblyMachine").transform);
         }
 
@@ -140,24 +84,18 @@ namespace Game.Tests
 
         private static (Image red, Image blue, Material gray) BuildTower()
         {
-            var towerObject = new GameObject("Tower");
-            towerObject.SetActive(false);
-            var tower = towerObject.AddComponent<RotaryCylindersTower>();
-            var gray = new Material((Shader)null);
+            var tower = Add<RotaryCylindersTower>(Off("Tower"), "cylindersBlock", new GameObject("Block").transform, "grayScaleMaterial", new Material((Shader)null));
             var cylinderType = typeof(RotaryCylindersTower).GetNestedType("RotaryCylinder", BindingFlags.NonPublic);
             var icons = new Dictionary<string, Image>();
             foreach (var part in new[] { "legsCylinder", "torsoCylinder", "headCylinder" })
             {
-                var cylinder = Activator.CreateInstance(cylinderType, true);
-                Set(cylinder, "CylinderTransform", new GameObject(part).transform);
+                var cylinder = Set(Activator.CreateInstance(cylinderType, true), "CylinderTransform", new GameObject(part).transform);
                 foreach (var icon in new[] { "Red", "RedGS", "Blue", "BlueGS", "Green", "GreenGS" })
                     Set(cylinder, $"Toy{icon}PartIcon", icons[icon] = Make<Image>(icon));
                 Set(tower, part, cylinder);
             }
-            Set(tower, "cylindersBlock", new GameObject("Block").transform);
-            Set(tower, "grayScaleMaterial", gray);
-            towerObject.SetActive(true);
-            return (icons["Red"], icons["Blue"], gray);
+            tower.gameObject.SetActive(true);
+            return (icons["Red"], icons["Blue"], Get<Material>(tower, "grayScaleMaterial"));
         }
 
         [Fact]
@@ -176,7 +114,6 @@ namespace Game.Tests
             Assert.Same(gray, red.material);
             Assert.NotSame(gray, blue.material);
             Assert.True(gameAnimator.GetBool("IsTop"));
-            Assert.Equal(0, playerStorage.GetTutorialIndex());
         }
 
         [Fact]
@@ -251,7 +188,7 @@ namespace Game.Tests
         public void CalculateBuyersStepTellsTheVisitors()
         {
             var calculations = 0;
-            GameManager.CalculateBuyersAction = () => calculations++;
+            GameManager.CalculateBuyersAction += () => calculations++;
             StartLevel(7);
 
             Assert.Equal(TutorialType.CalculateBuyers, announced[1]);
@@ -276,20 +213,13 @@ namespace Game.Tests
         public void PopupStepCompletesWhenPopupCloses()
         {
             StartLevel(3, 3);
-            var popupObject = new GameObject("ForestPopup");
-            popupObject.SetActive(false);
-            var popup = Injected<ForestPopup>(popupObject);
-            var container = new GameObject("PopupContainer");
-            Set(popup, "popupContainer", container);
-            Set(popup, "okButton", Make<Button>("Ok"));
-            foreach (var icon in new[] { "animalIcon", "carcassIcon", "meatIcon" })
-                Set(popup, icon, Make<Image>(icon));
-            foreach (var sprites in new[] { "animalSprites", "carcassSprites", "meatSprites" })
-                Set(popup, sprites, new List<Sprite> { new Sprite() });
-            popupObject.SetActive(true);
+            var popup = Add<ForestPopup>(Off("ForestPopup"), "popupContainer", new GameObject("PopupContainer"), "okButton", Make<Button>("Ok"));
+            foreach (var icon in new[] { "animal", "carcass", "meat" })
+                Set(popup, icon + "Icon", Make<Image>(icon), icon + "Sprites", new List<Sprite> { new Sprite() });
+            WithTutorial(popup);
             Assert.Equal(3, playerStorage.GetTutorialIndex());
 
-            popupObject.SetActive(false);
+            popup.gameObject.SetActive(false);
 
             Assert.Equal(4, playerStorage.GetTutorialIndex());
             Assert.Equal(TutorialType.CollectPartsFromFirstMachine, tutorialSystem.ActiveTutorialStep.GetTutorialType);

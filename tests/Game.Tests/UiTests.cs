@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using Additional.Joystick_Pack.Scripts.Joysticks;
 using CodeBase.CommonCode;
 using CodeBase.Effects;
 using CodeBase.PlayerCode;
@@ -17,38 +14,21 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Zenject;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
     public class UiTests
     {
-        private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-        private static FieldInfo Field(object _target, string _name)
-        {
-            for (var type = _target.GetType(); type != null; type = type.BaseType)
-            {
-                var field = type.GetField(_name, Flags) ?? type.GetField("<" + _name + ">k__BackingField", Flags);
-                if (field != null)
-                    return field;
-            }
-            throw new MissingFieldException(_target.GetType().Name, _name);
-        }
-
-        private static void Set(object _target, params object[] _namesAndValues)
-        {
-            for (int i = 0; i < _namesAndValues.Length; i += 2)
-                Field(_target, (string)_namesAndValues[i]).SetValue(_target, _namesAndValues[i + 1]);
-        }
-
-        private static T Get<T>(object _target, string _name) => (T)Field(_target, _name).GetValue(_target);
+        public UiTests() => Reset();
 
         // As the scene would: each named field gets a child object with a component of the field's type.
         private static void Wire(Component _target, params string[] _names)
         {
             foreach (var name in _names)
             {
-                var type = Field(_target, name).FieldType;
+                var type = Field(_target.GetType(), name).FieldType;
                 var child = new GameObject(name);
                 child.transform.SetParent(_target.transform, false);
                 Set(_target, name, type == typeof(Transform) ? child.transform
@@ -56,17 +36,9 @@ namespace Game.Tests
             }
         }
 
-        private static T Make<T>(Transform _parent = null, bool _active = true) where T : Component
-        {
-            var gameObject = new GameObject(typeof(T).Name);
-            gameObject.SetActive(_active);
-            gameObject.transform.SetParent(_parent, false);
-            return gameObject.AddComponent<T>();
-        }
-
         private static GamePanelController MakeGamePanel()
         {
-            var panel = Make<GamePanelController>(null, false);
+            var panel = Make<GamePanelController>("GamePanel", null, false);
             Wire(panel, "panelContainer", "interfaceContainer", "moveTutorial", "handTutorial", "infoContainer", "clearCargo",
                 "settingsButton", "closeSettingsButton", "musicTogle", "soundTogle", "vibrationTogle", "settingsPanel",
                 "settingsContainer", "backgroundImage", "infoText");
@@ -77,8 +49,6 @@ namespace Game.Tests
         [Fact]
         public void SettingsTogglesAreSavedAndReadBackWhenTheSettingsOpenAgain()
         {
-            UnityEngine.EngineHost.Reset();
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             var panel = MakeGamePanel();
 
             Get<Button>(panel, "settingsButton").onClick.Invoke();
@@ -90,7 +60,7 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("Vibration"));
 
             // A restart: the saved file is read again and a new panel opens its settings.
-            UnityEngine.EngineHost.Reset();
+            Reset(Application.persistentDataPath);
             var reopened = MakeGamePanel();
             Get<Button>(reopened, "settingsButton").onClick.Invoke();
 
@@ -102,8 +72,6 @@ namespace Game.Tests
         [Fact]
         public void SettingsDefaultToMusicAndSoundOnAndVibrationOffWhenNothingIsSaved()
         {
-            UnityEngine.EngineHost.Reset();
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             var panel = MakeGamePanel();
 
             Assert.True(Get<Toggle>(panel, "musicTogle").isOn);
@@ -113,10 +81,10 @@ namespace Game.Tests
 
         private static T MakePanel<T>(Transform _parent, UIPanelType _type) where T : Component
         {
-            var panel = Make<T>(_parent);
+            var panel = Make<T>(typeof(T).Name, _parent);
             Set(panel, "uiPanelType", _type);
             Wire(panel, "panelContainer");
-            if (panel.GetType().GetField("closeButton", Flags) != null)
+            if (typeof(T).GetField("closeButton", BindingFlags.Instance | BindingFlags.NonPublic) != null)
                 Wire(panel, "closeButton");
             return panel;
         }
@@ -126,17 +94,15 @@ namespace Game.Tests
         [Fact]
         public void PanelShownAloneHidesTheOthersAndTheJoystick()
         {
-            UnityEngine.EngineHost.Reset();
-            var handler = Make<UIHandler>(null, false);
+            var handler = Make<UIHandler>("UIHandler", null, false);
             var ui = handler.gameObject;
             var upgrade = MakePanel<UpgradePanel>(ui.transform, UIPanelType.Upgrade);
             var employment = MakePanel<EmploymentPanel>(ui.transform, UIPanelType.Employment);
             var main = MakePanel<MainPanelController>(ui.transform, UIPanelType.Main);
-            var joyPanel = Make<JoyPanelController>(ui.transform);
-            Wire(joyPanel, "joyCanvas", "joyImage", "canvasImage");
-            Wire(Make<FloatingJoystick>(joyPanel.transform), "background", "handle");
+            var joyPanel = MakeJoyPanel(ui.transform);
+            joyPanel.gameObject.SetActive(true);
             ui.SetActive(true);
-            EngineHost.Tick(0.02f);
+            Run(0.02f);
 
             main.Hide();
             handler.ShowPanel(UIPanelType.Employment);
@@ -144,11 +110,10 @@ namespace Game.Tests
             Assert.True(Shown(employment));
 
             // The upgrade point's zone opens the panel once the tutorial's upgrade step turns it on.
-            var hero = Make<PlayerStorage>();
-            var point = Make<UpgradePointController>(null, false);
-            var zone = Make<ActivatorZone>(point.transform);
-            Set(zone, "zoneView", new GameObject("View"));
-            var tutorial = Make<TutorialSystem>(null, false);
+            var hero = Make<PlayerStorage>("PlayerStorage");
+            var point = Make<UpgradePointController>("UpgradePoint", null, false);
+            var zone = Set(Make<ActivatorZone>("Zone", point.transform), "zoneView", new GameObject("View"));
+            var tutorial = Make<TutorialSystem>("TutorialSystem", null, false);
             Set(point, "activator", zone, "playerStorage", hero, "tutorialSystem", tutorial);
             point.gameObject.SetActive(true);
             zone.SendMessage("OnTriggerEnter", hero.gameObject.AddComponent<CharacterController>());
@@ -168,43 +133,31 @@ namespace Game.Tests
         // A card for a technology priced 100 a level, worth 5 a level.
         private static SkillViewer MakeSkillCard(int _money, int _maxLevel, out PlayerStorage _storage)
         {
-            Player.ChangeTechAction = null;
-            _storage = Make<PlayerStorage>();
+            _storage = Make<PlayerStorage>("PlayerStorage");
             _storage.AddResource(ResourceType.Money, _money);
 
-            var unit = new TechnologyUnit();
-            Set(unit, "GetTechnologyType", TechnologyType.CargoSize, "TechnologyIcons", new List<Sprite> { null },
-                "MaximumTechnologyLevel", _maxLevel, "GetSkillCurrency", ResourceType.Money,
-                "skillCostCurve", new AnimationCurve(new Keyframe(0, 100), new Keyframe(10, 100)),
-                "skillValueCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(10, 50)));
-            var technologies = ScriptableObject.CreateInstance<TechnologyStorage>();
-            Set(technologies, "technologies", new List<TechnologyUnit> { unit });
-            var levels = new LevelsUnit();
-            Set(levels, "Tutorials", new List<TutorialStorage> { ScriptableObject.CreateInstance<TutorialStorage>() });
-            var gameStorage = ScriptableObject.CreateInstance<GameStorage>();
-            Set(gameStorage, "levelsUnit", levels);
-            var money = new Resource();
-            Set(money, "GetResourceType", ResourceType.Money);
-            var resources = ScriptableObject.CreateInstance<ResourcesStorage>();
-            Set(resources, "resources", new List<Resource> { money });
+            var technologies = Technologies(Technology(TechnologyType.CargoSize, new AnimationCurve(new Keyframe(0, 0), new Keyframe(10, 50)),
+                "TechnologyIcons", new List<Sprite> { null }, "MaximumTechnologyLevel", _maxLevel, "GetSkillCurrency", ResourceType.Money,
+                "skillCostCurve", new AnimationCurve(new Keyframe(0, 100), new Keyframe(10, 100))));
+            var levels = Set(new LevelsUnit(), "Tutorials", new List<TutorialStorage> { ScriptableObject.CreateInstance<TutorialStorage>() });
+            var gameStorage = Set(ScriptableObject.CreateInstance<GameStorage>(), "levelsUnit", levels);
 
-            var card = Make<SkillViewer>(null, false);
+            var card = Make<SkillViewer>("SkillViewer", null, false);
             card.viewerTechnologyType = TechnologyType.CargoSize;
             Set(card, "playerStorage", _storage, "technologyStorage", technologies, "gameStorage", gameStorage);
             Wire(card, "techName", "techIcon", "techLevel", "presentValue", "additionalValue", "descriptionText",
                 "actionButton", "maxButton", "handTutorial", "resViewer");
             var price = Get<TechResourceViewer>(card, "resViewer");
-            Set(price, "playerStorage", _storage, "resourcesStorageSo", resources);
+            Set(price, "playerStorage", _storage, "resourcesStorageSo", Catalogue());
             Wire(price, "viewerText", "viewerIcon", "viewerBackground");
-            typeof(SkillViewer).GetMethod("Construct", Flags).Invoke(card, new object[] { Make<TutorialSystem>(null, false) });
-            card.gameObject.SetActive(true);
-            return card;
+            var container = new DiContainer();
+            container.Bind<TutorialSystem>().FromInstance(Make<TutorialSystem>("TutorialSystem", null, false));
+            return Activate(container, card);
         }
 
         [Fact]
         public void UpgradeBoughtWithEnoughMoneyRaisesTheLevelAndTakesThePrice()
         {
-            UnityEngine.EngineHost.Reset();
             var card = MakeSkillCard(150, 5, out var storage);
             Assert.Equal("100", Get<TMP_Text>(Get<TechResourceViewer>(card, "resViewer"), "viewerText").text);
 
@@ -219,7 +172,6 @@ namespace Game.Tests
         [Fact]
         public void UpgradeIsRefusedWithoutEnoughMoney()
         {
-            UnityEngine.EngineHost.Reset();
             var card = MakeSkillCard(50, 5, out var storage);
 
             Get<Button>(card, "actionButton").onClick.Invoke();
@@ -231,7 +183,6 @@ namespace Game.Tests
         [Fact]
         public void LastLevelShowsTheMaxMarkerInsteadOfTheButton()
         {
-            UnityEngine.EngineHost.Reset();
             var card = MakeSkillCard(1000, 2, out _);
             var button = Get<Button>(card, "actionButton");
             Assert.True(button.gameObject.activeSelf);
@@ -245,8 +196,7 @@ namespace Game.Tests
         [Fact]
         public void LevelProgressShowsARoundedPercentage()
         {
-            UnityEngine.EngineHost.Reset();
-            var progress = Make<LevelProgress>(null, false);
+            var progress = Make<LevelProgress>("LevelProgress", null, false);
             Wire(progress, "levelSlider", "progressText");
             progress.gameObject.SetActive(true);
 
@@ -258,8 +208,7 @@ namespace Game.Tests
         [Fact]
         public void TwoColourGradientGivesEachCornerOfAQuadItsColour()
         {
-            UnityEngine.EngineHost.Reset();
-            var image = Make<Image>();
+            var image = Make<Image>("Image");
             image.rectTransform.sizeDelta = new Vector2(100, 50);
             var gradient = image.gameObject.AddComponent<UIGradient>();
             var mesh = new VertexHelper();
@@ -281,24 +230,21 @@ namespace Game.Tests
         [Fact]
         public void ParticleIsFreedAfterItsLifetime()
         {
-            UnityEngine.EngineHost.Reset();
-            var prefab = Make<ParticleObject>(Make<Transform>(null, false));
+            var prefab = Make<ParticleObject>("Particle", Off("Prefabs").transform);
             prefab.gameObject.AddComponent<ParticleSystemRenderer>();
             var system = prefab.gameObject.AddComponent<ParticleSystem>();
             var main = system.main;
             main.duration = 1;
             main.startLifetime = 2;
             Set(prefab, "GetParticleType", ParticleType.Step, "particleEffect", system);
-            var pool = Make<ParticlePool>();
+            var pool = Make<ParticlePool>("ParticlePool");
             Set(pool, "particlePrefabs", new List<ParticleObject> { prefab });
 
             pool.PopParticle(Vector3.one);
             var particle = pool.GetComponentInChildren<ParticleObject>();
-            for (int i = 0; i < 25; i++)
-                EngineHost.Tick(0.1f);
+            Run(2.5f);
             Assert.True(particle.IsBusy);
-            for (int i = 0; i < 10; i++)
-                EngineHost.Tick(0.1f);
+            Run(1f);
 
             Assert.False(particle.IsBusy);
             pool.PopParticle(Vector3.zero);
