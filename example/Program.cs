@@ -17,6 +17,7 @@ using CodeBase.Technologies;
 using CodeBase.Tutorial;
 using CodeBase.UserInterface;
 using CodeBase.WorldCode;
+using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -48,13 +49,20 @@ internal static class Program
         var tutorialStorage = ScriptableObject.CreateInstance<TutorialStorage>();
         Set(tutorialStorage, "tutorial", new List<TutorialStep> { new TutorialStep() });
         var technologyStorage = ScriptableObject.CreateInstance<TechnologyStorage>();
-        Set(technologyStorage);
+        Set(technologyStorage, "technologies", new List<TechnologyUnit> { Technology(TechnologyType.Backpack, 10f), Technology(TechnologyType.SpeedSupplyMaterials, 0.5f) });
         var resourcesStorage = ScriptableObject.CreateInstance<ResourcesStorage>();
+        var material = new Resource();
+        Set(material, "GetResourceType", ResourceType.RedMaterial, "ConcreteResourceMover", Add<ResourceMover>(Prefab("RedMaterial")));
+        Set(resourcesStorage, "resources", new List<Resource> { material });
 
         // The boot scene: the player's storage with the profile a first start plays, the manager and the loader's context.
-        GameObject playerObject = Root("Player");
+        GameObject playerObject = Root("Player", typeof(CharacterController));
         var profile = new Player { IsActive = true, Parameters = new PlayerParameters { MovingSpeed = 5f, RotationSpeed = 10f, GearAnimationCorrector = 1f } };
         profile.AddResource(ResourceType.Money, 10);
+        foreach (TechnologyType technology in new[] { TechnologyType.Backpack, TechnologyType.StorageTech, TechnologyType.StorageTech, TechnologyType.SpeedSupplyMaterials })
+        {
+            profile.AddUpgradeTechnology(technology);
+        }
         var playerStorage = Add<PlayerStorage>(playerObject, "player", profile, "tutorialStorage", tutorialStorage, "assemblyPoint", playerObject.transform);
         Add<GameManager>(Root("GameManager"), "playerStorageSO", playerStorage);
 
@@ -91,14 +99,39 @@ internal static class Program
         GameObject hero = Prefab("Hero", typeof(CharacterController));
         GameObject heroBody = Child(hero, "Body", typeof(Animator));
         GameObject tower = Child(hero, "CargoTower", typeof(Animator));
-        Add<CargoTowerController>(tower, "towerAnimator", tower.GetComponent<Animator>(), "cargoTarget", Child(tower, "CargoTarget").transform);
+        var cases = new List<StorageUnit>();
+        foreach (ItemType itemType in new[] { ItemType.head, ItemType.torso, ItemType.legs, ItemType.cargo, ItemType.resource })
+        {
+            cases.Add(Add<StorageUnit>(Prefab("Case " + itemType), "Type", itemType));
+        }
+        Add<CargoTowerController>(tower, "towerAnimator", tower.GetComponent<Animator>(), "cargoTarget", Child(tower, "CargoTarget").transform,
+            "catchTime", 0.5f, "unitHeight", 0.5f, "unitTemplates", cases);
         Add<HeroController>(hero, "playerStorage", playerStorage, "tutorialStorage", tutorialStorage, "resourcesStorage", resourcesStorage,
             "technologyStorage", technologyStorage, "characterController", hero.GetComponent<CharacterController>(), "targeter", Child(hero, "Targeter").transform,
             "heroBody", heroBody.transform, "heroAnimatorController", Add<HeroAnimationController>(heroBody, "heroAnimator", heroBody.GetComponent<Animator>(), "ShotPosition", heroBody.transform),
             "cargoTowerController", tower.GetComponent<CargoTowerController>(), "itemSelector", Add<ItemSelector>(heroBody));
 
+        // A storage unit prefab: its slot and the toy body its variant shows.
+        GameObject unitPrefab = Prefab("StorageUnit");
+        Add<StorageUnit>(unitPrefab, "unitVariant", Add<StorageUnitVariant>(unitPrefab, "toyBody", Child(unitPrefab, "Toy").transform));
+        ActivatorZone storageZone = null;
+        TMP_Text storageText = null;
+
         SceneManager.RegisterSceneBuilder("Base", () =>
         {
+            // The raw material storage on the hero's path, its zone and its generator.
+            GameObject storage = Root("Storage");
+            storage.transform.position = new Vector3(0f, 0f, 8f);
+            storageZone = Add<ActivatorZone>(Child(storage, "Zone"), "zoneView", Child(storage, "ZoneView"));
+            GameObject viewer = Child(storage, "Viewer");
+            storageText = viewer.AddComponent<TextMeshProUGUI>();
+            Add<StorageController>(storage, "playerStorage", playerStorage, "technologyStorage", technologyStorage, "thisStorageType", StorageType.Common,
+                "storageResources", new List<ResourceType> { ResourceType.RedMaterial }, "storageCapacity", 5,
+                "unitPrefab", unitPrefab.GetComponent<StorageUnit>(), "startingPosition", storage.transform, "activatorZone", storageZone,
+                "storageViewer", Add<StorageViewer>(viewer, "mainCounterText", storageText));
+            Add<ResourcesGeneratorController>(storage, "generatorType", ResourceType.RedMaterial, "generationPoint", storage.transform,
+                "generatorStorage", storage.GetComponent<StorageController>(), "technologyStorage", technologyStorage, "playerStorage", playerStorage,
+                "raiseParticle", storage.AddComponent<ParticleSystem>());
             GameObject world = Root("World");
             Add<TargetStorage>(world);
             Add<ParticlePool>(world);
@@ -132,6 +165,9 @@ internal static class Program
         HeroController heroController = null;
         float shownProgress = -1f;
         bool holding = false;
+        bool inZone = false;
+        int cargoMax = 0;
+        GameManager.HeroCargoAction += (_count, _max) => cargoMax = _max;
         int frames = (int)Math.Round(seconds / FrameTime);
         for (int frame = 1; frame <= frames; frame++)
         {
@@ -151,11 +187,19 @@ internal static class Program
                 joystick.OnDrag(pointer);
                 holding = true;
             }
+            // The physics' part: the hero's collider entering or leaving the storage's trigger zone (2 units around it).
+            if (heroController != null && storageZone != null
+                && (Vector3.Distance(heroController.transform.position, storageZone.transform.position) < 2f) != inZone)
+            {
+                inZone = !inZone;
+                storageZone.gameObject.SendMessage(inZone ? "OnTriggerEnter" : "OnTriggerExit", playerObject.GetComponent<CharacterController>());
+            }
             if (heroController != null && frame % (int)Math.Round(1f / FrameTime) == 0)
             {
                 Vector3 position = heroController.transform.position;
-                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0:0}s hero at ({1:0.00}, {2:0.00}, {3:0.00}), cargo {4}, money {5}",
-                    frame * FrameTime, position.x, position.y, position.z, playerStorage.Count, playerStorage.GetResourceCount(ResourceType.Money)));
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0:0}s hero at ({1:0.00}, {2:0.00}, {3:0.00}), cargo {4}/{5}, money {6}, storage {7}",
+                    frame * FrameTime, position.x, position.y, position.z, playerStorage.Count, cargoMax, playerStorage.GetResourceCount(ResourceType.Money),
+                    storageText.text));
             }
         }
         joystick.OnPointerUp(new PointerEventData(null));
@@ -189,6 +233,13 @@ internal static class Program
             gameObject.AddComponent(component);
         }
         return gameObject;
+    }
+
+    private static TechnologyUnit Technology(TechnologyType _type, float _valuePerLevel)
+    {
+        var technology = new TechnologyUnit();
+        Set(technology, "GetTechnologyType", _type, "skillValueCurve", AnimationCurve.Linear(0f, 0f, 10f, _valuePerLevel * 10f));
+        return technology;
     }
 
     private static CinemachineVirtualCamera VirtualCamera(GameObject _parent, string _name) =>

@@ -226,11 +226,13 @@ namespace CodeBase.PlayerCode
 
         private void ReportCargo()
         {
-            // The cargo count is every resource the current hero carries, shown against the
-            // backpack's capacity.
-            int count = cargo.Where(_someUnit => _someUnit.Type == ItemType.resource && _someUnit.Player == thisPlayer).Sum(_someUnit => _someUnit.Count);
-            GameManager.HeroCargoAction?.Invoke(count, cargoCapacity);
+            GameManager.HeroCargoAction?.Invoke(CargoCount(), cargoCapacity);
         }
+
+        /// <summary>
+        /// Every resource the current hero carries, the count shown against the backpack's capacity.
+        /// </summary>
+        private int CargoCount() => cargo.Where(_someUnit => _someUnit.Type == ItemType.resource && _someUnit.Player == thisPlayer).Sum(_someUnit => _someUnit.Count);
 
         private void AddCargoUnit(StorageUnit _unit)
         {
@@ -414,9 +416,11 @@ namespace CodeBase.PlayerCode
         public HeroState GetHeroState() => inOperation ? HeroState.Focused : HeroState.None;
 
         /// <summary>
-        /// The hero's cargo seen as a storage; it reads and fills the same units.
+        /// The hero's cargo seen as a storage; it reads and fills the same units and makes a
+        /// resource's unit as a caught resource does.
         /// </summary>
-        public HeroStorage GetHeroStorage() => new HeroStorage(cargo, TakeResourceReaction);
+        public HeroStorage GetHeroStorage() => new HeroStorage(cargo, TakeResourceReaction,
+            _resourceType => cargoTowerController.PrepareSelectors(ItemType.head, ItemType.torso, ItemType.legs, ItemType.cargo, _resourceType));
 
         public PlayerStorage PlayerStorage() => playerStorage;
 
@@ -434,12 +438,11 @@ namespace CodeBase.PlayerCode
         }
 
         /// <summary>
-        /// Free room in the Core stack. For example, a capacity of 10 with 3 Core held gives 7.
-        /// Throws if the current hero has no Core unit in cargo.
+        /// Free room in the cargo. For example, a capacity of 10 with 3 resources held gives 7.
         /// </summary>
         public int HowMuchCanGet()
         {
-            return cargoCapacity - GetUnitWithResources(ResourceType.Core)[0].Count;
+            return cargoCapacity - CargoCount();
         }
 
         public List<StorageUnit> GetUnitWithResources(ResourceType _resourceType)

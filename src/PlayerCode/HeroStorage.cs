@@ -18,15 +18,17 @@ namespace Codebase.PlayerCode
 
         private List<StorageUnit> storageUnits;
         private Action<ResourceType> takeResource;
+        private Action<ResourceType> prepareUnit;
 
-        public HeroStorage() : this(new List<StorageUnit>(), null)
+        public HeroStorage() : this(new List<StorageUnit>(), null, null)
         {
         }
 
-        public HeroStorage(List<StorageUnit> _storageUnits, Action<ResourceType> _takeResource)
+        public HeroStorage(List<StorageUnit> _storageUnits, Action<ResourceType> _takeResource, Action<ResourceType> _prepareUnit)
         {
             storageUnits = _storageUnits;
             takeResource = _takeResource;
+            prepareUnit = _prepareUnit;
         }
 
         /// <summary>
@@ -40,7 +42,14 @@ namespace Codebase.PlayerCode
         public int ResourceCount(ResourceType _resourceType) =>
             storageUnits.Where(_someUnit => _someUnit.ResourceType == _resourceType).Sum(_someUnit => _someUnit.Count);
 
-        public StorageUnit GetStorageUnit(string _resourceName) =>
-            storageUnits.Find(_someUnit => _someUnit.GetResourceType() == _resourceName);
+        /// <summary>
+        /// The cargo unit the resource goes to; the hero makes one first if he has none for it.
+        /// </summary>
+        public StorageUnit GetStorageUnit(string _resourceName)
+        {
+            Predicate<StorageUnit> match = _someUnit => _someUnit.GetResourceType() == _resourceName;
+            if (!storageUnits.Exists(match)) prepareUnit?.Invoke((ResourceType)Enum.Parse(typeof(ResourceType), _resourceName));
+            return storageUnits.Find(match);
+        }
     }
 }

@@ -115,6 +115,7 @@ namespace CodeBase.ShopCode
         {
             tutorialSystem.StartTutorialStepAction += StartTutorialStepReaction;
             Player.ChangeTechAction += ChangeTechReaction;
+            activatorZone.PlayerEnterAction += PlayerEnterReaction;
             
             // Firing the technology change right after subscribing makes ChangeTechReaction run
             // once at enable, so capacity and the zone state match the current level.
@@ -125,6 +126,22 @@ namespace CodeBase.ShopCode
         {
             tutorialSystem.StartTutorialStepAction -= StartTutorialStepReaction;
             Player.ChangeTechAction -= ChangeTechReaction;
+            activatorZone.PlayerEnterAction -= PlayerEnterReaction;
+        }
+
+        /// <summary>
+        /// The hero in the zone gets the goods of each type, as many as his cargo has room for.
+        /// </summary>
+        private void PlayerEnterReaction(StorageType _storageType)
+        {
+            int freeRoom = heroController.HowMuchCanGet();
+            foreach (KeyValuePair<ResourceType, int> stock in CurrentResources)
+            {
+                int count = Math.Min(stock.Value, freeRoom);
+                if (count <= 0) continue;
+                TakeFromUnit(stock.Key, count);
+                freeRoom -= count;
+            }
         }
 
         private void StartTutorialStepReaction(TutorialType _tutorialType)

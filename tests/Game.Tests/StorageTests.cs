@@ -66,6 +66,16 @@ namespace Game.Tests
             Assert.Equal(1, heroCargo.Count);
             Assert.Equal("1/2", Shown(storage));
             Assert.True(storage.HaveFreeSpace());
+
+            // The hero stepping into the zone takes what his cargo has room for: one of the two.
+            storage.ObservedResourcesMethod(pool.GetResource(ResourceType.RedMaterial));
+            Set(container.Resolve<HeroController>(), "cargoCapacity", 2);
+            var zone = Get<ActivatorZone>(storage, "activatorZone");
+            zone.InteractiveStatus(true);
+            zone.gameObject.SendMessage("OnTriggerEnter", playerStorage.gameObject.AddComponent<CharacterController>());
+            Run(1.2f);
+            Assert.Equal(2, heroCargo.Count);
+            Assert.Equal("1/2", Shown(storage));
         }
 
         [Fact]
