@@ -36,6 +36,7 @@ internal static class Program
     /// </summary>
     private static void Main(string[] _args)
     {
+        UnityEngine.Random.InitState(0);
         float Argument(int _index, float _default) => _args.Length > _index ? float.Parse(_args[_index], CultureInfo.InvariantCulture) : _default;
         float seconds = Argument(0, 5f);
         var direction = new Vector2(Argument(1, 0f), Argument(2, 1f));

@@ -3,11 +3,7 @@ using UnityEngine;
 
 namespace Cinemachine
 {
-    /// <summary>
-    /// Sits on the real camera. Each LateUpdate it moves the virtual cameras, picks the live one
-    /// (highest m_Priority among the enabled, active ones) and copies its position and rotation.
-    /// Cuts are instant: there is no blending.
-    /// </summary>
+    /// Each LateUpdate moves the virtual cameras and copies the live one's pose at once (no blending).
     public class CinemachineBrain : MonoBehaviour
     {
         public bool IsBlending => false;

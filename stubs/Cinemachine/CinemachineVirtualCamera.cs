@@ -3,10 +3,7 @@ using UnityEngine;
 
 namespace Cinemachine
 {
-    /// <summary>
-    /// Follows its Follow target, keeping the offset it had from the target when Follow was set.
-    /// The rotation is left as it is.
-    /// </summary>
+    /// Follows its target at the offset it had when Follow was set; the rotation is left alone.
     public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
     {
         [SerializeField]

@@ -4,10 +4,7 @@ using UnityEngine;
 
 namespace Cinemachine
 {
-    /// <summary>
-    /// A virtual camera: a priority and a place to look from. Enabled cameras register
-    /// themselves so a CinemachineBrain can pick the live one.
-    /// </summary>
+    /// A virtual camera with a priority; enabled ones register so the brain can pick the live one.
     public abstract class CinemachineVirtualCameraBase : MonoBehaviour
     {
         private static readonly List<CinemachineVirtualCameraBase> enabledCameras = new List<CinemachineVirtualCameraBase>();

@@ -3,11 +3,7 @@ using System;
 
 namespace DG.Tweening
 {
-    /// <summary>
-    /// A composed motion played as one tween: a startup step reads the start values and hands
-    /// back the function that places the target at a given fraction. Its default ease is Linear,
-    /// so the parts keep their own shapes.
-    /// </summary>
+    /// A composed motion played as one tween; its default ease is Linear, so the parts keep their shapes.
     public sealed class Sequence : Tween
     {
         private readonly Func<Action<float>> startup;

@@ -6,10 +6,7 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        /// <summary>
-        /// Moves the transform to _endValue in a straight line while it hops _numJumps times,
-        /// each arc _jumpPower high. Snapping rounds the position to whole units.
-        /// </summary>
+        /// Moves in a straight line to _endValue while hopping _numJumps arcs _jumpPower high.
         public static Sequence DOJump(this Transform _target, Vector3 _endValue, float _jumpPower, int _numJumps, float _duration, bool _snapping = false)
         {
             return new Sequence(_target, _duration, () =>
@@ -48,16 +45,13 @@ namespace DG.Tweening
             return DOScale(_target, new Vector3(_endValue, _endValue, _endValue), _duration);
         }
 
-        /// <summary>
-        /// Kills every tween playing on this target and returns how many there were. With
-        /// _complete set they jump to their end first.
-        /// </summary>
-        public static int DOKill(this Component _target, bool _complete = false)
+        /// Kills every tween playing on this target and returns how many there were.
+        public static int DOKill(this Component _target)
         {
             var tweens = TweenManager.ActiveOn(_target);
             foreach (var tween in tweens)
             {
-                tween.Kill(_complete);
+                tween.Kill();
             }
 
             return tweens.Count;

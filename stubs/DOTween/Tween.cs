@@ -1,11 +1,7 @@
 // Stand-in for DOTween's Tween base class (the DOTween package is not available here).
 namespace DG.Tweening
 {
-    /// <summary>
-    /// A value change over time, advanced by the hidden "[DOTween]" object each frame. The start
-    /// value is read on the first update, as DOTween does. A tween whose target was destroyed
-    /// stops without completing.
-    /// </summary>
+    /// A value change over time, advanced each frame; start values are read on the first update.
     public abstract class Tween
     {
         internal readonly object target;
@@ -34,26 +30,10 @@ namespace DG.Tweening
         public bool IsActive() => active;
 
         /// <summary>
-        /// Stops the tween. With complete set it first jumps to its end value and calls OnComplete.
+        /// Stops the tween where it is, without calling OnComplete.
         /// </summary>
-        public void Kill(bool complete = false)
+        public void Kill()
         {
-            if (!active)
-            {
-                return;
-            }
-
-            if (complete)
-            {
-                Start();
-                // An endless loop has no last loop: it ends where the current loop would.
-                int lastLoop = loops < 0 ? completedLoops : loops - 1;
-                GoTo(lastLoop, 1f);
-                active = false;
-                onComplete?.Invoke();
-                return;
-            }
-
             active = false;
         }
 

@@ -4,11 +4,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    /// <summary>
-    /// Holds the live tweens. The first tween creates the "[DOTween]" object, whose Update
-    /// advances them all by Time.deltaTime. If that object is gone (a new world), the old
-    /// tweens are dropped with it.
-    /// </summary>
+    /// Holds the live tweens, played by a "[DOTween]" object the first tween creates (a new one drops the old tweens).
     internal static class TweenManager
     {
         private static readonly List<Tween> tweens = new List<Tween>();

@@ -4,10 +4,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    /// <summary>
-    /// Tweens one Vector3 value, read and written through a getter and a setter. Angle tweens take
-    /// the shorter way round on each axis. Its default ease is OutQuad, as DOTween's.
-    /// </summary>
+    /// Tweens one Vector3 through a getter and setter (angles the shorter way); default ease OutQuad.
     public sealed class Tweener : Tween
     {
         private readonly Func<Vector3> getter;

@@ -21,10 +21,7 @@ namespace Zenject
             return new ScopeConcreteIdArgConditionCopyNonLazyBinder(binding);
         }
 
-        /// <summary>
-        /// Instantiates the prefab (injected, under the container's default parent) and hands out
-        /// its first TContract component, searching the copy's children too.
-        /// </summary>
+        /// Hands out the first TContract in an injected copy of the prefab (children searched too).
         public ScopeConcreteIdArgConditionCopyNonLazyBinder FromComponentInNewPrefab(Object _prefab)
         {
             var container = binding.Container;
@@ -42,10 +39,7 @@ namespace Zenject
             return new ScopeConcreteIdArgConditionCopyNonLazyBinder(binding);
         }
 
-        /// <summary>
-        /// Hands out the first existing TContract component in the context's hierarchy (for a scene
-        /// context: every root object of its scene).
-        /// </summary>
+        /// Hands out the first TContract already in the context's hierarchy.
         public ScopeConcreteIdArgConditionCopyNonLazyBinder FromComponentInHierarchy(bool _includeInactive = true)
         {
             var container = binding.Container;

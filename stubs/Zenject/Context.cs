@@ -39,10 +39,7 @@ namespace Zenject
             _container.ResolveNonLazy();
         }
 
-        /// <summary>
-        /// Injects every MonoBehaviour under the given objects, inactive ones too, except contexts
-        /// and installers and whatever a container has injected already.
-        /// </summary>
+        /// Injects every MonoBehaviour under the objects (inactive too) but contexts, installers and ones already injected.
         internal static void InjectHierarchy(DiContainer _container, IEnumerable<GameObject> _roots)
         {
             var behaviours = new List<MonoBehaviour>();

@@ -9,10 +9,7 @@ using Object = UnityEngine.Object;
 
 namespace Zenject
 {
-    /// <summary>
-    /// Holds bindings by contract type and fills [Inject] members from them. A lookup that fails
-    /// here goes on to the parent container. Every container can resolve itself as DiContainer.
-    /// </summary>
+    /// Holds bindings by contract type and fills [Inject] members; failed lookups go to the parent.
     public class DiContainer
     {
         private const BindingFlags MemberFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -36,10 +33,7 @@ namespace Zenject
 
         public DiContainer ParentContainer { get; }
 
-        /// <summary>
-        /// Where InstantiatePrefab puts copies when no parent is given (the project context's
-        /// object, so they outlive scenes); null means the scene root.
-        /// </summary>
+        /// Where InstantiatePrefab puts copies when no parent is given; null means the scene root.
         internal Transform DefaultParent { get; set; }
 
         /// <summary>
@@ -59,10 +53,7 @@ namespace Zenject
             return (TContract)Resolve(typeof(TContract), null);
         }
 
-        /// <summary>
-        /// Sets the object's [Inject] fields and properties, then calls its [Inject] methods with
-        /// resolved arguments, base classes first. Private members count.
-        /// </summary>
+        /// Fills [Inject] fields and properties, then calls [Inject] methods, base classes first.
         public void Inject(object _injectable)
         {
             if (_injectable == null)
@@ -125,10 +116,7 @@ namespace Zenject
             }
         }
 
-        /// <summary>
-        /// Copies the prefab (a GameObject, or a component's GameObject) under the default parent
-        /// and injects its MonoBehaviours before any of them gets Awake.
-        /// </summary>
+        /// Copies the prefab and injects its MonoBehaviours before any of them gets Awake.
         public GameObject InstantiatePrefab(Object _prefab)
         {
             Transform parent = DefaultParent;
@@ -232,13 +220,10 @@ namespace Zenject
             throw new ZenjectException(message + ": nothing is bound to it in this container or its parents.");
         }
 
-        /// <summary>
-        /// A binding of exactly this type, else the one binding of a type derived from it.
-        /// </summary>
+        /// The one binding of exactly this contract type, as Zenject matches it.
         private Binding FindOwnBinding(Type _type)
         {
-            Binding exact = Single(_binding => _binding.ContractType == _type, _type);
-            return exact ?? Single(_binding => _type.IsAssignableFrom(_binding.ContractType), _type);
+            return Single(_binding => _binding.ContractType == _type, _type);
         }
 
         private Binding Single(Predicate<Binding> _match, Type _type)

@@ -3,10 +3,7 @@ using UnityEngine;
 
 namespace Zenject
 {
-    /// <summary>
-    /// An installer on a GameObject. Its context injects it (which sets Container) and then calls
-    /// InstallBindings.
-    /// </summary>
+    /// An installer on a GameObject: its context injects Container, then calls InstallBindings.
     public class MonoInstallerBase : MonoBehaviour
     {
         [Inject]

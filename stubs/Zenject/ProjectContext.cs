@@ -3,11 +3,7 @@ using UnityEngine;
 
 namespace Zenject
 {
-    /// <summary>
-    /// The root context. Instance finds the first ProjectContext in the world (or makes an empty
-    /// one), keeps it across scenes and runs its installers once; its container is the parent of
-    /// every scene's container. Objects its bindings instantiate are put under it.
-    /// </summary>
+    /// The root context: its installers run once and its container is every scene container's parent.
     public class ProjectContext : Context
     {
         private static ProjectContext instance;

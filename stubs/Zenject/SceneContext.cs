@@ -2,20 +2,14 @@
 
 namespace Zenject
 {
-    /// <summary>
-    /// A scene's context. The host calls Run once the scene's objects exist (built inactive, so
-    /// nothing has woken yet); the host activates them afterwards.
-    /// </summary>
+    /// A scene's context; the host calls Run once the scene's objects exist, before activating them.
     public class SceneContext : Context
     {
         private DiContainer container;
 
         public override DiContainer Container => container;
 
-        /// <summary>
-        /// Makes a container under the project's, runs this context's installers, then injects
-        /// every MonoBehaviour in this scene once.
-        /// </summary>
+        /// Runs the installers in a container under the project's, then injects the scene's MonoBehaviours once.
         public void Run()
         {
             if (container != null)

@@ -36,6 +36,7 @@ namespace Game.Tests
         internal static string Reset(string _savePath = null)
         {
             EngineHost.Reset();
+            UnityEngine.Random.InitState(0);
             Application.persistentDataPath = _savePath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName());
             foreach (Type type in typeof(GameManager).Assembly.GetTypes())
                 if (!type.ContainsGenericParameters)

@@ -15,19 +15,12 @@ namespace UnityEngine
             set => m_CullingMask = value;
         }
 
-        /// The first enabled camera tagged "MainCamera", else the first enabled camera.
+        /// The first enabled camera.
         public static Camera main
         {
             get
             {
                 enabledCameras.RemoveAll(c => !c);
-                foreach (Camera camera in enabledCameras)
-                {
-                    if (camera.CompareTag("MainCamera"))
-                    {
-                        return camera;
-                    }
-                }
                 return enabledCameras.Count > 0 ? enabledCameras[0] : null;
             }
         }

@@ -18,7 +18,7 @@ namespace UnityEngine
     [Flags]
     public enum CollisionFlags
     {
-        Below = 4
+        None = 0
     }
 
     /// Move shifts the transform by the motion (nothing blocks it) and reports velocity = motion / deltaTime.
@@ -42,7 +42,7 @@ namespace UnityEngine
                 lastMoveFrame = Time.frameCount;
             }
             velocity = Time.deltaTime > 0f ? lastMotion / Time.deltaTime : Vector3.zero;
-            return CollisionFlags.Below;
+            return CollisionFlags.None;
         }
 
         /// A controller that was not moved this frame stands still.

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine's ParticleSystem: play state, duration and start lifetime (Unity is not available here).
 namespace UnityEngine
 {
-    /// No particles are simulated; a played system counts its time and stops by itself after its duration.
+    /// No particles are simulated; a played system counts its time and stops once its last particles die (duration plus start lifetime).
     public sealed class ParticleSystem : Component
     {
         [SerializeField] private float m_Duration = 5f;
         [SerializeField] private float m_StartLifetime = 5f;
-        [SerializeField] private bool m_Loop;
 
         private bool playing;
         private float playedTime;
@@ -33,17 +32,7 @@ namespace UnityEngine
                 return;
             }
             playedTime += deltaTime;
-            if (playedTime >= m_Duration)
-            {
-                if (m_Loop)
-                {
-                    playedTime -= m_Duration;
-                }
-                else
-                {
-                    playing = false;
-                }
-            }
+            playing = playedTime < m_Duration + m_StartLifetime;
         }
 
         /// A view onto the system's settings: writes go through to the system, as in Unity.

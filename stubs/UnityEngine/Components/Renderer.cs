@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Renderer family (Renderer, ParticleSystemRenderer, MeshRenderer) (Unity is not available here).
+// Stand-in for UnityEngine's Renderer family (Renderer, ParticleSystemRenderer) (Unity is not available here).
 namespace UnityEngine
 {
     /// Nothing is drawn; the settings are kept.

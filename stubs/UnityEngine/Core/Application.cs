@@ -1,15 +1,13 @@
 // Stand-in for UnityEngine's Application and RuntimePlatform (Unity is not available here).
-using System;
 using System.IO;
 
 namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        Android = 11,
-        LinuxPlayer = 13
+        /// Not one of Unity's values: the machine this stand-in runs on.
+        Other = 0,
+        Android = 11
     }
 
     public static class Application
@@ -27,20 +25,6 @@ namespace UnityEngine
             }
         }
 
-        public static RuntimePlatform platform
-        {
-            get
-            {
-                if (OperatingSystem.IsWindows())
-                {
-                    return RuntimePlatform.WindowsPlayer;
-                }
-                if (OperatingSystem.IsMacOS())
-                {
-                    return RuntimePlatform.OSXPlayer;
-                }
-                return RuntimePlatform.LinuxPlayer;
-            }
-        }
+        public static RuntimePlatform platform => RuntimePlatform.Other;
     }
 }

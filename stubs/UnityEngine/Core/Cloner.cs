@@ -90,7 +90,6 @@ namespace UnityEngine
         {
             var clone = new GameObject(source.name, false);
             clone.layer = source.layer;
-            clone.tag = source.tag;
             if (!ReferenceEquals(parent, null))
             {
                 clone.transform.SetParentSilently(parent, false);

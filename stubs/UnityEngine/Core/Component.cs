@@ -29,8 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
-
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();

@@ -85,8 +85,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _:
                     return Time.frameCount > yieldFrame && Time.timeAsDouble >= resumeTime;
-                case CustomYieldInstruction custom:
-                    return Time.frameCount > yieldFrame && !custom.keepWaiting;
                 case Coroutine other:
                     return other.Done;
                 case AsyncOperation operation:
@@ -134,7 +132,7 @@ namespace UnityEngine
                     continue;
                 }
                 object yielded = top.Current;
-                if (yielded is IEnumerator nested && !(yielded is CustomYieldInstruction))
+                if (yielded is IEnumerator nested)
                 {
                     stack.Push(nested);
                     continue;

@@ -10,7 +10,6 @@ namespace UnityEngine
         private readonly List<Component> components = new List<Component>();
         private bool isActiveSelf;
         private Transform m_Transform;
-        private string m_Tag = "Untagged";
 
         internal int sceneHandle;
 
@@ -40,14 +39,6 @@ namespace UnityEngine
         public Transform transform => m_Transform;
 
         public int layer { get; set; }
-
-        public string tag
-        {
-            get => m_Tag;
-            set => m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value;
-        }
-
-        public bool CompareTag(string tag) => m_Tag == tag;
 
         public bool activeSelf => isActiveSelf;
 
@@ -141,6 +132,10 @@ namespace UnityEngine
             if (componentType == typeof(RectTransform))
             {
                 return ReplaceTransformWithRect();
+            }
+            if (typeof(UI.Graphic).IsAssignableFrom(componentType))
+            {
+                ReplaceTransformWithRect();
             }
             if (componentType == typeof(Transform))
             {

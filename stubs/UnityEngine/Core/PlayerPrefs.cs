@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's PlayerPrefs, kept in a file under Application.persistentDataPath (Unity is not available here).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Json;
 
@@ -76,10 +75,6 @@ namespace UnityEngine
                                 writer.WriteString("type", "int");
                                 writer.WriteNumber("value", i);
                                 break;
-                            case float f:
-                                writer.WriteString("type", "float");
-                                writer.WriteString("value", f.ToString("R", CultureInfo.InvariantCulture));
-                                break;
                             default:
                                 writer.WriteString("type", "string");
                                 writer.WriteString("value", (string)pair.Value);
@@ -113,9 +108,6 @@ namespace UnityEngine
                         {
                             case "int":
                                 result[property.Name] = value.GetInt32();
-                                break;
-                            case "float":
-                                result[property.Name] = float.Parse(value.GetString(), CultureInfo.InvariantCulture);
                                 break;
                             default:
                                 result[property.Name] = value.GetString();

@@ -119,8 +119,8 @@ namespace UnityEngine
             Vector3 r = Vector3.Cross(upwards, f);
             if (r.sqrMagnitude < 1E-12f)
             {
-                // Forward is parallel to up: pick any perpendicular right axis.
-                r = Vector3.Cross(Math.Abs(f.y) < 0.99f ? Vector3.up : Vector3.forward, f);
+                // Forward is parallel to up: Unity pitches straight up or down.
+                return Euler(f.y > 0f ? -90f : 90f, 0f, 0f);
             }
             r = r.normalized;
             Vector3 u = Vector3.Cross(f, r);

@@ -7,8 +7,6 @@ namespace UnityEngine
 
         public bool isDone { get; private set; }
 
-        public bool allowSceneActivation { get; set; } = true;
-
         internal void Finish()
         {
             progress = 1f;

@@ -22,19 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public int handle => m_Handle;
 
-        public string name
-        {
-            get => SceneManager.Data(m_Handle)?.Name;
-            set
-            {
-                SceneManager.SceneData data = SceneManager.Data(m_Handle);
-                if (data != null)
-                {
-                    data.Name = value;
-                }
-            }
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             var roots = new List<GameObject>();
@@ -54,6 +41,6 @@ namespace UnityEngine.SceneManagement
 
         public override int GetHashCode() => m_Handle;
 
-        public override string ToString() => name ?? "(invalid scene)";
+        public override string ToString() => SceneManager.Data(m_Handle)?.Name ?? "(invalid scene)";
     }
 }

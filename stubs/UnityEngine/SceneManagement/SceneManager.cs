@@ -42,8 +42,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static event UnityAction<Scene> sceneUnloaded;
-
         /// Not part of Unity's API: the code that builds the named scene's objects, run when it is loaded.
         public static void RegisterSceneBuilder(string sceneName, Action builder)
         {
@@ -109,10 +107,6 @@ namespace UnityEngine.SceneManagement
                     operation.progress = Math.Min(ReadyProgress, operation.progress + ProgressPerFrame);
                     continue;
                 }
-                if (!operation.allowSceneActivation)
-                {
-                    continue;
-                }
                 operations.Remove(load);
                 Scene scene = Build(load.SceneName, load.Mode);
                 sceneLoaded?.Invoke(scene, load.Mode);
@@ -174,7 +168,6 @@ namespace UnityEngine.SceneManagement
                 SceneData next = scenes.Find(s => s.IsLoaded && s.Handle != DontDestroyOnLoadHandle);
                 activeHandle = next?.Handle ?? 0;
             }
-            sceneUnloaded?.Invoke(new Scene(handle));
         }
 
         /// Back to a single empty default scene; builders and event subscribers are dropped.
@@ -184,7 +177,6 @@ namespace UnityEngine.SceneManagement
             scenes.Clear();
             operations.Clear();
             sceneLoaded = null;
-            sceneUnloaded = null;
             nextHandle = 1;
             buildingHandle = 0;
             scenes.Add(new SceneData { Handle = DontDestroyOnLoadHandle, Name = "DontDestroyOnLoad", IsLoaded = true });

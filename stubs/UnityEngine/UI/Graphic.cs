@@ -53,7 +53,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public RectTransform rectTransform => transform as RectTransform ?? gameObject.ReplaceTransformWithRect();
+        public RectTransform rectTransform => (RectTransform)transform;
 
         public virtual void SetAllDirty()
         {

@@ -13,7 +13,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
@@ -27,10 +26,10 @@ namespace UnityEngine.UI
             }
         }
 
-        /// Kept between minValue and maxValue (rounded when wholeNumbers); a change raises onValueChanged.
+        /// Kept between minValue and maxValue; a change raises onValueChanged.
         public virtual float value
         {
-            get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
+            get => m_Value;
             set => Set(value, true);
         }
 
@@ -39,10 +38,6 @@ namespace UnityEngine.UI
             float low = Math.Min(m_MinValue, m_MaxValue);
             float high = Math.Max(m_MinValue, m_MaxValue);
             float next = Mathf.Clamp(input, low, high);
-            if (m_WholeNumbers)
-            {
-                next = Mathf.Round(next);
-            }
             if (m_Value == next)
             {
                 return;

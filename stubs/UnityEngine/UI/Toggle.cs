@@ -13,8 +13,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private bool m_IsOn;
 
-        public Graphic graphic;
-
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         /// Setting a different value raises onValueChanged.
@@ -31,10 +29,6 @@ namespace UnityEngine.UI
                 return;
             }
             m_IsOn = value;
-            if (graphic)
-            {
-                graphic.enabled = value;
-            }
             if (notify)
             {
                 onValueChanged.Invoke(value);
