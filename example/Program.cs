@@ -57,7 +57,7 @@ internal static class Program
         Set(resourcesStorage, "resources", new List<Resource> { material });
 
         // The boot scene: the player's storage with the profile a first start plays, the manager and the loader's context.
-        GameObject playerObject = Root("Player", typeof(CharacterController));
+        GameObject playerObject = Root("Player");
         var profile = new Player { IsActive = true, Parameters = new PlayerParameters { MovingSpeed = 5f, RotationSpeed = 10f, GearAnimationCorrector = 1f } };
         profile.AddResource(ResourceType.Money, 10);
         foreach (TechnologyType technology in new[] { TechnologyType.Backpack, TechnologyType.StorageTech, TechnologyType.StorageTech, TechnologyType.SpeedSupplyMaterials })
@@ -193,7 +193,7 @@ internal static class Program
                 && (Vector3.Distance(heroController.transform.position, storageZone.transform.position) < 2f) != inZone)
             {
                 inZone = !inZone;
-                storageZone.gameObject.SendMessage(inZone ? "OnTriggerEnter" : "OnTriggerExit", playerObject.GetComponent<CharacterController>());
+                storageZone.gameObject.SendMessage(inZone ? "OnTriggerEnter" : "OnTriggerExit", heroController.GetComponent<CharacterController>());
             }
             if (heroController != null && frame % (int)Math.Round(1f / FrameTime) == 0)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
 using CodeBase.ShopCode;
 using UnityEngine;
@@ -47,7 +48,7 @@ namespace Codebase.PlayerCode
         /// </summary>
         public StorageUnit GetStorageUnit(string _resourceName)
         {
-            Predicate<StorageUnit> match = _someUnit => _someUnit.GetResourceType() == _resourceName;
+            Predicate<StorageUnit> match = _someUnit => _someUnit.Type == ItemType.resource && _someUnit.GetResourceType() == _resourceName;
             if (!storageUnits.Exists(match)) prepareUnit?.Invoke((ResourceType)Enum.Parse(typeof(ResourceType), _resourceName));
             return storageUnits.Find(match);
         }

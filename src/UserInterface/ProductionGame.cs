@@ -269,8 +269,8 @@ namespace CodeBase.UserInterface
             // Reports a head alongside the torso only when the head is already present.
             ResourceType part = haveHead ? ResourceType.Head01 : ResourceType.None;
 
-            // SelectNewPart changes only the head and the torso buttons keep Torso13, so the torso
-            // is always sent as its initial value.
+            // Torso type is never changed by SelectNewPart, so it is always sent as its initial
+            // value.
             Player.EventTorso?.Invoke(part , torsoType);
             GameManager.SwipeAction?.Invoke(headType, torsoType, legsType);
             
@@ -289,8 +289,8 @@ namespace CodeBase.UserInterface
             // Legs are paired with the torso, which is sent only when it is already present.
             ResourceType part = haveTorso ? ResourceType.Torso01 : ResourceType.None;
 
-            // SelectNewPart changes only the head and the legs buttons keep Legs13, so the legs
-            // are always sent as their initial value.
+            // Legs type is never changed by SelectNewPart, so it is always sent as its initial
+            // value.
             Player.EventLegs?.Invoke(part, legsType);
             GameManager.SwipeAction?.Invoke(headType, torsoType, legsType);
             

@@ -43,6 +43,7 @@ namespace CodeBase.WorldCode
             if (isInteractive && IsPlayer(_other)) PlayerExitAction?.Invoke(storageType);
         }
 
-        private bool IsPlayer(Collider _other) => _other.GetComponent<PlayerStorage>() == playerStorage;
+        private bool IsPlayer(Collider _other) =>
+            _other.GetComponent<HeroController>() is HeroController hero && hero.PlayerStorage() == playerStorage;
     }
 }

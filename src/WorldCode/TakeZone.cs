@@ -21,14 +21,14 @@ namespace CodeBase.WorldCode
 
         private void OnTriggerEnter(Collider _other)
         {
-            if (_other.GetComponent<PlayerStorage>() == null) return;
+            if (_other.GetComponent<HeroController>() == null) return;
             if (counterCoroutine != null) StopCoroutine(counterCoroutine);
             counterCoroutine = StartCoroutine(Count());
         }
 
         private void OnTriggerExit(Collider _other)
         {
-            if (_other.GetComponent<PlayerStorage>() == null || counterCoroutine == null) return;
+            if (_other.GetComponent<HeroController>() == null || counterCoroutine == null) return;
             StopCoroutine(counterCoroutine);
             counterCoroutine = null;
         }

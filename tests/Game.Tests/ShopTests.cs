@@ -39,7 +39,7 @@ namespace Game.Tests
             Assert.False(zone.IsUnlocked);
 
             player.GetPlayer().AddShopItem(new HeroShopItem(ShopItemType.FirstShelf));
-            zone.gameObject.SendMessage("OnTriggerEnter", player.gameObject.AddComponent<CharacterController>());
+            zone.gameObject.SendMessage("OnTriggerEnter", HeroCollider(player));
             Run(0.6f);
             Assert.True(zone.IsUnlocked);
             Assert.False(player.IsAvailableItemType(ShopItemType.SecondShelf));

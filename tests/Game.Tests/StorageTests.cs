@@ -72,7 +72,7 @@ namespace Game.Tests
             Set(container.Resolve<HeroController>(), "cargoCapacity", 2);
             var zone = Get<ActivatorZone>(storage, "activatorZone");
             zone.InteractiveStatus(true);
-            zone.gameObject.SendMessage("OnTriggerEnter", playerStorage.gameObject.AddComponent<CharacterController>());
+            zone.gameObject.SendMessage("OnTriggerEnter", HeroCollider(playerStorage));
             Run(1.2f);
             Assert.Equal(2, heroCargo.Count);
             Assert.Equal("1/2", Shown(storage));
@@ -150,7 +150,7 @@ namespace Game.Tests
             var started = new List<object>();
             GameManager.StartSelectionProcessAction += started.Add;
             GameManager.AssemblyMachineStatus += (_head, _torso, _legs) => started.Add((_head, _torso, _legs));
-            zone.gameObject.SendMessage("OnTriggerEnter", playerStorage.gameObject.AddComponent<CharacterController>());
+            zone.gameObject.SendMessage("OnTriggerEnter", HeroCollider(playerStorage));
             Assert.Equal(new object[] { machine.transform, (true, true, true) }, started);
         }
 

@@ -168,6 +168,12 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The collider the physics hands a trigger when the player's hero walks in.
+        /// </summary>
+        internal static CharacterController HeroCollider(PlayerStorage _player) =>
+            Add<HeroController>(Off("Hero"), "playerStorage", _player).gameObject.AddComponent<CharacterController>();
+
+        /// <summary>
         /// The resource catalogue: every resource type in enum order, each with a mover prefab (the
         /// coin's also carries money).
         /// </summary>

@@ -116,10 +116,10 @@ namespace Game.Tests
             var tutorial = Make<TutorialSystem>("TutorialSystem", null, false);
             Set(point, "activator", zone, "playerStorage", hero, "tutorialSystem", tutorial);
             point.gameObject.SetActive(true);
-            zone.SendMessage("OnTriggerEnter", hero.gameObject.AddComponent<CharacterController>());
+            zone.SendMessage("OnTriggerEnter", HeroCollider(hero));
             Assert.False(Shown(upgrade));
             tutorial.StartTutorialStepAction(TutorialType.UpgradeSkill);
-            zone.SendMessage("OnTriggerEnter", hero.GetComponent<CharacterController>());
+            zone.SendMessage("OnTriggerEnter", HeroCollider(hero));
 
             Assert.True(Shown(upgrade));
             Assert.False(Shown(employment));
