@@ -204,7 +204,9 @@ namespace CodeBase.ShopCode
             // StopCoroutine is given a new enumerator instance, which never matches a running
             // coroutine, so any coroutine already started keeps running.
             StopCoroutine(TakeResourceCoroutine());
-            TakeFromUnit((ResourceType)Enum.Parse(typeof(ResourceType), _unit.GetResourceType()), _unit.GetVisitorRequest());
+            storageUnits.Remove(_unit);
+            Destroy(_unit.gameObject);
+            RefreshViewer();
         }
 
         public GridCell GetVisitorPosition()

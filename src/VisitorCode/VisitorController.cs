@@ -71,6 +71,7 @@ namespace CodeBase.VisitorCode
             SetAnimationSpeed(0f);
             IsFree = true;
             navMeshAgent.enabled = true;
+            navMeshAgent.updatePosition = false;
             characterController.enabled = false;
         }
 
@@ -337,6 +338,7 @@ namespace CodeBase.VisitorCode
         public void MoveTowardsPoint(QueuePoint _point)
         {
             navMeshAgent.SetDestination(_point.PointTransform.position);
+            characterController.Move(navMeshAgent.desiredVelocity * Time.deltaTime);
         }
 
         /// <summary>
@@ -407,8 +409,13 @@ namespace CodeBase.VisitorCode
 
             yield return new WaitForSeconds(idleTime);
             navMeshAgent.SetDestination(shopController.VisitorExitPoint.position);
-            yield return new WaitUntil(() =>
-                Vector3.Distance(transform.position, shopController.VisitorExitPoint.position) <= 2f);
+            SetAnimationSpeed(normalSpeed);
+            while (Vector3.Distance(transform.position, shopController.VisitorExitPoint.position) > 2f)
+            {
+                characterController.Move(navMeshAgent.desiredVelocity * Time.deltaTime);
+                yield return null;
+            }
+            SetAnimationSpeed(0f);
             HideVisitor();
             gameObject.SetActive(false);
         }

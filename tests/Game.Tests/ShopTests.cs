@@ -67,26 +67,30 @@ namespace Game.Tests
             Assert.Equal(0f, cover.localEulerAngles.y, 1);
         }
 
-        // A shop with a queue of _points, a grid of _cells and a concrete storage holding _toys toys.
-        private (ShopController, StorageController, DiContainer) MakeShop(int _points, int _cells, int _toys)
+        // A shop with a queue of _points, a grid of _cells and a storage of _type holding _toys toys of _toy.
+        private (ShopController, StorageController, DiContainer) MakeShop(int _points, int _cells, int _toys,
+            StorageType _type = StorageType.Concrete, ResourceType _toy = ResourceType.Toy)
         {
             var container = new DiContainer();
             ResourcesPool pool = MakePool(container);
             container.Bind<HeroController>().FromInstance(Make<HeroController>("Hero", null, false));
             container.Bind<TutorialSystem>().FromInstance(Make<TutorialSystem>("Tutorial", null, false));
             container.Bind<CameraController>().FromInstance(Make<CameraController>("Camera", null, false));
-            container.Bind<ParticlePool>().FromInstance(Make<ParticlePool>("Particles", null, false));
+            var step = Make<ParticleObject>("Step", Off("Prefabs").transform);
+            step.gameObject.AddComponent<ParticleSystemRenderer>();
+            Set(step, "GetParticleType", ParticleType.Step, "particleEffect", step.gameObject.AddComponent<ParticleSystem>());
+            container.Bind<ParticlePool>().FromInstance(Add<ParticlePool>(new GameObject("Particles"), "particlePrefabs", new List<ParticleObject> { step }));
 
             var grid = Make<ShopGrid>("Grid", null, false);
             var cells = new List<GridCell>();
             for (var index = 0; index < _cells; index++) cells.Add(Make<GridCell>("Cell", grid.transform));
-            Set(grid, "gridPoints", cells, "specialPoints", new List<GridCell>());
+            Set(grid, "gridPoints", cells, "specialPoints", cells);
             grid.gameObject.SetActive(true);
 
             player.UpgradeTechnology(TechnologyType.StorageTech);
-            var storage = Set(MakeStorage(player, Technologies(), 5, ResourceType.Toy), "thisStorageType", StorageType.Concrete, "visitorsGrid", grid);
+            var storage = Set(MakeStorage(player, Technologies(), 5, _toy), "thisStorageType", _type, "visitorsGrid", grid);
             Activate(container, storage);
-            for (var index = 0; index < _toys; index++) storage.ObservedResourcesMethod(pool.GetResource(ResourceType.Toy));
+            for (var index = 0; index < _toys; index++) storage.ObservedResourcesMethod(pool.GetResource(_toy));
 
             var register = Activate(container, Add<CashRegisterController>(Off("Register"), "playerStorage", player));
             var queue = Off("Queue");
@@ -104,30 +108,58 @@ namespace Game.Tests
             return (shop, storage, container);
         }
 
-        private static VisitorController MakeVisitorPrefab()
+        private static T MakeVisitorPrefab<T>() where T : VisitorController
         {
-            var visitor = Make<VisitorController>("Visitor", null, false);
+            var visitor = Make<T>("Visitor", null, false);
             var animator = Make<VisitorAnimatorController>("Animator", visitor.transform);
-            Set(animator, "unitAnimator", animator.gameObject.AddComponent<Animator>(), "unitController", visitor);
+            Set(animator, "unitAnimator", animator.gameObject.AddComponent<Animator>(), "unitController", visitor,
+                "leftStep", Make<Transform>("LeftStep"), "rightStep", Make<Transform>("RightStep"));
             return Set(visitor, "Cargo", Make<StorageUnit>("Cargo", visitor.transform),
                 "navMeshAgent", visitor.gameObject.AddComponent<NavMeshAgent>(), "characterController", visitor.gameObject.AddComponent<CharacterController>(),
-                "animatorController", animator, "visitorUIContainer", Make<Transform>("UI", visitor.transform), "idleTime", 0.1f,
+                "animatorController", animator, "visitorUIContainer", Make<Transform>("UI", visitor.transform), "idleTime", 1f, "normalSpeed", 1.5f,
                 "body", Make<Transform>("Body", visitor.transform).gameObject);
         }
+
+        private static float Speed(VisitorController _visitor) =>
+            Get<Dictionary<int, float>>(_visitor.GetComponentInChildren<Animator>(), "floats")[Animator.StringToHash(AnimationKeys.SPEED)];
 
         [Fact]
         public void VisitorQueuesTakesAToyPaysAndLeaves()
         {
             var (_, storage, container) = MakeShop(1, 1, 1);
-            var visitor = container.InstantiatePrefabForComponent<VisitorController>(MakeVisitorPrefab());
+            var visitor = container.InstantiatePrefabForComponent<VisitorController>(MakeVisitorPrefab<VisitorController>());
             visitor.Spawn(Make<Transform>("Enter"));
 
-            Run(8f);
+            // Walking to the register (10 units away, arrival within 2 at 3.5 a second), the walk clip's foot event leaves a step.
+            Run(1f);
+            Assert.Equal(1.5f, Speed(visitor));
+            var animator = visitor.GetComponentInChildren<VisitorAnimatorController>();
+            animator.FootL();
+            Assert.Equal(Get<Transform>(animator, "leftStep").position, Object.FindObjectOfType<ParticleObject>().transform.position);
+            Run(1.8f);
+            Assert.Equal(0f, Speed(visitor));
+
+            Run(5.2f);
 
             Assert.Equal(ResourceType.Toy, visitor.Cargo.CargoType);
             Assert.Equal(0, storage.CurrentResources[ResourceType.Toy]);
             Assert.Equal(1, player.GetResourceCount(ResourceType.Money));
             Assert.False(visitor.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void SpecialVisitorTakesTheOrderedToyOnceFromItsShelf()
+        {
+            var (_, storage, container) = MakeShop(1, 1, 2, StorageType.Special, ResourceType.Legs13);
+            GameManager.SetSpecialToy(ResourceType.Head13, ResourceType.Torso13, ResourceType.Legs13);
+            var visitor = container.InstantiatePrefabForComponent<SpecialVisitorController>(MakeVisitorPrefab<SpecialVisitorController>());
+            visitor.Spawn(Make<Transform>("Enter"));
+
+            Run(8f);
+
+            Assert.Equal(ResourceType.Legs13, visitor.Cargo.CargoType);
+            Assert.Equal(1, storage.CurrentResources[ResourceType.Legs13]);
+            Assert.False(GameManager.HaveSpecial);
         }
 
         [Fact]
@@ -152,7 +184,7 @@ namespace Game.Tests
         {
             for (var level = 0; level < 3; level++) player.GetPlayer().CompleteDungeon();
             var (_, _, container) = MakeShop(1, 1, 0);
-            var manager = Add<VisitorManager>(Off("Visitors"), "visitorPrefab", MakeVisitorPrefab(), "playerStorage", player,
+            var manager = Add<VisitorManager>(Off("Visitors"), "visitorPrefab", MakeVisitorPrefab<VisitorController>(), "playerStorage", player,
                 "visitorEnterPoint", Make<Transform>("Enter"), "maxCount", 2);
             Activate(container, Set(manager, "visitorContainer", manager.transform));
 

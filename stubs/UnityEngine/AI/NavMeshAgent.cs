@@ -12,6 +12,24 @@ namespace UnityEngine.AI
         private Vector3 target;
         private bool hasDestination;
 
+        /// When false the agent only gives the way (desiredVelocity) and the caller moves the transform.
+        public bool updatePosition { get; set; } = true;
+
+        /// Full speed straight toward the destination; zero within the stopping distance.
+        public Vector3 desiredVelocity
+        {
+            get
+            {
+                Vector3 toTarget = target - transform.position;
+                float distance = toTarget.magnitude;
+                if (!hasDestination || distance <= m_StoppingDistance || distance < 1E-04f)
+                {
+                    return Vector3.zero;
+                }
+                return toTarget / distance * m_Speed;
+            }
+        }
+
         public bool SetDestination(Vector3 target)
         {
             this.target = target;
@@ -21,20 +39,17 @@ namespace UnityEngine.AI
 
         internal override void EngineFrame(float deltaTime)
         {
-            if (!hasDestination || deltaTime <= 0f)
+            Vector3 velocity = desiredVelocity;
+            if (deltaTime <= 0f || velocity == Vector3.zero)
             {
                 return;
             }
-            Vector3 position = transform.position;
-            Vector3 toTarget = target - position;
-            float distance = toTarget.magnitude;
-            if (distance <= m_StoppingDistance || distance < 1E-04f)
+            Vector3 direction = velocity.normalized;
+            if (updatePosition)
             {
-                return;
+                float distance = (target - transform.position).magnitude;
+                transform.position += direction * System.Math.Min(m_Speed * deltaTime, distance - m_StoppingDistance);
             }
-            float step = System.Math.Min(m_Speed * deltaTime, distance - m_StoppingDistance);
-            Vector3 direction = toTarget / distance;
-            transform.position = position + direction * step;
             Vector3 flat = new Vector3(direction.x, 0f, direction.z);
             if (m_UpdateRotation && flat.sqrMagnitude > 1E-06f)
             {
