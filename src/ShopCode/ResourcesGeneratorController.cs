@@ -83,7 +83,8 @@ namespace CodeBase.ShopCode
         private void Start()
         {
             SetParameters(technologyStorage.GetTech(TechnologyType.SpeedSupplyMaterials));
-            TryGenerate();
+            if (!generatorStorage.IsFilled)
+                TryGenerate();
         }
 
         #endregion

@@ -166,6 +166,7 @@ namespace CodeBase.ShopCode
             // Capacity scales linearly with the storage technology level: with storageCapacity 10,
             // level 1 gives 10 and level 2 gives 20.
             currentCapacity = storageCapacity * technologyStorage.GetTechLevel();
+            RefreshViewer();
         }
         
         public Transform GetContactTransform()

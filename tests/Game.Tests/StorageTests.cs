@@ -107,6 +107,7 @@ namespace Game.Tests
             Assert.False(zoneView.activeSelf);
 
             playerStorage.UpgradeTechnology(TechnologyType.StorageTech);
+            Assert.Equal("1/4", Shown(storage));
             storage.ObservedResourcesMethod(pool.GetResource(ResourceType.RedMaterial));
             Assert.Equal("2/4", Shown(storage));
             Assert.False(zoneView.activeSelf);
@@ -177,15 +178,27 @@ namespace Game.Tests
         [Fact]
         public void TheGeneratorFillsItsStorageAtItsDelayStopsWhenFullAndRestartsOnMoney()
         {
-            var storage = MakeStorage(3, ResourceType.RedMaterial);
             Set(technologyStorage, "technologies", new List<TechnologyUnit>
                 { Technology(TechnologyType.SpeedSupplyMaterials, new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(5f, 0.5f))) });
             playerStorage.AddTechnology(TechnologyType.SpeedSupplyMaterials);
+            void MakeGenerator(StorageController _storage)
+            {
+                GameObject host = Off("Generator");
+                Activate(container, Add<ResourcesGeneratorController>(host, "generatorType", ResourceType.RedMaterial, "generationPoint", host.transform,
+                    "generatorStorage", _storage, "technologyStorage", technologyStorage, "playerStorage", playerStorage, "raiseParticle", host.AddComponent<ParticleSystem>()));
+            }
 
-            GameObject host = Off("Generator");
-            Activate(container, Add<ResourcesGeneratorController>(host, "generatorType", ResourceType.RedMaterial, "generationPoint", host.transform,
-                "generatorStorage", storage, "technologyStorage", technologyStorage, "playerStorage", playerStorage, "raiseParticle", host.AddComponent<ParticleSystem>()));
+            // At storage level 0 the storage has no room: no good is made, the pool stays as it was.
+            playerStorage.GetTechnology(TechnologyType.StorageTech).TechnologyLevel = 0;
+            var closed = MakeStorage(3, ResourceType.RedMaterial);
+            MakeGenerator(closed);
+            Run(1f);
+            Assert.Empty(Units(closed));
+            Assert.Equal(0, Get<Transform>(pool, "resourcesContainer").childCount);
 
+            playerStorage.UpgradeTechnology(TechnologyType.StorageTech);
+            var storage = MakeStorage(3, ResourceType.RedMaterial);
+            MakeGenerator(storage);
             Run(0.1f);
             Assert.Single(Units(storage));
             Run(0.6f);
