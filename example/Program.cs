@@ -105,7 +105,7 @@ internal static class Program
         {
             cases.Add(Add<StorageUnit>(Prefab("Case " + itemType), "Type", itemType));
         }
-        Add<CargoTowerController>(tower, "towerAnimator", tower.GetComponent<Animator>(), "cargoTarget", Child(tower, "CargoTarget").transform,
+        Add<CargoTowerController>(tower, "towerAnimator", tower.GetComponent<Animator>(), "cargoTarget", Child(Child(hero, "Catcher", typeof(Animator)), "CargoTarget").transform,
             "catchTime", 0.5f, "unitHeight", 0.5f, "unitTemplates", cases);
         Add<HeroController>(hero, "playerStorage", playerStorage, "tutorialStorage", tutorialStorage, "resourcesStorage", resourcesStorage,
             "technologyStorage", technologyStorage, "characterController", hero.GetComponent<CharacterController>(), "targeter", Child(hero, "Targeter").transform,

@@ -181,6 +181,7 @@ namespace CodeBase.CommonCode
             playerStorageSO.GetPlayer().StartNewLevel();
             LevelStartAction?.Invoke();
             EventBus.RaiseEvent<EventBus.EventLevelStart>(_callBack => _callBack());
+            EventBus.RaiseEvent<EventBus.EventSwitchJoystick>(_callBack => _callBack(true));
         }
         private void StartGame()
         {

@@ -98,6 +98,7 @@ namespace CodeBase.PlayerCode
             GameManager.LevelFinishAction += StopOperation;
             GameManager.FinishMiniGameAction += FinishMiniGameReaction;
             GameManager.SelectToyAction += SelectToyReaction;
+            GameManager.ClearCargoAction += ClearCargo;
             resourcesPool.ResourceChangeAction += ResourceChangeReaction;
             EventBus.SubscribeEvent<EventBus.EventShowUIPanelAlone>(ShowUIPanelAloneAction);
             TutorialSystem.cargoTaskIsInProcess += ArrangeTheCargo;
@@ -115,6 +116,7 @@ namespace CodeBase.PlayerCode
             GameManager.LevelFinishAction -= StopOperation;
             GameManager.FinishMiniGameAction -= FinishMiniGameReaction;
             GameManager.SelectToyAction -= SelectToyReaction;
+            GameManager.ClearCargoAction -= ClearCargo;
             resourcesPool.ResourceChangeAction -= ResourceChangeReaction;
             EventBus.UnsubscribeEvent<EventBus.EventShowUIPanelAlone>(ShowUIPanelAloneAction);
             TutorialSystem.cargoTaskIsInProcess -= ArrangeTheCargo;
@@ -155,6 +157,7 @@ namespace CodeBase.PlayerCode
                 cargoTowerController.RemoveFromList(cargo[0]);
                 cargo.RemoveAt(0);
             }
+            ReportCargo();
         }
 
         private void EnterToShopReaction()

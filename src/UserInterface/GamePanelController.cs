@@ -159,6 +159,7 @@ namespace CodeBase.UserInterface
         {
             settingsButton.onClick.AddListener(() => SettingsDisplayStatus(true));
             closeSettingsButton.onClick.AddListener(() => SettingsDisplayStatus(false));
+            clearCargo.onClick.AddListener(() => GameManager.ClearCargoAction?.Invoke());
             
             // Toggles write PlayerPrefs at once, and closing the panel writes the same values
             // again.

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Knows every panel below it by its panel type. Showing a panel alone hides all the others and
-/// tells the listeners of EventShowUIPanelAlone; hiding that panel again gives the joystick back.
+/// tells the listeners of EventShowUIPanelAlone; hiding that panel again gives the game panel and
+/// the joystick back.
 /// </summary>
 public class UIHandler : MonoBehaviour
 {
@@ -52,6 +53,7 @@ public class UIHandler : MonoBehaviour
             return;
 
         panelShownAlone = UIPanelType.None;
+        ShowPanel(UIPanelType.Game);
         EventBus.RaiseEvent<EventBus.EventSwitchJoystick>(_callBack => _callBack(true));
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Cinemachine
 {
-    /// Follows its target at the offset it had when Follow was set; the rotation is left alone.
+    /// Follows its target at one offset, the one it had from its first target; the rotation is left alone.
     public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
     {
         [SerializeField]
@@ -18,8 +18,10 @@ namespace Cinemachine
             set
             {
                 m_Follow = value;
-                hasOffset = false;
-                CaptureOffset();
+                if (!hasOffset)
+                {
+                    CaptureOffset();
+                }
             }
         }
 

@@ -92,6 +92,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DiscardButtonEmptiesTheCargoAndHides()
+        {
+            Build(1);
+            var discard = Get<UnityEngine.UI.Button>(UiTests.MakeGamePanel(), "clearCargo");
+            StartLevel();
+            pool.PickUp(ResourceType.RedMaterial, 3);
+            Run(1.2f);
+            Assert.Equal(3, playerStorage.Count);
+
+            discard.onClick.Invoke();
+
+            Assert.Equal(0, playerStorage.Count);
+            Assert.Empty(hero.GetUnitWithResources(ResourceType.RedMaterial));
+            Assert.False(discard.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void CapacityIsZeroWithoutBackpackAndFollowsItsUpgrade()
         {
             Build(0);
@@ -125,19 +142,25 @@ namespace Game.Tests
         public void CameraShowsATutorialTargetThenReturnsToTheHero()
         {
             Build(1);
+            mainCamera.transform.position = new Vector3(0f, 10f, -8f);
             StartLevel();
             Run(0.1f);
             Assert.Same(hero.transform, mainCamera.GetLockTarget);
+            Transform view = mainCamera.GetComponentInChildren<CinemachineBrain>().transform;
             var storage = Make<StorageController>("Storage", null, false);
+            storage.transform.position = new Vector3(2f, 0f, 18f);
             var zone = Make<ActivatorZone>("Zone", storage.transform, false);
             Set(storage, "thisStorageType", StorageType.Concrete, "storageResources", new List<ResourceType> { ResourceType.GreenMaterial }, "activatorZone", zone);
             var shop = Set(Make<ShopController>("Shop", null, false), "shopStorages", new List<StorageController> { storage });
 
             shop.CheckAvailableConcreteStorage(ResourceType.GreenMaterial);
+            hero.transform.position = new Vector3(3f, 0f, 0f);
             Run(0.5f);
             Assert.Same(zone.transform, mainCamera.GetLockTarget);
+            Assert.True(view.position == new Vector3(2f, 10f, 10f));
             Run(0.6f);
             Assert.Same(hero.transform, mainCamera.GetLockTarget);
+            Assert.True(view.position == new Vector3(3f, 10f, -8f));
 
             var table = new GameObject("Table").transform;
             GameManager.StartSelectionProcessAction?.Invoke(table);

@@ -96,6 +96,7 @@ namespace Game.Tests
             Run(0.2f);
 
             Assert.Equal(1, levelStarts);
+            Assert.True(Get<Canvas>(ProjectContext.Instance.Container.Resolve<JoyPanelController>(), "joyCanvas").enabled);
             Assert.Equal(1f, ProjectContext.Instance.Container.Resolve<LoadingCurtain>().Progress);
             var hero = Object.FindObjectOfType<HeroController>();
             Assert.Same(hero, Object.FindObjectOfType<BaseInstaller>().GetComponent<SceneContext>().Container.Resolve<HeroController>());

@@ -36,9 +36,9 @@ namespace Game.Tests
             }
         }
 
-        private static GamePanelController MakeGamePanel()
+        internal static GamePanelController MakeGamePanel(Transform _parent = null)
         {
-            var panel = Make<GamePanelController>("GamePanel", null, false);
+            var panel = Make<GamePanelController>("GamePanel", _parent, false);
             Wire(panel, "panelContainer", "interfaceContainer", "moveTutorial", "handTutorial", "infoContainer", "clearCargo",
                 "settingsButton", "closeSettingsButton", "musicTogle", "soundTogle", "vibrationTogle", "settingsPanel",
                 "settingsContainer", "backgroundImage", "infoText");
@@ -99,6 +99,7 @@ namespace Game.Tests
             var upgrade = MakePanel<UpgradePanel>(ui.transform, UIPanelType.Upgrade);
             var employment = MakePanel<EmploymentPanel>(ui.transform, UIPanelType.Employment);
             var main = MakePanel<MainPanelController>(ui.transform, UIPanelType.Main);
+            var game = Set(MakeGamePanel(ui.transform), "uiPanelType", UIPanelType.Game);
             var joyPanel = MakeJoyPanel(ui.transform);
             joyPanel.gameObject.SetActive(true);
             ui.SetActive(true);
@@ -123,10 +124,12 @@ namespace Game.Tests
 
             Assert.True(Shown(upgrade));
             Assert.False(Shown(employment));
+            Assert.False(Shown(game));
             Assert.False(Get<Canvas>(joyPanel, "joyCanvas").enabled);
 
             Get<Button>(upgrade, "closeButton").onClick.Invoke();
             Assert.False(Shown(upgrade));
+            Assert.True(Shown(game));
             Assert.True(Get<Canvas>(joyPanel, "joyCanvas").enabled);
         }
 
@@ -225,6 +228,18 @@ namespace Game.Tests
                 colours[i] = vertex.color;
             }
             Assert.Equal(new[] { Color.blue, Color.blue, Color.red, Color.red }, colours);
+
+            // Keeping the ratio, 45° on a 200x50 rect leans as a 45° line on screen: color2 top-left, color1 bottom-right.
+            Set(gradient, "angle", 45f, "ignoreRatio", false);
+            image.rectTransform.sizeDelta = new Vector2(200, 50);
+            mesh.Clear();
+            mesh.AddVert(new Vector3(-100, 25), Color.white, Vector4.zero);
+            mesh.AddVert(new Vector3(100, -25), Color.white, Vector4.zero);
+            gradient.ModifyMesh(mesh);
+            mesh.PopulateUIVertex(ref vertex, 0);
+            Assert.True(vertex.color.b > vertex.color.r);
+            mesh.PopulateUIVertex(ref vertex, 1);
+            Assert.True(vertex.color.r > vertex.color.b);
         }
 
         [Fact]

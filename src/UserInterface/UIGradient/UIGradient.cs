@@ -36,7 +36,7 @@ namespace CodeBase.UserInterface.UIGradient
             // a wide rect keeps the angle it shows.
             if (!ignoreRatio)
             {
-                direction.x *= rect.height / rect.width;
+                direction.x *= rect.width / rect.height;
                 direction = direction.normalized;
             }
 
