@@ -1,9 +1,11 @@
 using System.Collections;
+using System.Collections.Generic;
 using CodeBase.PlayerCode;
 using CodeBase.ResourceCode;
 using CodeBase.Technologies;
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.Events;
 using Zenject;
 
 namespace CodeBase.ShopCode
@@ -41,6 +43,10 @@ namespace CodeBase.ShopCode
 
         private Vector3 generationPosition;
 
+        private Coroutine generationCoroutine;
+
+        private readonly Dictionary<TechnologyUnit, UnityAction> upgradeReactions = new Dictionary<TechnologyUnit, UnityAction>();
+
         #endregion
 
         #region UnityMethods
@@ -55,7 +61,11 @@ namespace CodeBase.ShopCode
         {
             // Filling the storage stops the generation loop, along with any other coroutine
             // running on this component.
-            generatorStorage.StorageFilled.AddListener(() => StopAllCoroutines());
+            generatorStorage.StorageFilled.AddListener(() =>
+            {
+                StopAllCoroutines();
+                generationCoroutine = null;
+            });
             // Any gold change while the storage is not full starts generation again.
             playerStorage.GoldChanged.AddListener(() =>
             {
@@ -67,7 +77,7 @@ namespace CodeBase.ShopCode
         private void OnEnable()
         {
             technologyStorage.GetTechnologies.ForEach(_technology =>
-                _technology.WasUpgraded.AddListener(() => SetParameters(_technology)));
+                _technology.WasUpgraded.AddListener(upgradeReactions[_technology] = () => SetParameters(_technology)));
 
             // Picks a random landing offset. x and z fall in -1..1 and y in 0..0.02
             // (Random.Range(0, 1) / 50), so crystals scatter almost flat around the point.
@@ -77,7 +87,9 @@ namespace CodeBase.ShopCode
         private void OnDisable()
         {
             technologyStorage.GetTechnologies.ForEach(_technology =>
-                _technology.WasUpgraded.RemoveListener(() => SetParameters(_technology)));
+                _technology.WasUpgraded.RemoveListener(upgradeReactions[_technology]));
+            // Disabling stops the loop, so the next gold change starts it again.
+            generationCoroutine = null;
         }
 
         private void Start()
@@ -119,9 +131,8 @@ namespace CodeBase.ShopCode
 
         private void TryGenerate()
         {
-            // One loop at a time: a gold change while generating restarts it instead of adding one.
-            StopAllCoroutines();
-            StartCoroutine(GenerationProcess());
+            // One loop at a time: a gold change while generating leaves the running loop as it is.
+            generationCoroutine ??= StartCoroutine(GenerationProcess());
         }
     }
 }

@@ -222,9 +222,8 @@ namespace CodeBase.ShopCode
 
         public bool HaveFreeSpace()
         {
-            // Only exact equality counts as full, so if the stored amount ever exceeds
-            // currentCapacity this still reports free space.
-            return currentCapacity - AllResourcesInStorage() != 0;
+            // A storage holding its capacity or more has no free space.
+            return currentCapacity - AllResourcesInStorage() > 0;
         }
 
         public bool HaveToyHead(ResourceType _partType)
@@ -542,14 +541,14 @@ namespace CodeBase.ShopCode
                         _target.Spot().TemporaryPosition = null;
                 }
 
-                // The temporary position is rebuilt every time, reading IsToy from the old one; if
-                // the code above set it to null, that read throws.
+                // The temporary position is rebuilt every time, reading IsToy from the old one, or
+                // false if the code above set it to null.
                 _target.Spot().TemporaryPosition = new PlacesInBuilding
                 {
                     UniqueName = "HumanPosition",
                     ResourceType = _target.Spot().GetUnitType(),
                     UseRotation = false,
-                    IsToy = _target.Spot().TemporaryPosition.IsToy,
+                    IsToy = _target.Spot().TemporaryPosition?.IsToy == true,
                     Order = -1,
                     NeedResources = 1,
                     Appeared = true,
@@ -567,10 +566,8 @@ namespace CodeBase.ShopCode
             resource = resourcesPool.GetResource(storageResources[0]);
             resource.transform.SetParent(null);
             resource.transform.position = playerStorage.transform.position;
-            // This subtracts 90 from a quaternion component rather than rotating by 90 degrees, so
-            // the result is not a 90-degree turn.
-            resource.transform.rotation = new Quaternion(resource.transform.rotation.x - 90f, 
-                resource.transform.rotation.y, resource.transform.rotation.z, resource.transform.rotation.w);
+            // The coin is turned 90 degrees back about its x axis.
+            resource.transform.rotation = resource.transform.rotation * Quaternion.Euler(-90f, 0f, 0f);
             resource.gameObject.SetActive(true);
 
             MoneyCarry giveMoney = resource.GetComponent<MoneyCarry>();
@@ -655,9 +652,9 @@ namespace CodeBase.ShopCode
         
         public void TakeResource(ResourceType _resourceType, int _count = 1)
         {
-            // The resource type is always taken from storageResources[1] and both arguments are
-            // ignored, so storageResources needs at least two entries.
-            storageUnits.First((_someUnit => _someUnit.GetResourceType() == storageResources[1].ToString())).TryReturnResource();
+            // Takes _count resources of the type, one from each of the first units holding one.
+            for (int i = 0; i < _count; ++i)
+                storageUnits.First((_someUnit => _someUnit.GetResourceType() == _resourceType.ToString() && !_someUnit.HaveFreePosition())).TryReturnResource();
         }
         
         // Not called: its viewer copies are never updated; RefreshViewer uses storageViewer.

@@ -154,7 +154,7 @@ namespace CodeBase.VisitorCode
                     IsFree = false;
                 }
             }
-            else if (Cargo.CargoType != ResourceType.None && 0 <= result && result <= 5) 
+            else if (Cargo.CargoType != ResourceType.None && 0 < result && result <= 5) 
             {
                 if (result == (int)ResultType.OnlyQueue)
                 {

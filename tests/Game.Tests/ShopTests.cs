@@ -148,6 +148,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void VisitorsWithAndWithoutGoodsWaitForAPlaceInAFullQueue()
+        {
+            var (shop, _, container) = MakeShop(1, 1, 1);
+            var probe = Make<StorageUnit>("Probe");
+            probe.CargoType = ResourceType.Toy;
+            shop.CalculateResult(probe, out var point);
+            point.Visitor = Make<VisitorController>("Other", null, false);
+            var empty = container.InstantiatePrefabForComponent<VisitorController>(MakeVisitorPrefab<VisitorController>());
+            empty.Spawn(Make<Transform>("Enter"));
+            var carrying = container.InstantiatePrefabForComponent<VisitorController>(MakeVisitorPrefab<VisitorController>());
+            carrying.Spawn(Make<Transform>("Enter"));
+            carrying.GetResource(ResourceType.None, ResourceType.None, ResourceType.Toy);
+
+            Run(0.1f);
+            Assert.True(empty.IsFree);
+            Assert.True(carrying.IsFree);
+
+            point.Visitor = null;
+            Run(0.1f);
+            Assert.False(empty.IsFree);
+        }
+
+        [Fact]
         public void SpecialVisitorTakesTheOrderedToyOnceFromItsShelf()
         {
             var (_, storage, container) = MakeShop(1, 1, 2, StorageType.Special, ResourceType.Legs13);

@@ -207,10 +207,14 @@ namespace Game.Tests
             Assert.Equal(3, Units(storage).Count);
             Assert.True(storage.IsFilled);
 
-            storage.TakeFromUnit(ResourceType.RedMaterial);
+            storage.TakeFromUnit(ResourceType.RedMaterial, 2);
             Run(1.2f);
-            Assert.Equal(2, Units(storage).Count);
+            Assert.Single(Units(storage));
+            // Two gold changes restart one loop, which keeps its delay.
             playerStorage.AddResource(ResourceType.Money, 5);
+            playerStorage.AddResource(ResourceType.Money, 5);
+            Run(0.1f);
+            Assert.Equal(2, Units(storage).Count);
             Run(1f);
             Assert.Equal(3, Units(storage).Count);
         }
