@@ -274,10 +274,8 @@ namespace CodeBase.PlayerCode
         {
             if (_position != Vector3.zero)
             {
-                // This runs before moveVector is assigned, so the run animation uses the previous
-                // frame's direction.
-                SetRunAnimator();
                 moveVector = _position;
+                SetRunAnimator();
                 if (hasMoved) return;
                 hasMoved = true;
                 GameManager.FirstMoveAction?.Invoke();
@@ -306,8 +304,9 @@ namespace CodeBase.PlayerCode
 
         private void SetCorrectRotationVector()
         {
-            // While in operation the targeter direction stays frozen at its last value.
-            if(!inOperation) 
+            // While in operation, or with the joystick released, the targeter direction stays
+            // frozen at its last value.
+            if(!inOperation && moveVector != Vector3.zero) 
             {
                 rotateTargeterVector = moveVector;
             }
@@ -350,8 +349,8 @@ namespace CodeBase.PlayerCode
         private void ResourceChangeReaction(ResourceType _resource, int _count)
         {
             // Every resource event starts its own delayed coroutine. After the wait, each
-            // coroutine handles only the first pending entry, so three quick events give three
-            // passes, one per entry.
+            // coroutine takes the first pending entry off the list, so three quick events give
+            // three passes, one per entry.
             changeResourcesCoroutine = StartCoroutine(ResourcesCoroutine());
             tmpResources.Add(new ResourceUnit(_resource, _count));
         }
@@ -366,8 +365,8 @@ namespace CodeBase.PlayerCode
 
         private void PrepareTmpResources()
         {
-            // Only the first pending entry is handled, because both branches break after one
-            // iteration. Later entries wait for their own coroutine.
+            // Only the first pending entry is handled, because both branches remove it and break
+            // after one iteration. Later entries wait for their own coroutine.
             foreach (var _actualResource in tmpResources)
             {
                 var resources = _actualResource;
@@ -379,13 +378,11 @@ namespace CodeBase.PlayerCode
                     tmpResources.Remove(_actualResource);
                     break;
                 }
-                // The tower calls this back when it catches the resource. It removes that entry,
-                // destroys the actor of whatever entry is first at that moment, puts the resource
-                // in the cargo, and clears the resource tutorial flags.
+                // The tower calls this back when it catches the resource. It destroys that entry's
+                // actor, puts the resource in the cargo, and clears the resource tutorial flags.
                 void CatchResource(ResourceType _resource)
                 {
-                    Destroy(tmpResources[0].Actor);
-                    tmpResources.Remove(_actualResource);
+                    Destroy(_actualResource.Actor);
                     cargoTowerController.PrepareSelectors(ItemType.head, ItemType.torso, ItemType.legs, ItemType.cargo, _resource);
                     AddResource(_resource, _actualResource.ResourceCount);
                     Animator animator = cargoTowerController.ReturnTarget().parent.GetComponent<Animator>();
@@ -398,6 +395,7 @@ namespace CodeBase.PlayerCode
                 // runs later, outside this loop.
                 cargoTowerController.ActivateTower(_actualResource.GetResourceType, CatchResource);
                 mainCam.ChangeTargetOnResource(cargoTowerController.ReturnTarget(), _actualResource.Actor);
+                tmpResources.Remove(_actualResource);
                 break;
             }
         }

@@ -94,7 +94,6 @@ namespace CodeBase.PlayerCode
         {
             inForest = false;
             SwitchPointer(false);
-            arrowContainer.localScale = Vector3.one;
         }
         private void LevelStartReaction()
         {
@@ -149,9 +148,9 @@ namespace CodeBase.PlayerCode
         {
             inCollision = true;
 
-            // An already cached enemy is kept. A new search happens only in the forest with no
-            // enemy cached.
-            if (inForest && nearestEnemy == null)
+            // An already cached enemy is kept while it is still a target. A new search happens
+            // only in the forest with no enemy cached or the cached one removed.
+            if (inForest && (nearestEnemy == null || !targetStorage.AllTargets.Contains(nearestEnemy)))
             {
                 nearestEnemy = targetStorage.FindNearestEnemy();
             }

@@ -67,9 +67,9 @@ namespace CodeBase.Tutorial
             int _tutorialIndex = playerStorage.GetTutorialIndex();
             if (_tutorialIndex == 13)
             {
+                // A completed tutorial selects no step.
                 Unsubscribe();
                 tutorialStepIndex = 0;
-                SelectTutorialStep();
                 return;
             }
 

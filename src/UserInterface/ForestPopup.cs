@@ -40,7 +40,7 @@ namespace CodeBase.UserInterface
         {
             // Disabling the popup completes a tutorial step that waits for a popup, whatever
             // closed it.
-            if(tutorialSystem.ActiveTutorialStep.CompletionType == CompletionType.ShowPopup)
+            if(tutorialSystem.ActiveTutorialStep?.CompletionType == CompletionType.ShowPopup)
                 tutorialSystem.StepCompleted();
             
             HidePopup();

@@ -45,7 +45,7 @@ namespace CodeBase.UserInterface
 
         /// <summary>
         /// Static so any code can show or hide info without a reference; the handlers are added in
-        /// Awake and never removed, so a destroyed panel stays subscribed.
+        /// Awake and removed in OnDestroy.
         /// </summary>
         public static Action<InfoType, string> ShowInfoAction;
         public static Action HideInfoAction;
@@ -93,6 +93,9 @@ namespace CodeBase.UserInterface
             GameManager.HaveResourcesAction -= HaveResourcesReaction;
             GameManager.NoResourcesAction -= NoResourcesReaction;
             GameManager.FirstMoveAction -= HideMoveTutorial;
+            
+            ShowInfoAction -= ShowInfo;
+            HideInfoAction -= HideInfo;
         }
 
 
@@ -105,7 +108,7 @@ namespace CodeBase.UserInterface
         private void HaveResourcesReaction()
         {
             clearCargo.gameObject.SetActive(true);
-            if(tutorialSystem.ActiveTutorialStep.CompletionType == CompletionType.LooseItems)
+            if(tutorialSystem.ActiveTutorialStep?.CompletionType == CompletionType.LooseItems)
                 tutorialSystem.StepCompleted();
         }
 

@@ -195,13 +195,13 @@ namespace CodeBase.UserInterface
         }
         
         /// <summary>
-        /// Both steps run on every call, so Head13 becomes Head14, and Head14 and Head15 both
-        /// become Head15.
+        /// Both steps run on the swiped part on every call, so Head13 becomes Head14 and every
+        /// other type stays.
         /// </summary>
-        private void SelectNewPart()
+        private void SelectNewPart(ref ResourceType _partType)
         {
-            headType = SelectLeftType(headType);
-            headType = SelectRightType(headType);
+            _partType = SelectLeftType(_partType);
+            _partType = SelectRightType(_partType);
         }
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace CodeBase.UserInterface
             
             headLeftButton.gameObject.SetActive(true);
             headRightButton.gameObject.SetActive(true);
-            SelectNewPart();
+            SelectNewPart(ref headType);
 
             // Reports a torso alongside the head only when the torso is already present.
             ResourceType part = haveTorso ? ResourceType.Torso01 : ResourceType.None;
@@ -264,13 +264,12 @@ namespace CodeBase.UserInterface
             
             torsoLeftButton.gameObject.SetActive(true);
             torsoRightButton.gameObject.SetActive(true);
-            SelectNewPart();
+            SelectNewPart(ref torsoType);
             
             // Reports a head alongside the torso only when the head is already present.
             ResourceType part = haveHead ? ResourceType.Head01 : ResourceType.None;
 
-            // Torso type is never changed by SelectNewPart, so it is always sent as its initial
-            // value.
+            // Torso13 is the only torso, so SelectNewPart keeps it.
             Player.EventTorso?.Invoke(part , torsoType);
             GameManager.SwipeAction?.Invoke(headType, torsoType, legsType);
             
@@ -284,13 +283,12 @@ namespace CodeBase.UserInterface
             
             legsLeftButton.gameObject.SetActive(true);
             legsRightButton.gameObject.SetActive(true);
-            SelectNewPart();
+            SelectNewPart(ref legsType);
             
             // Legs are paired with the torso, which is sent only when it is already present.
             ResourceType part = haveTorso ? ResourceType.Torso01 : ResourceType.None;
 
-            // Legs type is never changed by SelectNewPart, so it is always sent as its initial
-            // value.
+            // Legs13 is the only legs, so SelectNewPart keeps them.
             Player.EventLegs?.Invoke(part, legsType);
             GameManager.SwipeAction?.Invoke(headType, torsoType, legsType);
             

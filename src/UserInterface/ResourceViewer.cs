@@ -55,7 +55,7 @@ namespace CodeBase.UserInterface
                 viewerContainer.gameObject.SetActive(false);
         }
 
-        private void OnDestroy()
+        private void OnDisable()
         {
             Player.ChangeResCountAction -= ChangePlayerResourceReaction;
         }

@@ -74,12 +74,14 @@ namespace Game.Tests
             StartLevel();
 
             pool.PickUp(ResourceType.RedMaterial, 3);
+            pool.PickUp(ResourceType.GreenMaterial, 2);
             Run(0.4f);
             Assert.Empty(hero.GetUnitWithResources(ResourceType.RedMaterial));
             Run(0.8f);
 
             Assert.Equal(3, hero.GetUnitWithResources(ResourceType.RedMaterial)[0].Count);
-            Assert.Equal("3/10", text.text);
+            Assert.Equal(2, hero.GetUnitWithResources(ResourceType.GreenMaterial)[0].Count);
+            Assert.Equal("5/10", text.text);
             Assert.True(Get<Transform>(tower, "cargoTarget").parent.GetComponent<Animator>().GetBool(CameraControlAnimations.Gilded));
 
             var emptied = 0;
@@ -193,6 +195,12 @@ namespace Game.Tests
             Assert.Equal(Vector3.one, arrow.localScale);
 
             target.localPosition = new Vector3(0, 0, 30f);
+            Run(0.1f);
+            Assert.Equal(Vector3.zero, arrow.localScale);
+
+            // After the tutorial the arrow stays hidden in the shop.
+            tutorialSystem.TutorialCompleteAction?.Invoke();
+            tutorialSystem.OnEnterToShopReaction?.Invoke();
             Run(0.1f);
             Assert.Equal(Vector3.zero, arrow.localScale);
         }

@@ -75,9 +75,9 @@ namespace Game.Tests
             GameManager.StartSelectionProcessAction?.Invoke(new GameObject("AssemblyMachine").transform);
         }
 
-        private void SwipeHead(Vector2 _from, Vector2 _to)
+        private void SwipeHead(Vector2 _from, Vector2 _to, string _strip = "headEventTrigger")
         {
-            var strip = (EventTrigger)ui["headEventTrigger"];
+            var strip = (EventTrigger)ui[_strip];
             strip.OnPointerDown(new PointerEventData(null) { position = _from });
             strip.OnPointerUp(new PointerEventData(null) { position = _to });
         }
@@ -108,9 +108,10 @@ namespace Game.Tests
             BuildProductionGame();
             Assert.True(panelContainer.activeSelf);
 
+            SwipeHead(new Vector2(100f, 100f), new Vector2(110f, 300f), "torsoEventTrigger");
             SwipeHead(new Vector2(100f, 100f), new Vector2(110f, 300f));
 
-            Assert.Equal(new[] { (ResourceType.Head14, ResourceType.Torso13, ResourceType.Legs13) }, swiped);
+            Assert.Equal(new[] { (ResourceType.Head13, ResourceType.Torso13, ResourceType.Legs13), (ResourceType.Head14, ResourceType.Torso13, ResourceType.Legs13) }, swiped);
             Assert.Same(gray, red.material);
             Assert.NotSame(gray, blue.material);
             Assert.True(gameAnimator.GetBool("IsTop"));
@@ -182,6 +183,19 @@ namespace Game.Tests
             Assert.Equal(5, tutorialSystem.TutorialIndex);
             Assert.Equal(TutorialType.CollectPartsFromSecondMachine, tutorialSystem.ActiveTutorialStep.GetTutorialType);
             Assert.Equal(new[] { TutorialType.None, TutorialType.CollectPartsFromSecondMachine }, announced);
+        }
+
+        [Fact]
+        public void CompletedTutorialStartsNoStepAndAFullCargoAsksNone()
+        {
+            StartLevel(13);
+            Assert.Null(tutorialSystem.ActiveTutorialStep);
+            Assert.Empty(announced);
+
+            var panel = UiTests.MakeGamePanel();
+            WithTutorial(panel);
+            GameManager.HaveResourcesAction();
+            Assert.True(Get<Button>(panel, "clearCargo").gameObject.activeSelf);
         }
 
         [Fact]

@@ -123,6 +123,11 @@ namespace Game.Tests
             Assert.InRange(hero.transform.position.z, 1.99f, 2.01f);
             Assert.Same(hero.transform, ProjectContext.Instance.Container.Resolve<CameraController>().GetLockTarget);
 
+            // Let go, the targeter keeps facing right.
+            joystick.OnPointerUp(pointer);
+            Run(0.5f);
+            Assert.InRange(Quaternion.Angle(Get<Transform>(hero, "targeter").rotation, Quaternion.Euler(0f, 90f, 0f)), 0f, 1f);
+
             // Production takes the joystick until the mini-game ends, and its toy becomes the special one.
             GameManager.StartSelectionProcessAction(hero.transform);
             joystick.OnDrag(pointer);

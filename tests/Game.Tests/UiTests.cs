@@ -79,6 +79,19 @@ namespace Game.Tests
             Assert.False(Get<Toggle>(panel, "vibrationTogle").isOn);
         }
 
+        [Fact]
+        public void InfoGoesToTheLivePanelOnceAnEarlierOneIsDestroyed()
+        {
+            Object.Destroy(MakeGamePanel().gameObject);
+            Run(0.02f);
+            var panel = MakeGamePanel();
+
+            GamePanelController.ShowInfoAction(InfoType.TextInfo, "Cargo is full");
+
+            Assert.Equal("Cargo is full", Get<TMP_Text>(panel, "infoText").text);
+            Assert.Single(GamePanelController.ShowInfoAction.GetInvocationList());
+        }
+
         private static T MakePanel<T>(Transform _parent, UIPanelType _type) where T : Component
         {
             var panel = Make<T>(typeof(T).Name, _parent);

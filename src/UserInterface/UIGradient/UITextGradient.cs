@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace CodeBase.UserInterface.UIGradient
 {
-    [AddComponentMenu("UI/Effects/Gradient")]
+    [AddComponentMenu("UI/Effects/Text Gradient")]
     public class UITextGradient : BaseMeshEffect
     {
         [SerializeField, FormerlySerializedAs("color1")]
