@@ -133,6 +133,8 @@ namespace CodeBase.ShopCode
         {
             // One loop at a time: a gold change while generating leaves the running loop as it is.
             generationCoroutine ??= StartCoroutine(GenerationProcess());
+            // A first good that fills the storage has already stopped the loop it started.
+            if (generatorStorage.IsFilled) generationCoroutine = null;
         }
     }
 }

@@ -217,6 +217,18 @@ namespace Game.Tests
             Assert.Equal(2, Units(storage).Count);
             Run(1f);
             Assert.Equal(3, Units(storage).Count);
+
+            // A gold change whose first good fills the storage leaves no loop behind: once a good
+            // is taken, the next gold change makes one again.
+            storage.TakeFromUnit(ResourceType.RedMaterial, 1);
+            Run(1f);
+            playerStorage.AddResource(ResourceType.Money, 5);
+            Assert.True(storage.IsFilled);
+            storage.TakeFromUnit(ResourceType.RedMaterial, 1);
+            Run(1f);
+            playerStorage.AddResource(ResourceType.Money, 5);
+            Run(0.1f);
+            Assert.True(storage.IsFilled);
         }
     }
 }
