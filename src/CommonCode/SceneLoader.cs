@@ -41,7 +41,7 @@ namespace CodeBase.CommonCode
 				// call leaves the one in progress to finish.
 				return;
 			}
-			this.loadingCoroutine = base.StartCoroutine(this.LoadingSceneRealProgress(SceneType.Base, _needUnload));
+			this.loadingCoroutine = StartCoroutine(this.LoadingSceneRealProgress(SceneType.Base, _needUnload));
 		}
 
 		private IEnumerator LoadingSceneRealProgress(SceneType _sceneType, bool _needUnload = true)
@@ -60,21 +60,13 @@ namespace CodeBase.CommonCode
 				this.LoadingScreen.Progress = 0f;
 				this.sceneAO = loadingSceneAO;
 				SceneManager.sceneLoaded += onSceneLoaded;
-				Action<SceneType> action = this.StartSceneLoadingAction;
-				if (action != null)
-				{
-					action.Invoke(_sceneType);
-				}
+				this.StartSceneLoadingAction?.Invoke(_sceneType);
 				while (!isSceneLoaded)
 				{
 					yield return null;
 					this.LoadingScreen.Progress = loadingSceneAO.progress;
 				}
-				Action<SceneType> action2 = this.FinishSceneLoadingAction;
-				if (action2 != null)
-				{
-					action2.Invoke(_sceneType);
-				}
+				this.FinishSceneLoadingAction?.Invoke(_sceneType);
 				// The old scene is unloaded only after finish listeners have run.
 				if (_needUnload && this.CurrentScene != SceneType.None)
 				{
@@ -86,7 +78,6 @@ namespace CodeBase.CommonCode
 			this.sceneShouldBeReloadedAfterInit = false;
 			this.sceneAO = null;
 			this.loadingCoroutine = null;
-			yield break;
 		}
 
 		[SerializeField]
