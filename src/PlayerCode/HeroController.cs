@@ -369,7 +369,6 @@ namespace CodeBase.PlayerCode
             // after one iteration. Later entries wait for their own coroutine.
             foreach (var _actualResource in tmpResources)
             {
-                var resources = _actualResource;
                 if(cargoTowerController == null)
                 {
                     // Without a tower, the first pending resource is discarded at once: its actor
@@ -402,10 +401,9 @@ namespace CodeBase.PlayerCode
 
         private void AddResource(ResourceType _resourceType, int _count)
         {
-            ResourceType resource = _resourceType;
             // Adds to the first matching unit only. A resource type with no unit for this hero
             // throws.
-            GetUnitWithResources(resource)[0].AddCount(_count);
+            GetUnitWithResources(_resourceType)[0].AddCount(_count);
             ReportCargo();
         }
 
@@ -448,11 +446,8 @@ namespace CodeBase.PlayerCode
 
         public List<StorageUnit> GetUnitWithResources(ResourceType _resourceType)
         {
-            ResourceType resourceType = _resourceType;
-            // The filter keeps only units of the current hero (thisPlayer) and uses a copy of the
-            // parameter.
-            System.Predicate<StorageUnit> match = _someUnit => _someUnit.Type == ItemType.resource && _someUnit.ResourceType == resourceType && _someUnit.Player == thisPlayer;
-            return cargo.FindAll(match);
+            // The filter keeps only units of the current hero (thisPlayer).
+            return cargo.FindAll(_someUnit => _someUnit.Type == ItemType.resource && _someUnit.ResourceType == _resourceType && _someUnit.Player == thisPlayer);
         }
 
         public List<StorageUnit> GetUnitWithHead()
@@ -472,10 +467,9 @@ namespace CodeBase.PlayerCode
 
         public StorageUnit GetCargoUnit(ResourceType _resourceType, int _count)
         {
-            ResourceType resourceType = _resourceType;
             // Returns the first cargo unit holding at least _count of the resource, or null if
             // none does.
-            return cargo.Find(_someUnit => _someUnit.Type == ItemType.cargo && _someUnit.ResourceType == resourceType && _someUnit.Count >= _count && _someUnit.Player == thisPlayer);
+            return cargo.Find(_someUnit => _someUnit.Type == ItemType.cargo && _someUnit.ResourceType == _resourceType && _someUnit.Count >= _count && _someUnit.Player == thisPlayer);
         }
 
         public bool IsAlive { get; }

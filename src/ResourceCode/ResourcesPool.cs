@@ -121,10 +121,10 @@ public class ResourcesPool : MonoBehaviour
             
             if(_needSpend)Spend(_resourceType, 1);
             
-            visibleResource.TakeResourceToPlayer(_toPosition, (() =>
+            visibleResource.TakeResourceToPlayer(_toPosition, () =>
             {
                 _afterAction?.Invoke(_had, _body, _legs);
-            }));
+            });
         }
     }
     
@@ -139,10 +139,10 @@ public class ResourcesPool : MonoBehaviour
             // This path always spends one unit per mover; there is no _needSpend switch.
             Spend(_resourceType, 1);
             
-            visibleResource.TakeResourceToPlayer(_toPosition, (() =>
+            visibleResource.TakeResourceToPlayer(_toPosition, () =>
             {
                 _afterAction?.Invoke();
-            }));
+            });
         }
     }
 
@@ -371,7 +371,7 @@ public class ResourcesPool : MonoBehaviour
         // twice, linear in pool size.
         bool RightResource(ResourceMover _someRes)
         {
-            return !_someRes.gameObject.activeInHierarchy && _someRes.CurrentType == _resourceType;;
+            return !_someRes.gameObject.activeInHierarchy && _someRes.CurrentType == _resourceType;
         }
 
         if (resourceControllers.Exists(RightResource))

@@ -18,7 +18,7 @@ namespace CodeBase.ResourceCode
         /// </summary>
         public Resource GetConcreteResource(ResourceType _resourceType)
         {
-            return resources.Find((_someRes => _someRes.GetResourceType == _resourceType));
+            return resources.Find(_someRes => _someRes.GetResourceType == _resourceType);
         }
         
         public Sprite GetResourceSprite(ResourceType _resourceType)

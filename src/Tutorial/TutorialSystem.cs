@@ -79,8 +79,7 @@ namespace CodeBase.Tutorial
                 tutorialStepIndex = 0;
 
                 //описываем и запускаем сразу
-                TutorialStep _tutorialStep = GetTutorialStorage.GetTutorialStep(0);
-                ActiveTutorialStep = _tutorialStep;
+                ActiveTutorialStep = GetTutorialStorage.GetTutorialStep(0);
                 ShowStepTarget();
             }
             else

@@ -58,7 +58,7 @@ namespace CodeBase.UserInterface
             if (_count == 0)
             {
                 viewerContainer.DOKill();
-                viewerContainer.localScale = new Vector3(1, 1, 1);
+                viewerContainer.localScale = Vector3.one;
             }
             else if(viewerContainer.localScale.x != 1.1f)
             {

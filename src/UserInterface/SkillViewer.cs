@@ -158,10 +158,10 @@ namespace CodeBase.UserInterface
         private void SetPrice()
         {
             // The price scales with the next level. A base Amount of 100 at Level 2 gives 100 * 3
-            // = 300, and the cast drops any fraction.
+            // = 300.
             var playerTechnologyLvl = playerTechnology.TechnologyLevel + 1;
             var techCost = technologyStorage.GetTech(viewerTechnologyType).Cost;
-            this.techCost = new ResourceUnit(techCost.GetResourceType, (int)(techCost.ResourceCount * playerTechnologyLvl));
+            this.techCost = new ResourceUnit(techCost.GetResourceType, techCost.ResourceCount * playerTechnologyLvl);
 
             // The next-bonus text uses Value + ValueCharge per current level. Level 2, Value 5 and
             // ValueCharge 1 give "+12%".

@@ -50,13 +50,13 @@ namespace CodeBase.VisitorCode
         {
             // Random.Range with ints excludes the upper bound, so indices run 0 to idleVariants -
             // 1; with idleVariants at 0 or 1 the index is always 0.
-            unitAnimator.SetInteger(rndIdleKey, UnityEngine.Random.Range(0, idleVariants));
+            unitAnimator.SetInteger(rndIdleKey, Random.Range(0, idleVariants));
         }
         
         public void SetWalkVariant()
         {
             // Same exclusive upper bound: walkVariants of 4 yields 0 to 3.
-            unitAnimator.SetInteger(rndWalkKey, UnityEngine.Random.Range(0, walkVariants));
+            unitAnimator.SetInteger(rndWalkKey, Random.Range(0, walkVariants));
         }
 
         public void FootR()

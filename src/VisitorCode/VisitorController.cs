@@ -232,7 +232,7 @@ namespace CodeBase.VisitorCode
                 visitorUIContainer.gameObject.SetActive(true);
 
                 if (Cargo.CargoType != ResourceType.None)
-                    Cargo.GetComponent<StorageUnit>().incomeInfo.SetActive(true);
+                    Cargo.incomeInfo.SetActive(true);
             }
             else
             {
