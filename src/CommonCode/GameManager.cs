@@ -143,7 +143,7 @@ namespace CodeBase.CommonCode
             if (playerIsLoaded)
                 playerStorageSO.SavePlayer();
         }
-        private void StartProductionReaction(Transform obj)
+        private void StartProductionReaction(Transform _productionTable)
         {
             // The swipes of the production game need the screen, so the joystick hides until the
             // mini-game is over.
@@ -155,7 +155,7 @@ namespace CodeBase.CommonCode
                 PrepareLevel(_sceneType);
         }
 
-        private void PrepareLevel(SceneType _obj)
+        private void PrepareLevel(SceneType _sceneType)
         {
             LevelPrepareAction?.Invoke();
             StartLevel();

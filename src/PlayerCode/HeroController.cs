@@ -200,10 +200,10 @@ namespace CodeBase.PlayerCode
         {
             // Exactly one hero in HeroStack is expected to be active. Find returns null if none
             // is, and reading Parameters then throws.
-            Player someKindOfPlayer = playerStorage.HeroStack.Find(_player => _player.IsActive);
-            PlayerParameters tmp = someKindOfPlayer.Parameters;
-            speedFactor = tmp.MovingSpeed;
-            rotationFactor = tmp.RotationSpeed;
+            Player activePlayer = playerStorage.HeroStack.Find(_player => _player.IsActive);
+            PlayerParameters parameters = activePlayer.Parameters;
+            speedFactor = parameters.MovingSpeed;
+            rotationFactor = parameters.RotationSpeed;
 
             TechnologiesData technologies = technologyStorage.Technologies;
             
@@ -214,7 +214,7 @@ namespace CodeBase.PlayerCode
                 cargoCapacity = technologies.Backpack.Capacity;
             }
             // A multiplier of 1 leaves animation speed unchanged when Gear is locked.
-            heroAnimatorController.SetAnimationSpeeds(technologies.IsUnlocked(TechnologyType.Gear) ? tmp.GearAnimationCorrector : 1);
+            heroAnimatorController.SetAnimationSpeeds(technologies.IsUnlocked(TechnologyType.Gear) ? parameters.GearAnimationCorrector : 1);
             
             if (tutorialStorage.TutorialData.GetTutorialStage == TutorialType.ShopVisit)
             {
@@ -270,11 +270,11 @@ namespace CodeBase.PlayerCode
             characterController.Move(moveVector * (speedFactor + additionalSpeed) * Time.deltaTime);
         }
 
-        public void Step(Vector3 _position)
+        public void Step(Vector3 _direction)
         {
-            if (_position != Vector3.zero)
+            if (_direction != Vector3.zero)
             {
-                moveVector = _position;
+                moveVector = _direction;
                 SetRunAnimator();
                 if (hasMoved) return;
                 hasMoved = true;
@@ -283,7 +283,7 @@ namespace CodeBase.PlayerCode
             else
             {
                 heroAnimatorController.SetWalkAnimation();
-                moveVector = _position;
+                moveVector = _direction;
                 return;
             }
         }

@@ -106,13 +106,13 @@ namespace CodeBase.PlayerCode
             // Outside the tutorial, nearestEnemy must be set, which Update checks before calling.
             currentTarget = inTutorial ? tutorialStorage.TutorialTarget : nearestEnemy.Transform;
 
-            var localize = transform.localPosition;
+            var localPosition = transform.localPosition;
             
             arrowContainer.position = currentTarget.position;
 
             // Mirrors the current local x and y about the origin at a fixed depth of 6.5. For
             // example, (2, -1) heads toward (-2, 1, 6.5).
-            newLocalPosition = new Vector3(-localize.x, -localize.y, 6.5f);
+            newLocalPosition = new Vector3(-localPosition.x, -localPosition.y, 6.5f);
 
             rotatePointerVector = transform.localPosition - currentTarget.localPosition;
 

@@ -18,7 +18,7 @@ namespace CodeBase.ResourceCode
 
         public ResourceType CurrentType { get; private set; }
 
-        public void Prepair(Resource _resource)
+        public void Prepare(Resource _resource)
         {
             CurrentType = _resource.GetResourceType;
             gameObject.SetActive(false);

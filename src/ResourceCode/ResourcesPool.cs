@@ -110,7 +110,7 @@ public class ResourcesPool : MonoBehaviour
     /// _afterAction runs once per mover on arrival, with the head, body and legs types captured at
     /// call time. With _count 3 it fires three times.
     /// </summary>
-    private void TakeAndPlaceResourceReaction(ResourceType _resourceType, Vector3 _fromPosition, Vector3 _toPosition, int _count, Action<ResourceType, ResourceType, ResourceType> _afterAction, bool _needSpend, ResourceType _had, ResourceType _body, ResourceType _legs)
+    private void TakeAndPlaceResourceReaction(ResourceType _resourceType, Vector3 _fromPosition, Vector3 _toPosition, int _count, Action<ResourceType, ResourceType, ResourceType> _afterAction, bool _needSpend, ResourceType _head, ResourceType _body, ResourceType _legs)
     {
         for (var index = 0; index < _count; index++)
         {
@@ -123,7 +123,7 @@ public class ResourcesPool : MonoBehaviour
             
             visibleResource.TakeResourceToPlayer(_toPosition, () =>
             {
-                _afterAction?.Invoke(_had, _body, _legs);
+                _afterAction?.Invoke(_head, _body, _legs);
             });
         }
     }
@@ -146,7 +146,7 @@ public class ResourcesPool : MonoBehaviour
         }
     }
 
-    private void TakeToyFromPointReaction(Vector3 _fromPosition, Vector3 _toPosition, int _count, Action<ResourceType, ResourceType, ResourceType> _afterAction, ResourceType _had, ResourceType _body, ResourceType _legs)
+    private void TakeToyFromPointReaction(Vector3 _fromPosition, Vector3 _toPosition, int _count, Action<ResourceType, ResourceType, ResourceType> _afterAction, ResourceType _head, ResourceType _body, ResourceType _legs)
     {
         // Index 0 maps to head and 1 to body. Every higher index falls back to legs, so _count 3
         // moves one of each part and _count 5 moves two extra legs.
@@ -155,7 +155,7 @@ public class ResourcesPool : MonoBehaviour
             switch (_index)
             {
                 case 0:
-                    return _had;
+                    return _head;
                 case 1:
                     return _body;
                 default: 
@@ -171,7 +171,7 @@ public class ResourcesPool : MonoBehaviour
             visibleResource.TakeResourceToPlayer(_toPosition, () =>
             {
                 // Fires once per moved part, so three times for _count 3.
-                _afterAction?.Invoke(_had, _body, _legs);
+                _afterAction?.Invoke(_head, _body, _legs);
 
             }, false);
         }
@@ -316,7 +316,7 @@ public class ResourcesPool : MonoBehaviour
         visibleResource.layer = LayerMask.NameToLayer("Default");
         
         var resourceController = visibleResource.GetComponent<ResourceMover>();
-        resourceController.Prepair(resource);
+        resourceController.Prepare(resource);
         resourceControllers.Add(resourceController);
     }
 

@@ -207,9 +207,9 @@ namespace CodeBase.ShopCode
         {
             // With several concrete storages the last one in the list wins; with none the result
             // is null.
-            var concrStorageLise = this.shopStorages.FindAll(_someStorage => _someStorage.StorageType == StorageType.Concrete);
+            var concreteStorages = this.shopStorages.FindAll(_someStorage => _someStorage.StorageType == StorageType.Concrete);
 
-            return concrStorageLise.LastOrDefault();
+            return concreteStorages.LastOrDefault();
         }
         
         /// <summary>
@@ -218,12 +218,12 @@ namespace CodeBase.ShopCode
         /// </summary>
         public StorageController GetSpecialStorage()
         {
-            var specStorageLise = this.shopStorages.FindAll(_someStorage => _someStorage.StorageType == StorageType.Special);
+            var specialStorages = this.shopStorages.FindAll(_someStorage => _someStorage.StorageType == StorageType.Special);
            
             var lastCount = 0;
-            StorageController concreteStorage = null;
+            StorageController specialStorage = null;
 
-            foreach (var storage in specStorageLise)
+            foreach (var storage in specialStorages)
             {
                 // Starting lastCount at zero means a storage with zero stock is still picked when
                 // it is the only one.
@@ -231,10 +231,10 @@ namespace CodeBase.ShopCode
                     continue;
                 
                 lastCount = storage.CurrentResources.Values.First();
-                concreteStorage = storage;
+                specialStorage = storage;
             }
             
-            return concreteStorage;
+            return specialStorage;
         }
     }
 }

@@ -69,12 +69,12 @@ namespace CodeBase.ShopCode
             tutorialSystem.StartTutorialStepAction += StartTutorialStepReaction;
         }
         
-        private void StartTutorialStepReaction(TutorialType obj)
+        private void StartTutorialStepReaction(TutorialType _tutorialType)
         {
             if (gameObject.activeSelf == false) return;
             // Only the finish step rechecks, and never while the hero is Focused or once the item
             // is owned. The single & evaluates both sides, so GetHeroState is always called.
-            if(obj == TutorialType.finish && heroController.GetHeroState() != HeroState.Focused & !isOpened) CheckItemStatus();
+            if(_tutorialType == TutorialType.finish && heroController.GetHeroState() != HeroState.Focused & !isOpened) CheckItemStatus();
         }
 
         private void OnDisable()
@@ -87,7 +87,7 @@ namespace CodeBase.ShopCode
 
         private void RegisterShopItem()
         {
-            bool _gameLevel = tutorialSystem.CheckTutorialState(TutorialType.openingFirstItem);
+            bool isOpeningFirstItemStep = tutorialSystem.CheckTutorialState(TutorialType.openingFirstItem);
             bool _thisItemOpenAction = tutorialSystem.CheckActionTutorialListener(TutorialActionType.openFirstShopItem);
                     
             // Owning blockItemType unlocks the zone whatever the tutorial says.
@@ -98,7 +98,7 @@ namespace CodeBase.ShopCode
             // Outside that case, the zone unlocks only when the openingFirstItem step is reached
             // and the openFirstShopItem action is not being listened for. Otherwise it stays
             // closed.
-            if(_gameLevel & !_thisItemOpenAction) {
+            if(isOpeningFirstItemStep & !_thisItemOpenAction) {
                 UnlockShopItem();
                 return;
             }

@@ -316,7 +316,7 @@ namespace CodeBase.ShopCode
         
         public ResourceType GiveResourceToPoint(Vector3 _toPosition)
         {
-            ResourceType storedAmount = ResourceType.Toy;
+            ResourceType givenType = ResourceType.Toy;
 
             // When no toy unit exists, one is created from the last entry of storageResources and
             // filled from the pool before the lookup below, so First() does not throw on an empty
@@ -337,11 +337,11 @@ namespace CodeBase.ShopCode
             temp.gameObject.transform.position = _toPosition;
             
             temp.gameObject.SetActive(true);
-            storedAmount = temp.CurrentType;
+            givenType = temp.CurrentType;
             Destroy(temp.gameObject);
             RefreshViewer();
 
-            return storedAmount;
+            return givenType;
         }
 
         public void GiveToyHeadToPoint(ResourceType _partType, StorageUnit _storageUnit)
@@ -395,12 +395,12 @@ namespace CodeBase.ShopCode
         public bool TakeResourcesFromPosition(Vector3 _position, ResourceType _resourceType)
         {
             bool result = false;
-            Predicate<StorageUnit> isHead = _someUnit => _someUnit.GetResourceType() == _resourceType.ToString() && 
+            Predicate<StorageUnit> isFreeOfType = _someUnit => _someUnit.GetResourceType() == _resourceType.ToString() && 
                                         _someUnit.IsUsed() == false;
-            if (storageUnits.Exists(isHead))
+            if (storageUnits.Exists(isFreeOfType))
             {
                 result = true;
-                List<StorageUnit> tempStorage = storageUnits.FindAll(isHead).OrderBy(_someUnit =>
+                List<StorageUnit> tempStorage = storageUnits.FindAll(isFreeOfType).OrderBy(_someUnit =>
                     Mathf.Abs(_position.x - _someUnit.transform.position.x)).ToList();
                 ResourceMover temp = tempStorage[0].TryReturnResource();
                 temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
@@ -421,14 +421,14 @@ namespace CodeBase.ShopCode
             return result;
         }
         
-        public void TakeToyFromPosition(Vector3 _position, ResourceType _had, ResourceType _body,
+        public void TakeToyFromPosition(Vector3 _position, ResourceType _head, ResourceType _body,
             ResourceType _legs)
         {
-            Predicate<StorageUnit> isPart = _someUnit => _someUnit.GetResourceType() == _had.ToString() && _someUnit.IsUsed() == false;
+            Predicate<StorageUnit> isHead = _someUnit => _someUnit.GetResourceType() == _head.ToString() && _someUnit.IsUsed() == false;
             
-            if (storageUnits.Exists(isPart))
+            if (storageUnits.Exists(isHead))
             {
-                List<StorageUnit> tempStorage = storageUnits.FindAll(isPart).OrderBy(_someUnit =>
+                List<StorageUnit> tempStorage = storageUnits.FindAll(isHead).OrderBy(_someUnit =>
                     Mathf.Abs(_position.x - _someUnit.transform.position.x)).ToList();
                 ResourceMover temp =  tempStorage[0].TryReturnResource();
                 temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
@@ -450,19 +450,19 @@ namespace CodeBase.ShopCode
                 // Each part summons the visitor at the grid's first point and sets it up with that
                 // part type and a value of 0.5.
                 SpecialVisitorController newVisitor = visitorsGrid.ReachFirstPoint().GetComponent<SpecialVisitorController>();
-                newVisitor.InitialSetting(_had, 0.5f);
+                newVisitor.InitialSetting(_head, 0.5f);
                 StartCoroutine(TakeResourceCoroutine());
-                TakeFromUnit(_had, tempStorage[0].GetVisitorRequest());
+                TakeFromUnit(_head, tempStorage[0].GetVisitorRequest());
                 
-                Predicate<StorageUnit> isPart2 = _someUnit => _someUnit.GetResourceType() == _body.ToString() && _someUnit.IsUsed() == false;
+                Predicate<StorageUnit> isBody = _someUnit => _someUnit.GetResourceType() == _body.ToString() && _someUnit.IsUsed() == false;
                 
                 // The body part is processed only when its type differs from the head type, so
                 // duplicate types are taken once through the head branch.
-                if (_had != _body)
+                if (_head != _body)
                 {
                     // There is no existence check for the body part here; if no free unit of that
                     // type exists, tempStorage is empty and indexing it throws.
-                    tempStorage = storageUnits.FindAll(isPart2).OrderBy(_someUnit =>
+                    tempStorage = storageUnits.FindAll(isBody).OrderBy(_someUnit =>
                         Mathf.Abs(_position.x - _someUnit.transform.position.x)).ToList();
                     temp =  tempStorage[0].TryReturnResource();
                     temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
@@ -483,13 +483,13 @@ namespace CodeBase.ShopCode
                     TakeFromUnit(_body, tempStorage[0].GetVisitorRequest());
                 }
 
-                Predicate<StorageUnit> isPart3 = _someUnit => _someUnit.GetResourceType() == _legs.ToString() && _someUnit.IsUsed() == false;
+                Predicate<StorageUnit> isLegs = _someUnit => _someUnit.GetResourceType() == _legs.ToString() && _someUnit.IsUsed() == false;
 
                 // The legs are compared with the head type, not the body type, so legs matching
                 // the body are still processed a second time.
-                if (_legs != _had)
+                if (_legs != _head)
                 {
-                    tempStorage = storageUnits.FindAll(isPart3).OrderBy(_someUnit =>
+                    tempStorage = storageUnits.FindAll(isLegs).OrderBy(_someUnit =>
                         Mathf.Abs(_position.x - _someUnit.transform.position.x)).ToList();
                     temp =  tempStorage[0].TryReturnResource();
                     temp.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);

@@ -51,7 +51,7 @@ namespace CodeBase.UserInterface
         public static Action HideInfoAction;
 
         private Coroutine infoCoroutine;
-        private InfoType concreteInfotype;
+        private InfoType concreteInfoType;
         
         private TutorialSystem tutorialSystem;
 
@@ -137,7 +137,7 @@ namespace CodeBase.UserInterface
             // The coroutine's first step runs at once and only shows the container, so setting the
             // text right after still takes effect in the same frame.
             infoCoroutine = StartCoroutine(ShowInfoCoroutine());
-            concreteInfotype = _infoType;
+            concreteInfoType = _infoType;
             infoText.text = _info;
         }
 

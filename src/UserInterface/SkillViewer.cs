@@ -151,8 +151,8 @@ namespace CodeBase.UserInterface
         {
             // The bonus grows linearly with level: Level 3 with Value 5 shows "+15%".
             var percent = playerTechnology.TechnologyLevel * concreteUnit.Value;
-            var persentString = "+" + percent + "%";
-            presentValue.text = persentString;
+            var percentString = "+" + percent + "%";
+            presentValue.text = percentString;
         }
 
         private void SetPrice()
@@ -166,8 +166,8 @@ namespace CodeBase.UserInterface
             // The next-bonus text uses Value + ValueCharge per current level. Level 2, Value 5 and
             // ValueCharge 1 give "+12%".
             var percent = playerTechnology.TechnologyLevel * (concreteUnit.Value + concreteUnit.ValueCharge);
-            var persentString = "+" + percent + "%";
-            additionalValue.text = persentString;
+            var percentString = "+" + percent + "%";
+            additionalValue.text = percentString;
             
             ShowPresentValue();
             ConfigureButton();

@@ -27,10 +27,10 @@ namespace CodeBase.VisitorCode
             base.SelectDestination();
         }
 
-        public void InitialSetting(ResourceType _type, float _value)
+        public void InitialSetting(ResourceType _type, float _idleTime)
         {
             specialType = _type;
-            idleTime = _value;
+            idleTime = _idleTime;
         }
 
         public ResourceType GetResourceType() => specialType;
